@@ -1,0 +1,67 @@
+using PrivoNo.API.Hvacr.Revit;
+using PrivoNo.API.Hvacr.Revit.Application;
+using PrivoNo.Parameters;
+using PrivoNo.EngineeringSystems;
+using Autodesk.Revit.DB;
+using PrivoNo.Resources;
+using PrivoNo.DB.EngineeringSystems;
+using PrivoNo.Response;
+using PrivoNo.Interface;
+using PrivoNo.Parameters.CalculationParameters.HVAC;
+
+
+namespace PrivoNo.DB.EngineeringSystems.Ventilation
+{
+    public class Tap : EngineeringSystemElement
+    {
+        public Tap(Element element, EngineeringSystem engineeringSystem) : base(element, engineeringSystem)
+        {
+        }
+
+        /// <summary>
+        /// Writes calculated temperature, pressure loss and end pressure onto the tap. When sizes
+        /// are not fixed the tap is first rebuilt, and results go onto the new element.
+        /// </summary>
+        public override CloudElement SetCalculationResult(dynamic result, bool isFixedSize)
+        {
+            var tap = this;
+            if (!isFixedSize)
+            {
+                // Insulation is read before rebuilding, so it can be put back on the new tap
+                // afterwards.
+                var insulation = this.GetInsulation();
+                Element customTap;
+                try
+                {
+                    CloudDocument cloudDocument = this._EngineeringSystem.CloudDocument;
+                    int id = (int)result.ID;
+                    int tappedSegmentId = (int)result.TappedDuctSegmentID;
+                    int tapOwner = (int)result.TapOwnerDuctSegmentID;
+                    customTap = cloudDocument.RecreateTap(id, tappedSegmentId, tapOwner);
+                    this._EngineeringSystem.CloudDocument.RecreateInsulation(insulation, customTap.Id);
+                }
+                catch
+                {
+                    // Any failure while rebuilding becomes a warning and returns this tap
+                    // unchanged, so none of the three results are written.
+                    this._EngineeringSystem.Warnings.Add(string.Format(Warnings.CannotRecreateTap, result.ID));
+                    return tap;
+                }
+                // From here on, parameters are set on the rebuilt element rather than on the
+                // original.
+                tap = new Tap(customTap, this._EngineeringSystem);
+            }
+            DictCloudParameter temperatureParameter = tap.GetParameter(CloudParameters.HCP_EQUIPMENT_TEMPERATURE);
+            double byTemperature = (double)result.Temp;
+            // The dynamic result values are cast to double and written in Celsius and pascals.
+            temperatureParameter.Set(byTemperature, UnitTypeId.Celsius);
+            DictCloudParameter calculatedPressureParameter = tap.GetParameter(CloudParameters.HCP_EQUIPMENT_PRESSURE_LOSS);
+            double byCalculatedPressure = (double)result.PressureDrop;
+            calculatedPressureParameter.Set(byCalculatedPressure, UnitTypeId.Pascals);
+            DictCloudParameter pressureEndParameter = tap.GetParameter(CloudParameters.HCP_SYSTEM_PRESSURE_LOSS_IN_EQUIPMENT);
+            double byPressureEnd = (double)result.PressureEnd;
+            pressureEndParameter.Set(byPressureEnd, UnitTypeId.Pascals);
+            return tap;
+        }
+    }
+}

@@ -1,0 +1,20 @@
+namespace PrivoNo.Interface.Commands.FireVentilation.Equipment
+{
+    using Autodesk.Revit.Attributes;
+    using Forms;
+    using global::PrivoNo.Utils;
+
+    [Transaction(TransactionMode.Manual)]
+    public class AirTerminal : ServiceWindowCommand
+    {
+        /// <summary>
+        /// Opens the catalogue portal filtered to air terminals ("airgrate").
+        /// </summary>
+        protected override URL URL(URL URL)
+        {
+            URL.Path = "portal";
+            URL.AddQuery("type", "airgrate");
+            return URL;
+        }
+    }
+}

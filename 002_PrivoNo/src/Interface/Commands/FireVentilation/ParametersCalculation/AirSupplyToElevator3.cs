@@ -1,0 +1,14 @@
+namespace PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation
+{
+    using Autodesk.Revit.Attributes;
+
+    [Transaction(TransactionMode.Manual)]
+    public class AirSupplyToElevator3 : Overpressure
+    {
+        /// <summary>
+        /// Sends the service calculation type string "AirSupplyToElevator3", which must match a
+        /// type the service knows.
+        /// </summary>
+        protected override string CalcType() => "AirSupplyToElevator3";
+    }
+}

@@ -1,0 +1,14 @@
+namespace PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation
+{
+    using Autodesk.Revit.Attributes;
+
+    [Transaction(TransactionMode.Manual)]
+    public class AirSupplyToElevator4 : Overpressure
+    {
+        /// <summary>
+        /// Sends the service calculation type string "AirSupplyToElevator4", which must match a
+        /// type the service knows.
+        /// </summary>
+        protected override string CalcType() => "AirSupplyToElevator4";
+    }
+}

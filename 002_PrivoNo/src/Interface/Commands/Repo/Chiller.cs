@@ -1,0 +1,14 @@
+namespace PrivoNo.Interface.Commands.Repo
+{
+    using Autodesk.Revit.Attributes;
+    using Equipment;
+
+    [Transaction(TransactionMode.Manual)]
+    public class Chiller : AttachEquipmentParameters
+    {
+        /// <summary>
+        /// Attaches the chiller and fan coil system's chiller parameter set to the family.
+        /// </summary>
+        protected override EquipmentTypes EquipmentTypeToAttach() => EquipmentTypes.ET_CHF_CHILLER;
+    }
+}

@@ -1,0 +1,31 @@
+using PrivoNo.CloudService;
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using PrivoNo.CloudService.EventsHandlers;
+using PrivoNo.DB;
+using PrivoNo.EngineeringSystems;
+using PrivoNo.Equipment;
+using PrivoNo.Interface;
+using PrivoNo.Interface.Commands;
+using PrivoNo.Library.Exceptions;
+using PrivoNo.Parameters;
+using PrivoNo.Resources;
+using PrivoNo.Settings;
+
+namespace PrivoNo.Interface.Commands.Ventilation.Equipment
+{
+    /// <summary>
+    /// Opens the service equipment portal filtered to dampers, which the portal calls "valve".
+    /// </summary>
+    [Transaction(TransactionMode.Manual)]
+    public class Damper : ServiceWindowCommand
+    {
+        protected override Utils.URL URL(Utils.URL URL)
+        {
+            URL.Path = "portal";
+            URL.AddQuery("type", "valve");
+            return URL;
+        }
+    }
+}

@@ -1,0 +1,488 @@
+namespace PrivoNo.Resources {
+    /// <summary>
+    ///   Класс ресурса со строгим типом для поиска локализованных строк и пр.
+    /// </summary>
+    // Этот класс создан автоматически классом StronglyTypedResourceBuilder
+    // с помощью такого средства, как ResGen или Visual Studio.
+    // Чтобы добавить или удалить член, измените файл .ResX и снова запустите ResGen
+    // с параметром /str или перестройте свой проект VS.
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    internal class ParametersGUID {
+        
+        private static global::System.Resources.ResourceManager resourceMan;
+        
+        private static global::System.Globalization.CultureInfo resourceCulture;
+        
+        [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
+        internal ParametersGUID() {
+        }
+        
+        /// <summary>
+        ///   Возвращает кэшированный экземпляр ResourceManager, использованный этим классом.
+        /// </summary>
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Resources.ResourceManager ResourceManager {
+            get {
+                if (object.ReferenceEquals(resourceMan, null)) {
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("PrivoNo.Resources.ParametersGUID", typeof(ParametersGUID).Assembly);
+                    resourceMan = temp;
+                }
+                return resourceMan;
+            }
+        }
+        
+        /// <summary>
+        ///   Переопределяет свойство CurrentUICulture текущего потока для всех
+        ///   обращений к ресурсу с помощью этого класса ресурса со строгим типом.
+        /// </summary>
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Globalization.CultureInfo Culture {
+            get {
+                return resourceCulture;
+            }
+            set {
+                resourceCulture = value;
+            }
+        }
+
+        internal static string HCP_COLLECTOR_REGULATING_VALVES_PAIRING {
+            get {
+                return ResourceManager.GetString("HCP_COLLECTOR_REGULATING_VALVES_PAIRING", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_COMPANYID {
+            get {
+                return ResourceManager.GetString("HCP_COMPANYID", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_COOLINGHUMIDITY {
+            get {
+                return ResourceManager.GetString("HCP_COOLINGHUMIDITY", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_DO_NOT_CHANGE_FAMILY_TYPE_WHEN_EQUIPMENT_MODEL_CHANGES {
+            get {
+                return ResourceManager.GetString("HCP_DO_NOT_CHANGE_FAMILY_TYPE_WHEN_EQUIPMENT_MODEL_CHANGES", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_DO_NOT_SPLIT_DUCTS_BY_TAPS {
+            get {
+                return ResourceManager.GetString("HCP_DO_NOT_SPLIT_DUCTS_BY_TAPS", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_ELEMENT_DIAMETER {
+            get {
+                return ResourceManager.GetString("HCP_ELEMENT_DIAMETER", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_ENERGY_ANALYSIS_BUILD_VIRTUAL_ROOM {
+            get {
+                return ResourceManager.GetString("HCP_ENERGY_ANALYSIS_BUILD_VIRTUAL_ROOM", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_CALCULATION_DATA {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_CALCULATION_DATA", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_CALCULATION_ID {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_CALCULATION_ID", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_COOLING_POWER {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_COOLING_POWER", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_DONT_AUTO_RECALCULATE {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_DONT_AUTO_RECALCULATE", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_FIXED_SIZE {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_FIXED_SIZE", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_FLOW_REGULATOR_MODEL {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_FLOW_REGULATOR_MODEL", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_FLOW_REGULATOR_PRESSURE_LOSS {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_FLOW_REGULATOR_PRESSURE_LOSS", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_FLOW_REGULATOR_SERIES {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_FLOW_REGULATOR_SERIES", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_FLOW_REGULATOR_SETTING {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_FLOW_REGULATOR_SETTING", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_HEATING_POWER {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_HEATING_POWER", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_LINEAR_PRESSURE_LOSS {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_LINEAR_PRESSURE_LOSS", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_MAX_DEPTH {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_MAX_DEPTH", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_MAX_HEIGHT {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_MAX_HEIGHT", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_MAX_LENGTH {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_MAX_LENGTH", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_MIN_DEPTH {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_MIN_DEPTH", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_MIN_HEIGHT {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_MIN_HEIGHT", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_MIN_LENGTH {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_MIN_LENGTH", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_MODEL {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_MODEL", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_PRESSURE_LOSS {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_PRESSURE_LOSS", resourceCulture);
+            }
+        }
+
+        internal static string HCP_EQUIPMENT_REGULATING_VALVE_PARTNER {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_REGULATING_VALVE_PARTNER", resourceCulture);
+            }
+        }
+
+        internal static string HCP_EQUIPMENT_REGULATING_VALVE_SUBSYSTEM_PRESSURE_DROP {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_REGULATING_VALVE_SUBSYSTEM_PRESSURE_DROP", resourceCulture);
+            }
+        }
+
+        internal static string HCP_EQUIPMENT_REQUIRED_HEATING_POWER {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_REQUIRED_HEATING_POWER", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_ROOM_TEMPERATURE {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_ROOM_TEMPERATURE", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_SERIES {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_SERIES", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_SERIES_WITH_FLOW_REGULATOR {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_SERIES_WITH_FLOW_REGULATOR", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_SPATIAL_ELEMENT_REQUIRED_COOLING_POWER {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_SPATIAL_ELEMENT_REQUIRED_COOLING_POWER", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_SPATIAL_ELEMENT_REQUIRED_COOLING_POWER_PERCENT {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_SPATIAL_ELEMENT_REQUIRED_COOLING_POWER_PERCENT", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_SPATIAL_ELEMENT_REQUIRED_HEATING_POWER {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_SPATIAL_ELEMENT_REQUIRED_HEATING_POWER", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_SPATIAL_ELEMENT_REQUIRED_HEATING_POWER_PERCENT {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_SPATIAL_ELEMENT_REQUIRED_HEATING_POWER_PERCENT", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_SPECIFIC_SMOKEPROOF_RESISTANCE {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_SPECIFIC_SMOKEPROOF_RESISTANCE", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_TEMPERATURE {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_TEMPERATURE", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_TYPE {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_TYPE", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_VELOCITY {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_VELOCITY", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_VOLUME_FLOW {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_VOLUME_FLOW", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_EQUIPMENT_WITH_FLOW_REGULATOR {
+            get {
+                return ResourceManager.GetString("HCP_EQUIPMENT_WITH_FLOW_REGULATOR", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_HEATING_POWER_RESERVE {
+            get {
+                return ResourceManager.GetString("HCP_HEATING_POWER_RESERVE", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_HEATINGHUMIDITY {
+            get {
+                return ResourceManager.GetString("HCP_HEATINGHUMIDITY", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_HYDRAULIC_SYSTEM_CALCULATION_SETTINGS {
+            get {
+                return ResourceManager.GetString("HCP_HYDRAULIC_SYSTEM_CALCULATION_SETTINGS", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_INLET_COOLANT_TEMP {
+            get {
+                return ResourceManager.GetString("HCP_INLET_COOLANT_TEMP", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_LOWER_COOLING_POWER_DEVIATION_PERCENT {
+            get {
+                return ResourceManager.GetString("HCP_LOWER_COOLING_POWER_DEVIATION_PERCENT", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_MODECOOLINGDRYBULBINSIDE {
+            get {
+                return ResourceManager.GetString("HCP_MODECOOLINGDRYBULBINSIDE", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_MODECOOLINGDRYBULBOUTSIDE {
+            get {
+                return ResourceManager.GetString("HCP_MODECOOLINGDRYBULBOUTSIDE", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_MODECOOLINGWETBULBINSIDE {
+            get {
+                return ResourceManager.GetString("HCP_MODECOOLINGWETBULBINSIDE", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_MODEHEATINGDRYBULBINSIDE {
+            get {
+                return ResourceManager.GetString("HCP_MODEHEATINGDRYBULBINSIDE", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_MODEHEATINGDRYBULBOUTSIDE {
+            get {
+                return ResourceManager.GetString("HCP_MODEHEATINGDRYBULBOUTSIDE", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_MODEHEATINGWETBULBOUTSIDE {
+            get {
+                return ResourceManager.GetString("HCP_MODEHEATINGWETBULBOUTSIDE", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_OUTLET_COOLANT_TEMP {
+            get {
+                return ResourceManager.GetString("HCP_OUTLET_COOLANT_TEMP", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_ROOM_TEMPERATURE {
+            get {
+                return ResourceManager.GetString("HCP_ROOM_TEMPERATURE", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_SPLIT_ELEMENT_BY_TAPS {
+            get {
+                return ResourceManager.GetString("HCP_SPLIT_ELEMENT_BY_TAPS", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_SYSTEM_CALCULATION_ID {
+            get {
+                return ResourceManager.GetString("HCP_SYSTEM_CALCULATION_ID", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_SYSTEM_INLET_TEMPERATURE {
+            get {
+                return ResourceManager.GetString("HCP_SYSTEM_INLET_TEMPERATURE", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_SYSTEM_PRESSURE_LOSS {
+            get {
+                return ResourceManager.GetString("HCP_SYSTEM_PRESSURE_LOSS", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_SYSTEM_PRESSURE_LOSS_IN_EQUIPMENT {
+            get {
+                return ResourceManager.GetString("HCP_SYSTEM_PRESSURE_LOSS_IN_EQUIPMENT", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_SYSTEM_SMOKE_REMOVAL_FAN_AIR_PRESSURE {
+            get {
+                return ResourceManager.GetString("HCP_SYSTEM_SMOKE_REMOVAL_FAN_AIR_PRESSURE", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_SYSTEM_SMOKE_REMOVAL_FAN_AIR_PRESSURE_CORRECTION_ADDENDUM {
+            get {
+                return ResourceManager.GetString("HCP_SYSTEM_SMOKE_REMOVAL_FAN_AIR_PRESSURE_CORRECTION_ADDENDUM", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_SYSTEM_SMOKE_REMOVAL_FAN_AIR_PRESSURE_CORRECTION_COEFFICIENT {
+            get {
+                return ResourceManager.GetString("HCP_SYSTEM_SMOKE_REMOVAL_FAN_AIR_PRESSURE_CORRECTION_COEFFICIENT", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_SYSTEM_SMOKE_REMOVAL_FAN_VOLUME_FLOW {
+            get {
+                return ResourceManager.GetString("HCP_SYSTEM_SMOKE_REMOVAL_FAN_VOLUME_FLOW", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_SYSTEM_SMOKE_REMOVAL_PARAMETERS_AIR_FLOW {
+            get {
+                return ResourceManager.GetString("HCP_SYSTEM_SMOKE_REMOVAL_PARAMETERS_AIR_FLOW", resourceCulture);
+            }
+        }
+
+        internal static string HCP_SYSTEM_SMOKE_REMOVAL_PARAMETERS_AIR_MASS_FLOW {
+            get {
+                return ResourceManager.GetString("HCP_SYSTEM_SMOKE_REMOVAL_PARAMETERS_AIR_MASS_FLOW", resourceCulture);
+            }
+        }
+
+        internal static string HCP_SYSTEM_SMOKE_REMOVAL_PARAMETERS_CALCULATION_ID {
+            get {
+                return ResourceManager.GetString("HCP_SYSTEM_SMOKE_REMOVAL_PARAMETERS_CALCULATION_ID", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_SYSTEM_SMOKE_REMOVAL_PARAMETERS_DAMPER_WORK_CONFIGURATION {
+            get {
+                return ResourceManager.GetString("HCP_SYSTEM_SMOKE_REMOVAL_PARAMETERS_DAMPER_WORK_CONFIGURATION", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_SYSTEM_SMOKE_REMOVAL_SUCTIONS {
+            get {
+                return ResourceManager.GetString("HCP_SYSTEM_SMOKE_REMOVAL_SUCTIONS", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_SYSTEM_VOLUME_FLOW {
+            get {
+                return ResourceManager.GetString("HCP_SYSTEM_VOLUME_FLOW", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_UNDERGROUND_ZONE_NUMBER {
+            get {
+                return ResourceManager.GetString("HCP_UNDERGROUND_ZONE_NUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string HCP_UPPER_COOLING_POWER_DEVIATION_PERCENT {
+            get {
+                return ResourceManager.GetString("HCP_UPPER_COOLING_POWER_DEVIATION_PERCENT", resourceCulture);
+            }
+        }
+
+        internal static string HCP_VRF_SYSTEM_FREON_CHARGE {
+            get {
+                return ResourceManager.GetString("HCP_VRF_SYSTEM_FREON_CHARGE", resourceCulture);
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace PrivoNo.Utils
+{
+    /// <summary>
+    /// IFC is the only export format here.
+    /// </summary>
+    public enum ExportType
+    {
+        IFC,
+    }
+}

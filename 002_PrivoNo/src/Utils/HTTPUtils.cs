@@ -1,0 +1,73 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Web;
+
+namespace PrivoNo.Utils
+{
+	internal static class HTTPUtils
+	{
+		/// <summary>
+		/// Only values are URL-encoded; keys go out as given. For example {a: "x y"} gives a=x+y.
+		/// </summary>
+		public static string DictionaryToQueryString(Dictionary<string, string> post)
+		{
+			List<string> list = new List<string>();
+			foreach (KeyValuePair<string, string> item in post)
+			{
+				list.Add(item.Key + "=" + HttpUtility.UrlEncode(item.Value));
+			}
+			return string.Join("&", list);
+		}
+
+		public static string POST(System.Uri URL, string dataToSend)
+		{
+			HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(URL);
+			byte[] bytes = Encoding.UTF8.GetBytes(dataToSend);
+			httpWebRequest.Method = "POST";
+			httpWebRequest.ContentType = "application/x-www-form-urlencoded";
+			httpWebRequest.ContentLength = bytes.Length;
+			using (Stream stream = httpWebRequest.GetRequestStream())
+			{
+				stream.Write(bytes, 0, bytes.Length);
+			}
+			// GetResponse throws WebException on a non-success status, so an error response body
+			// never reaches the caller.
+			HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
+			return new StreamReader(httpWebResponse.GetResponseStream()).ReadToEnd();
+		}
+
+		/// <summary>
+		/// Unlike DictionaryToQueryString, values here are sent without encoding and the body ends
+		/// with a trailing "&amp;".
+		/// </summary>
+		public static string POST(System.Uri URL, Dictionary<string, string> dataToSend)
+		{
+			HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(URL);
+			string text = "";
+			foreach (KeyValuePair<string, string> item in dataToSend)
+			{
+				text = text + item.Key + "=" + item.Value;
+				text += "&";
+			}
+			byte[] bytes = Encoding.UTF8.GetBytes(text);
+			httpWebRequest.Method = "POST";
+			httpWebRequest.ContentType = "application/x-www-form-urlencoded";
+			httpWebRequest.ContentLength = bytes.Length;
+			using (Stream stream = httpWebRequest.GetRequestStream())
+			{
+				stream.Write(bytes, 0, bytes.Length);
+			}
+			HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
+			return new StreamReader(httpWebResponse.GetResponseStream()).ReadToEnd();
+		}
+
+		public static string GET(System.Uri URL)
+		{
+			HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(URL);
+			HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
+			return new StreamReader(httpWebResponse.GetResponseStream()).ReadToEnd();
+		}
+	}
+}
