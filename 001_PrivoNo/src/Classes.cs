@@ -5,10 +5,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using PrivoNo.CoreWCFCommonLib.WCFInterfaces;
 using System.ServiceModel;
-using System.ServiceModel.Channels;
-using CoreWCF.Channels;
 using Serilog;
-using CefSharp.DevTools.Page;
 
 namespace PrivoNo
 {

@@ -1,5 +1,4 @@
 using CefSharp;
-using PrivoNo.CoreWCFCommonLib.WCFInterfaces;
 
 namespace PrivoNo
 {

@@ -2,9 +2,6 @@ using PrivoNo.CloudService;
 using PrivoNo.EngineeringSystems.Calculation;
 using PrivoNo.DataModels;
 using Color = System.Drawing.Color;
-using PrivoNo.StaticClasses;
-using PrivoNo.Classes.CloudAhuEvents;
-using PrivoNo.UI.View.AirHandleUnit;
 
 namespace PrivoNo.Application
 {

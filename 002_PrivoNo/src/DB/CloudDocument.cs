@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.DB.Mechanical;
-using Autodesk.Revit.DB.Structure.Rebar;
 using Autodesk.Revit.UI;
 using System;
 using System.Collections.Generic;

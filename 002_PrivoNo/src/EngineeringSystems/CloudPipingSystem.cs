@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB.Plumbing;
 using System.Linq;
 using Newtonsoft.Json.Linq;
-using PrivoNo.DB.Extension;
 using PrivoNo.EngineeringSystems.Calculation;
 using PrivoNo.EngineeringSystems.MEPSystemsWrappers;
 using PrivoNo.Library.Exceptions;
@@ -12,12 +11,6 @@ using PrivoNo.Parameters;
 using PrivoNo.Resources;
 using PrivoNo.Settings;
 using PrivoNo.Utils;
-using PrivoNo.Utils.ExceptionHelpers;
-using PrivoNo.Utils.Items;
-using PrivoNo.UI;
-using PrivoNo.UI.Dialogs;
-using PrivoNo.UI.Windows;
-using PrivoNo.Cloud;
 using PrivoNo.DB.EngineeringSystems;
 
 namespace PrivoNo.EngineeringSystems

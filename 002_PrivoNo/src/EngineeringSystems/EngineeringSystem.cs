@@ -25,6 +25,8 @@ namespace PrivoNo.EngineeringSystems
 
         // Calculator
         protected EngineeringSystemCalculator hh;
+        protected EngineeringSystemCalculator _calculator { get => hh; set => hh = value; }
+        public EngineeringSystemCalculator Calculator { get => hh; protected set => hh = value; }
 
         // Type of input of engineering system
         protected CalculationType _CalculationType;

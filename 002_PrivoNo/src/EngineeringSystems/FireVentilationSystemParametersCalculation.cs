@@ -1,5 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
+using DuctSystemType = Autodesk.Revit.DB.Mechanical.DuctSystemType;
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
 using PrivoNo.DB;

@@ -784,7 +784,7 @@ namespace PrivoNo.EngineeringSystems
 
                             if (!isSizeExist)
                             {
-                                _Warnings.Add(string.Format(Warnings.CannotSetPipeType, resPipeDiam.ConvertFromInternalUnits(UnitTypeId.Millimeters, false), element.Id));
+                                _Warnings.Add(string.Format(Resources.Warnings.CannotSetPipeType, resPipeDiam.ConvertFromInternalUnits(UnitTypeId.Millimeters, false), element.Id));
                             }
                         }
                     }
@@ -813,7 +813,7 @@ namespace PrivoNo.EngineeringSystems
 
                             if (!isSizeExist)
                             {
-                                _Warnings.Add(string.Format(Warnings.CannotSetPipeType, resPipeDiam.ConvertFromInternalUnits(UnitTypeId.Millimeters, false), element.Id));
+                                _Warnings.Add(string.Format(Resources.Warnings.CannotSetPipeType, resPipeDiam.ConvertFromInternalUnits(UnitTypeId.Millimeters, false), element.Id));
                             }
                         }
                     }
@@ -841,7 +841,7 @@ namespace PrivoNo.EngineeringSystems
 
                             if (!isSizeExist)
                             {
-                                _Warnings.Add(string.Format(Warnings.CannotSetPipeType, resPipeDiam.ConvertFromInternalUnits(UnitTypeId.Millimeters, false), element.Id));
+                                _Warnings.Add(string.Format(Resources.Warnings.CannotSetPipeType, resPipeDiam.ConvertFromInternalUnits(UnitTypeId.Millimeters, false), element.Id));
                             }
                         }
                     }
@@ -868,7 +868,7 @@ namespace PrivoNo.EngineeringSystems
 
                             if (!isSizeExist)
                             {
-                                _Warnings.Add(string.Format(Warnings.CannotSetPipeType, resPipeDiam.ConvertFromInternalUnits(UnitTypeId.Millimeters, false), element.Id));
+                                _Warnings.Add(string.Format(Resources.Warnings.CannotSetPipeType, resPipeDiam.ConvertFromInternalUnits(UnitTypeId.Millimeters, false), element.Id));
                             }
                         }
                     }
@@ -887,7 +887,7 @@ namespace PrivoNo.EngineeringSystems
                 {
                     if (!FamilyUtils.ChangeFamilyType(RevitDocument, element, Convert.ToString(calculationResult.structure[element.Id.ToString()]["result-data"].model), false))
                     {
-                        _Warnings.Add(string.Format(Warnings.CannotSetRefnetType, calculationResult.structure[element.Id.ToString()]["result-data"].model, element.Id));
+                        _Warnings.Add(string.Format(Resources.Warnings.CannotSetRefnetType, calculationResult.structure[element.Id.ToString()]["result-data"].model, element.Id));
                     }
                 }
                 else
@@ -899,7 +899,7 @@ namespace PrivoNo.EngineeringSystems
 
                     if (!FamilyUtils.ChangeFamilyType(RevitDocument, element, Convert.ToString(calculationResult.structure[refnetId.ToString()]["result-data"].model), false))
                     {
-                        _Warnings.Add(string.Format(Warnings.CannotSetRefnetType, calculationResult.structure[refnetId.ToString()]["result-data"].model, element.Id));
+                        _Warnings.Add(string.Format(Resources.Warnings.CannotSetRefnetType, calculationResult.structure[refnetId.ToString()]["result-data"].model, element.Id));
                     }
                 }
             }

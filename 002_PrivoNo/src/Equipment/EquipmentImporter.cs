@@ -12,7 +12,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows;
 using System.Xml;
-using PrivoNo.Api.Requests;
 using PrivoNo.DB;
 using PrivoNo.Interface;
 using PrivoNo.Interface.Forms;

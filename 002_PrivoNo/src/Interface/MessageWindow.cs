@@ -4,6 +4,7 @@ using System.Text;
 using PrivoNo.Resources;
 using PrivoNo.Utils;
 using System.Windows.Forms;
+using TaskDialog = Autodesk.Revit.UI.TaskDialog;
 
 namespace PrivoNo.Interface
 {

@@ -128,6 +128,14 @@ namespace PrivoNo.Parameters
             // Air mass flow is stored as a plain double rather than as a flow quantity.
             AddParameter(CloudParameters.HCP_SYSTEM_SMOKE_REMOVAL_PARAMETERS_AIR_MASS_FLOW, Mechanical, true, CloudParameterTypes.@double);
             AddParameter(CloudParameters.HCP_VRF_SYSTEM_FREON_CHARGE, Mechanical, true, CloudParameterTypes.mass);
+            AddParameter(CloudParameters.HCP_VRF_SYSTEM_MODE_COOLING_DRY_BULB_INSIDE, Mechanical, true, CloudParameterTypes.temperature);
+            AddParameter(CloudParameters.HCP_VRF_SYSTEM_MODE_COOLING_WET_BULB_INSIDE, Mechanical, true, CloudParameterTypes.temperature);
+            AddParameter(CloudParameters.HCP_VRF_SYSTEM_MODE_COOLING_DRY_BULB_OUTSIDE, Mechanical, true, CloudParameterTypes.temperature);
+            AddParameter(CloudParameters.HCP_VRF_SYSTEM_COOLING_HUMIDITY, Mechanical, true, CloudParameterTypes.@double);
+            AddParameter(CloudParameters.HCP_VRF_SYSTEM_MODE_HEATING_DRY_BULB_INSIDE, Mechanical, true, CloudParameterTypes.temperature);
+            AddParameter(CloudParameters.HCP_VRF_SYSTEM_MODE_HEATING_DRY_BULB_OUTSIDE, Mechanical, true, CloudParameterTypes.temperature);
+            AddParameter(CloudParameters.HCP_VRF_SYSTEM_MODE_HEATING_WET_BULB_OUTSIDE, Mechanical, true, CloudParameterTypes.temperature);
+            AddParameter(CloudParameters.HCP_VRF_SYSTEM_HEATING_HUMIDITY, Mechanical, true, CloudParameterTypes.@double);
             // Hydraulic calculation settings are kept as text in the analytical model group.
             AddParameter(CloudParameters.HCP_HYDRAULIC_SYSTEM_CALCULATION_SETTINGS, AnalyticalModel, true, CloudParameterTypes.text);
             AddParameter(CloudParameters.HCP_EQUIPMENT_MIN_LENGTH, IdentityData, true, CloudParameterTypes.length);

@@ -221,9 +221,9 @@ namespace PrivoNo.Resources {
             }
         }
         
-        internal static string HCP_COOLINGHUMIDITY {
+        internal static string HCP_VRF_SYSTEM_COOLING_HUMIDITY {
             get {
-                return ResourceManager.GetString("HCP_COOLINGHUMIDITY", resourceCulture);
+                return ResourceManager.GetString("HCP_VRF_SYSTEM_COOLING_HUMIDITY", resourceCulture);
             }
         }
         
@@ -479,9 +479,9 @@ namespace PrivoNo.Resources {
             }
         }
         
-        internal static string HCP_HEATINGHUMIDITY {
+        internal static string HCP_VRF_SYSTEM_HEATING_HUMIDITY {
             get {
-                return ResourceManager.GetString("HCP_HEATINGHUMIDITY", resourceCulture);
+                return ResourceManager.GetString("HCP_VRF_SYSTEM_HEATING_HUMIDITY", resourceCulture);
             }
         }
         
@@ -503,39 +503,39 @@ namespace PrivoNo.Resources {
             }
         }
         
-        internal static string HCP_MODECOOLINGDRYBULBINSIDE {
+        internal static string HCP_VRF_SYSTEM_MODE_COOLING_DRY_BULB_INSIDE {
             get {
-                return ResourceManager.GetString("HCP_MODECOOLINGDRYBULBINSIDE", resourceCulture);
+                return ResourceManager.GetString("HCP_VRF_SYSTEM_MODE_COOLING_DRY_BULB_INSIDE", resourceCulture);
             }
         }
         
-        internal static string HCP_MODECOOLINGDRYBULBOUTSIDE {
+        internal static string HCP_VRF_SYSTEM_MODE_COOLING_DRY_BULB_OUTSIDE {
             get {
-                return ResourceManager.GetString("HCP_MODECOOLINGDRYBULBOUTSIDE", resourceCulture);
+                return ResourceManager.GetString("HCP_VRF_SYSTEM_MODE_COOLING_DRY_BULB_OUTSIDE", resourceCulture);
             }
         }
         
-        internal static string HCP_MODECOOLINGWETBULBINSIDE {
+        internal static string HCP_VRF_SYSTEM_MODE_COOLING_WET_BULB_INSIDE {
             get {
-                return ResourceManager.GetString("HCP_MODECOOLINGWETBULBINSIDE", resourceCulture);
+                return ResourceManager.GetString("HCP_VRF_SYSTEM_MODE_COOLING_WET_BULB_INSIDE", resourceCulture);
             }
         }
         
-        internal static string HCP_MODEHEATINGDRYBULBINSIDE {
+        internal static string HCP_VRF_SYSTEM_MODE_HEATING_DRY_BULB_INSIDE {
             get {
-                return ResourceManager.GetString("HCP_MODEHEATINGDRYBULBINSIDE", resourceCulture);
+                return ResourceManager.GetString("HCP_VRF_SYSTEM_MODE_HEATING_DRY_BULB_INSIDE", resourceCulture);
             }
         }
         
-        internal static string HCP_MODEHEATINGDRYBULBOUTSIDE {
+        internal static string HCP_VRF_SYSTEM_MODE_HEATING_DRY_BULB_OUTSIDE {
             get {
-                return ResourceManager.GetString("HCP_MODEHEATINGDRYBULBOUTSIDE", resourceCulture);
+                return ResourceManager.GetString("HCP_VRF_SYSTEM_MODE_HEATING_DRY_BULB_OUTSIDE", resourceCulture);
             }
         }
         
-        internal static string HCP_MODEHEATINGWETBULBOUTSIDE {
+        internal static string HCP_VRF_SYSTEM_MODE_HEATING_WET_BULB_OUTSIDE {
             get {
-                return ResourceManager.GetString("HCP_MODEHEATINGWETBULBOUTSIDE", resourceCulture);
+                return ResourceManager.GetString("HCP_VRF_SYSTEM_MODE_HEATING_WET_BULB_OUTSIDE", resourceCulture);
             }
         }
         

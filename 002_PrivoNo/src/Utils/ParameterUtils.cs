@@ -3,7 +3,6 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
-using PrivoNo.CommandInterfaces;
 using PrivoNo.Parameters;
 
 namespace PrivoNo.Utils
@@ -90,7 +89,7 @@ namespace PrivoNo.Utils
 			return parameter2.AsString();
 		}
 
-		public static bool SetParameterValue(Element element, BuiltInParameter builtInParameter, double value)
+		public static bool SetParameterValue(this Element element, BuiltInParameter builtInParameter, double value)
 		{
 			Parameter parameter = element.get_Parameter(builtInParameter);
 			if (parameter == null || ((APIObject)parameter).IsReadOnly)

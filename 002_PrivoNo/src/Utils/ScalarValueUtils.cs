@@ -34,7 +34,7 @@ public static class ScalarValueUtils
         return 0;
     }
 
-    public static double ConvertFromInternalUnits(double value, ForgeTypeId forgeTypeId, bool throwException = false)
+    public static double ConvertFromInternalUnits(this double value, ForgeTypeId forgeTypeId, bool throwException = false)
     {
         if (DoubleHasValue(value))
         {
@@ -54,14 +54,14 @@ public static class ScalarValueUtils
         return value == "" ? 0 : double.Parse(value.Replace(',', '.'), CultureInfo.InvariantCulture);
     }
 
-    public static string ConvertToString(double value)
+    public static string ConvertToString(this double value)
     {
         // Formats with the current culture, then forces '.' as separator; grouping characters, if
         // any, are left as they are.
         return value.ToString().Replace(",", ".");
     }
 
-    public static string ConvertToString(List<string> List, string join = ", ")
+    public static string ConvertToString(this List<string> List, string join = ", ")
     {
         return string.Join(join, List);
     }

@@ -119,7 +119,7 @@ public static class UnitConversionUtils
     /// <summary>
     /// Celsius involves an offset as well as a scale, so an internal 0 does not map to 0 here.
     /// </summary>
-    public static double ToCelsius(double internalValue, bool throwException = false)
+    public static double ToCelsius(this double internalValue, bool isCube = false, bool throwException = false)
     {
         return ConvertFromInternalUnits(internalValue, Celsius, throwException);
     }

@@ -20,7 +20,7 @@ namespace PrivoNo.CloudService.EventsHandlers
             {
                 PrivoNoAHU plugin = new PrivoNoAHU();
                 var uiapp = RuntimeSettings.Current.UIApp;
-                int ahuTypeId = int.Parse(data["id"]);
+                int ahuTypeId = int.Parse((string)data["id"]);
                 string ahuFile = data["ahuFile"];
                 plugin.runPlugin(uiapp, ahuTypeId, ahuFile);
             }

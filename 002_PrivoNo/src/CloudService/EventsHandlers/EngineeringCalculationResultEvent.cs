@@ -4,8 +4,6 @@ using Serilog;
 using System;
 using PrivoNo.EngineeringSystems;
 using PrivoNo.EngineeringSystems.Enums;
-using PrivoNo.Hvacr.Cloud.Service.Browser;
-using PrivoNo.Hvacr.Cloud.Service.Revit;
 using PrivoNo.Interface;
 using PrivoNo.Interface.Commands.Heating.Calculations;
 using PrivoNo.Library.Exceptions;

@@ -1,8 +1,5 @@
 using System;
 using PrivoNo.EngineeringSystems;
-using PrivoNo.Equipment.Enums;
-using PrivoNo.Equipment.Equipments;
-using PrivoNo.Hvacr.Cloud.Service.Revit;
 using PrivoNo.Interface;
 using PrivoNo.Library.Exceptions;
 using PrivoNo.Resources;

@@ -1,13 +1,11 @@
 using System.Linq;
 using Autodesk.Revit.DB;
 using Newtonsoft.Json;
-using PrivoNo.Autodesk.Revit;
 using PrivoNo.DataModels;
 using PrivoNo.DB;
 using PrivoNo.Library;
 using PrivoNo.Parameters;
 using PrivoNo.Resources;
-using PrivoNo.Ventilation;
 
 namespace PrivoNo.EngineeringSystems.Calculation
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using PrivoNo.Resources;
-using PrivoNo.Exceptions;
 using PrivoNo.Utils;
 using System.IO;
 

@@ -2,16 +2,12 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using System;
 using System.Globalization;
-using PrivoNo.EngineeringSystems.CalculationEngine;
 using Newtonsoft.Json.Linq;
-using PrivoNo.Server;
 
 namespace PrivoNo.EngineeringSystems.Calculation
 {
     public partial class EngineeringSystemCalculator
     {
-        public int LastCreatedElementId;
-        public dynamic JSON;
 
 
 

@@ -53,7 +53,7 @@ namespace PrivoNo.EngineeringSystems.Calculation
 			//Если элемент является воздуховодом или трубой - определяем начальное и конечное подключение
 			if (ce.TypeName == "Pipe" || ce.TypeName == "Duct")
 			{
-				EngineeringSystemElement ese = new EngineeringSystemElement(ce.Element);
+				EngineeringSystemElement ese = new EngineeringSystemElement(ce.Element, null);
 
 				//Получили параметр из воздуховода, чтобы определить - требуется ли разбивать воздуховод по врезкам
 				//Если его нету - кидаем исключение
@@ -199,7 +199,7 @@ namespace PrivoNo.EngineeringSystems.Calculation
 			foreach (var id in createdDucts)
 			{
 				Element createdDuct = (Element)_Document.GetElement(id) as MEPCurve;
-				var createdDuctElement = new EngineeringSystemElement(createdDuct);
+				var createdDuctElement = new EngineeringSystemElement(createdDuct, null);
 				Curve createdDuctCurve = ((LocationCurve)createdDuct.Location).Curve;
 				IntersectionResult proj = createdDuctCurve.Project(splitPoint);
 				if (proj != null && (proj.Distance <= 1e-8) 
@@ -230,7 +230,7 @@ namespace PrivoNo.EngineeringSystems.Calculation
 
 			// Breaking leaves two free connectors at the split point, one per segment; they are
 			// joined by a new transition fitting.
-			var duct = new EngineeringSystemElement(_Document.GetElement(ductId));
+			var duct = new EngineeringSystemElement(_Document.GetElement(ductId), null);
 			Connector circleForNewFittingDuctConnector = null;
 			foreach (var connector in duct.GetConnectors())
 			{

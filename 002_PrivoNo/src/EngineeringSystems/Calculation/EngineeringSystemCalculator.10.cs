@@ -1,4 +1,3 @@
-using HvacClusterCalculation.Calculation.ClusterItems;
 using Newtonsoft.Json.Linq;
 using Serilog;
 using System;
@@ -8,9 +7,6 @@ namespace PrivoNo.EngineeringSystems.Calculation
 {
     public partial class EngineeringSystemCalculator
     {
-        public int LastCreatedElementId;
-
-        public dynamic JSON;
 
         #region Branches
 

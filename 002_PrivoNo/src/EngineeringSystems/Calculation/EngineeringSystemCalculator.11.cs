@@ -56,9 +56,5 @@ namespace PrivoNo.EngineeringSystems.Calculation
 
             LastCreatedElementId = ID;
         }
-
-        public int LastCreatedElementId;
-
-        public dynamic JSON;
     }
 }

@@ -7,11 +7,6 @@ namespace PrivoNo.EngineeringSystems.Calculation
 {
     public partial class EngineeringSystemCalculator
     {
-        /// <summary>
-        /// Assign a JObject here before calling the Add methods. If it is null, the dynamic indexer
-        /// throws a runtime binder exception.
-        /// </summary>
-        public dynamic JSON;
 
         /// <summary>
         /// Every argument is a double, so swapped arguments still compile. Callers must pass the

@@ -4,7 +4,6 @@ namespace PrivoNo.EngineeringSystems.Calculation
 {
     public partial class EngineeringSystemCalculator
     {
-        public dynamic JSON;
 
         /// <summary>
         /// Nothing is calculated; the values are stored as given, without checks.

@@ -8,7 +8,6 @@ namespace PrivoNo.EngineeringSystems.Calculation
 {
     public partial class EngineeringSystemCalculator
     {
-        public dynamic JSON;
 
         public void AddIndoorUnit(CloudElement cloudElement, double innerTubeLength, int innerTurnsCount, int parentId,double indoorToOutdoorUnitHeightUp, double indoorToOutdoorUnitHeightDown,double commonTubeLenght)
         {

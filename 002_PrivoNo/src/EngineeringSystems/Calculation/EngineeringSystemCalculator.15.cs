@@ -5,19 +5,11 @@ using System.IO.Compression;
 using System.Windows;
 using Microsoft.Win32;
 
-using PrivoNo.EngineeringSystems.Model;
-using PrivoNo.EngineeringSystems.Model.Json;
-using PrivoNo.EngineeringSystems.Model.Json.Schema;
 
 namespace PrivoNo.EngineeringSystems.Calculation
 {
     public partial class EngineeringSystemCalculator
     {
-        /// <summary>
-        /// Must be assigned before any Set or Add call; the dynamic binder fails at runtime if it
-        /// is null.
-        /// </summary>
-        public dynamic JSON;
 
         public void AddRefnet(int currentElementId, double summaryLenght, int innerTurnsCount, int firstChildId, int secondChildId, bool isRoot, int parentId)
         {

@@ -10,11 +10,6 @@ namespace PrivoNo.EngineeringSystems.Calculation
 {
 	public partial class EngineeringSystemCalculator
 	{
-		/// <summary>
-		/// Holds the shared calculation document; every setter writes into it, so it must be
-		/// assigned before any setter is called.
-		/// </summary>
-		public dynamic JSON;
 
 		public void SetHeightToWidthRatioLimit(double HeightToWidthRatioLimit)
 		{

@@ -3,20 +3,12 @@ using System.Globalization;
 using System.IO.Compression;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using PrivoNo.EngineeringSystems.PipeSegments;
 
 namespace PrivoNo.EngineeringSystems.Calculation
 {
     public partial class EngineeringSystemCalculator
     {
         #region JSON
-
-        /// <summary>
-        /// Request settings as a dynamic object. Every setter writes a member on it, so it must be
-        /// assigned before any setter is called. Members are resolved only at run time, so a
-        /// misspelt name fails then and not at compile time.
-        /// </summary>
-        public dynamic JSON;
 
         #endregion
 

@@ -4,7 +4,6 @@ namespace PrivoNo.EngineeringSystems.Calculation
 {
     public partial class EngineeringSystemCalculator
     {
-        public dynamic JSON;
 
         public void ConnectWithOutputElement(int ID, int OutputElementID)
         {

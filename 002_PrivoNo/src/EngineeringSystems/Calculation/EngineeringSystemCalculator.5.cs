@@ -46,9 +46,6 @@ public partial class EngineeringSystemCalculator
         throw new Exception(UnknownErrors.UnsupportedTypeOfDimensionsStructure);
     }
 
-    public int LastCreatedElementId;
-    public dynamic JSON;
-
     public void AddCap(int ID, DimensionsStructure Dimensions, bool UseFixedSeria, int SystemID = 0, int OriginalId = 0)
     {
         dynamic cap = new JObject();

@@ -11,7 +11,6 @@ namespace PrivoNo.EngineeringSystems.Calculation
 {
     public partial class EngineeringSystemCalculator
     {
-        public int LastCreatedElementId;
         public void AddDuct(int DuctID, int DuctTypeID, int MainEnd1, int MainEnd2, double Length, bool UseFixedSeria, DimensionsStructure Dimensions, bool flexPipe, int SystemID = 0)
         {
 			// Built as a dynamic JObject so that each property set below becomes a JSON field with
@@ -61,7 +60,5 @@ namespace PrivoNo.EngineeringSystems.Calculation
 					LineTypes.Series.Add(Series);
                 }
         }
-		
-		public dynamic JSON;
     }
 }

@@ -8,7 +8,6 @@ namespace PrivoNo.EngineeringSystems.Calculation
 {
     public partial class EngineeringSystemCalculator
     {
-        public dynamic JSON;
         public void AddDuctSegmentSeria(int DuctSegmentTypeID, DimensionsStructure Dimensions)
         {
             // Every registered type whose ID matches gets the series. Duplicate IDs all receive

@@ -5,8 +5,6 @@ using Newtonsoft.Json.Linq;
 
 namespace PrivoNo.EngineeringSystems.Calculation {
     public partial class EngineeringSystemCalculator {
-        public int LastCreatedElementId;
-        public dynamic JSON;
 
         public void AddTap(int ID, DimensionsStructure Dimensions, int TappedDuctSegmentID, int TapOwnerDuctSegmentID, bool UseFixedSeria) {
             dynamic tap = new JObject();

@@ -3,7 +3,6 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using PrivoNo.Autodesk.Revit;
 using PrivoNo.DB;
 using PrivoNo.Library.Exceptions;
 using PrivoNo.Parameters;

@@ -1,12 +1,9 @@
 using System;
 using System.Linq;
 using Autodesk.Revit.DB;
-using PrivoNo.Autodesk.Revit;
 using PrivoNo.DB;
 using PrivoNo.Equipment;
-using PrivoNo.Network;
 using PrivoNo.Parameters;
-using PrivoNo.Ventilation;
 
 namespace PrivoNo.EngineeringSystems.Calculation
 {

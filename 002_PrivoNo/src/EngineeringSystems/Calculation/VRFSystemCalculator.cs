@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.Exceptions;
 
 using Newtonsoft.Json;

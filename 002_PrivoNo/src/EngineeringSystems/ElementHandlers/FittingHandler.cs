@@ -5,7 +5,6 @@ using PrivoNo.EngineeringSystems.Helpers;
 using PrivoNo.Library.Exceptions;
 using PrivoNo.Resources;
 using Autodesk.Revit.DB;
-using PrivoNo.Library.Extensions;
 using Newtonsoft.Json.Linq;
 using System.Globalization;
 

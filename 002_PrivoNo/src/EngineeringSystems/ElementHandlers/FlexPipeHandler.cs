@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
 using PrivoNo.Utils;
-using PrivoNo.CurveHandler.CloudElements;
 
 namespace PrivoNo.EngineeringSystems.ElementHandlers
 {

@@ -8,7 +8,6 @@ using PrivoNo.DataModels;
 using PrivoNo.DB;
 using PrivoNo.Equipment;
 using PrivoNo.Parameters;
-using RevitTelvoTiaModeless.Hydronic;
 using Autodesk.Revit.DB;
 
 namespace PrivoNo.EngineeringSystems.ElementHandlers

@@ -7,7 +7,6 @@ using Autodesk.Revit.Creation;
 using PrivoNo.EngineeringSystems.Calculation;
 using PrivoNo.Interface.Forms;
 using PrivoNo.Settings;
-using TCF = PrivoNo.Settings.TcFunctions;
 
 
 namespace PrivoNo.Interface.Commands

@@ -10,13 +10,9 @@ using PrivoNo.Settings;
 using System.Windows.Interop;
 using System.Windows.Forms;
 using System.ComponentModel.Design;
-using PrivoNo.Info;
-using Autodesk.Revit.DB.ExtensibleStorage;
 using PrivoNo.Resources;
 
 
-using TCF = PrivoNo.Settings.TcFunctions;
-using PrivoNo.Refrigerant;
 using System.Windows.Markup;
 using PrivoNo.EngineeringSystems.Calculation;
 

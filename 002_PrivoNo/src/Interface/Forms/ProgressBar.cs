@@ -143,7 +143,7 @@ namespace PrivoNo.Interface.Forms
             this.StepIndicator.Text = currentText;
             Refresh();
             // DoEvents lets the window repaint while the caller keeps the UI thread busy.
-            Application.DoEvents();
+            System.Windows.Forms.Application.DoEvents();
         }
         /// <summary>
         /// Calls made before Start are ignored.
@@ -159,7 +159,7 @@ namespace PrivoNo.Interface.Forms
             // "67 %". More steps than the maximum give values above 100.
             this.Percent.Text = Convert.ToString(Convert.ToInt32(((double)_CurrentValueForPercent) / ((double)_MaximumValueForPercent) * 100)) + " %";
             Refresh();
-            Application.DoEvents();
+            System.Windows.Forms.Application.DoEvents();
         }
         public void Stop()
         {

@@ -7,7 +7,7 @@ namespace PrivoNo.DB.EngineeringSystems.Hydronic;
 
 public class Pipe : EngineeringSystemElement
 {
-    public Pipe(Element element, EngineeringSystems.EngineeringSystem engineeringSystem) : base(element,
+    public Pipe(Element element, PrivoNo.EngineeringSystems.EngineeringSystem engineeringSystem) : base(element,
         engineeringSystem)
     {
     }

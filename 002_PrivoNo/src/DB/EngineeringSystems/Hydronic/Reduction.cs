@@ -4,9 +4,6 @@ using Autodesk.Revit.DB;
 using PrivoNo.DB.EngineeringSystems.Hydronic;
 using PrivoNo.EngineeringSystems;
 using PrivoNo.Parameters;
-using PrivoNo.Revit.Core;
-using PrivoNo.Services;
-using PrivoNo.SpreadSheet;
 
 namespace PrivoNo.DB.EngineeringSystems.Hydronic
 {

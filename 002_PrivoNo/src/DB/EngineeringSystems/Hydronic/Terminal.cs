@@ -4,9 +4,6 @@ using Autodesk.Revit.DB;
 using PrivoNo.EngineeringSystems;
 using PrivoNo.Library.Exceptions;
 using PrivoNo.Parameters;
-using PrivoNo.Revit.Core;
-using PrivoNo.Revit.Library.Exceptions;
-using PrivoNo.Services;
 
 namespace PrivoNo.DB.EngineeringSystems.Hydronic
 {

@@ -6,10 +6,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using PrivoNo.EngineeringSystems;
-using PrivoNo.Utils.SelectionFilters;
 using PrivoNo.Parameters;
 using PrivoNo.Utils;
-using PrivoNo.Exceptions;
 using PrivoNo.EngineeringSystems.Calculation;
 
 namespace PrivoNo.DB.EngineeringSystems.Hydronic

@@ -5,7 +5,6 @@ using System;
 using System.Linq;
 using PrivoNo.EngineeringSystems;
 using PrivoNo.EngineeringSystems.Calculation;
-using PrivoNo.Exceptions;
 using PrivoNo.Parameters;
 using PrivoNo.Utils;
 

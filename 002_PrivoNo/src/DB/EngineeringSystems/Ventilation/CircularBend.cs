@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
-using PrivoNo.Connector;
 using PrivoNo.EngineeringSystems;
 using PrivoNo.Interface;
 using PrivoNo.Parameters;

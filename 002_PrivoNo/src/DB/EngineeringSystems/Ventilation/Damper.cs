@@ -1,11 +1,6 @@
 using System;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
-using PrivoNo.Api.Classification;
-using PrivoNo.Api.UI.Controls.Dialogs;
-using PrivoNo.DataTable;
-using PrivoNo.DataTable.CommonData.RelationShips;
-using PrivoNo.DataTable.Converters;
 using PrivoNo.Interface;
 using PrivoNo.Parameters;
 using PrivoNo.Resources;

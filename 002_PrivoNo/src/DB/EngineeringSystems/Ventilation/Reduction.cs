@@ -1,12 +1,7 @@
 using Autodesk.Revit.DB;
-using PrivoNo.EngineeringSystems.Ventilation;
 using PrivoNo.Interface;
 using PrivoNo.Parameters;
-using PrivoNo.DB.Geometry;
-using PrivoNo.OfisikaProperties;
-using PrivoNo.OfisikaProperties.Duct;
 using PrivoNo.Resources;
-using PrivoNo.Revit.Api;
 using Serilog;
 
 namespace PrivoNo.DB.EngineeringSystems.Ventilation;

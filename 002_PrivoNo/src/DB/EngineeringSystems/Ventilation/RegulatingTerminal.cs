@@ -4,7 +4,6 @@ using Autodesk.Revit.DB;
 
 using PrivoNo.EngineeringSystems;
 using PrivoNo.Interface;
-using PrivoNo.Logic;
 using PrivoNo.Parameters;
 using PrivoNo.Utils;
 

@@ -1,11 +1,9 @@
 using Autodesk.Revit.DB;
 using PrivoNo.DB;
 using PrivoNo.EngineeringSystems;
-using PrivoNo.EngineeringSystems.Ventilation;
 using PrivoNo.Interface;
 using PrivoNo.Parameters;
 using PrivoNo.Resources;
-using PrivoNo.Revit;
 
 namespace PrivoNo.DB.EngineeringSystems.Ventilation;
 

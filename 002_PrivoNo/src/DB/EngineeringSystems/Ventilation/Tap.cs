@@ -1,13 +1,9 @@
-using PrivoNo.API.Hvacr.Revit;
-using PrivoNo.API.Hvacr.Revit.Application;
 using PrivoNo.Parameters;
 using PrivoNo.EngineeringSystems;
 using Autodesk.Revit.DB;
 using PrivoNo.Resources;
 using PrivoNo.DB.EngineeringSystems;
-using PrivoNo.Response;
 using PrivoNo.Interface;
-using PrivoNo.Parameters.CalculationParameters.HVAC;
 
 
 namespace PrivoNo.DB.EngineeringSystems.Ventilation

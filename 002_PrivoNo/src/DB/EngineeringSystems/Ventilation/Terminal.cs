@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using PrivoNo.EngineeringSystems;
-using PrivoNo.OfisikaProperties.Duct;
 using PrivoNo.Parameters;
 
 namespace PrivoNo.DB.EngineeringSystems.Ventilation;

@@ -1,28 +1,9 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using CoreWCF;
-using PrivoNo.DB._3DViews;
-using PrivoNo.DB.Annotations;
-using PrivoNo.DB.EngineeringSystems.AirTerminals;
-using PrivoNo.DB.EngineeringSystems.Ducts;
-using PrivoNo.DB.EngineeringSystems.FlexDucts;
-using PrivoNo.DB.EngineeringSystems.Fittings;
-using PrivoNo.DB.EngineeringSystems.Pipes;
-using PrivoNo.DB.EngineeringSystems.Plumbings;
-using PrivoNo.DB.EngineeringSystems.Terminals;
-using PrivoNo.DB.EngineeringSystems.Electrical;
-using PrivoNo.DB.Equipment;
-using PrivoNo.DB.EngineeringSystems.FabricationPart;
-using PrivoNo.DB.Other;
-using PrivoNo.DB.Parameters;
-using PrivoNo.DB.SpaceClasification;
-using PrivoNo.DB.Zones;
 using PrivoNo.EngineeringSystems;
-using PrivoNo.Operation;
 using PrivoNo.Parameters;
-using PrivoNo.Tables;
 using PrivoNo.Utils;
-using PrivoNo.DB.MEPCurveItem;
 
 namespace PrivoNo.DB.EngineeringSystems.Ventilation
 {

@@ -27,7 +27,7 @@ namespace PrivoNo.Interface.Commands.Heating.Equipment
             string errorMessage = ValidateSelection(selectedElements, currentDocument);
             if (!String.IsNullOrEmpty(errorMessage))
             {
-                MessageWindow.Info(MainMenu.PluginTabName, errorMessage);
+                MessageWindow.Info(Resources.MainMenu.PluginTabName, errorMessage);
                 // A failed check returns Cancelled after the message, so nothing in the document
                 // is changed.
                 return Result.Cancelled;

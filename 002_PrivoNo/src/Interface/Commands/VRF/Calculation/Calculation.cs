@@ -84,7 +84,7 @@ namespace PrivoNo.Interface.Commands.VRF.Calculation
 
                 // The returned id is saved with the result, so the next run sends it back as
                 // CalcID and the same calculation is updated.
-                calculatingEngineeringSystem.SaveCalculationResult(jsonProgram.configuration, (string)jsonProgram.data.id, jsonProgram.data);
+                calculatingEngineeringSystem.SaveCalculationResult(jsonProgram.configuration, (string)jsonProgram.data.id);
             }
             catch (Autodesk.Revit.Exceptions.OperationCanceledException)
             {

@@ -4,7 +4,6 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.Attributes;
-using PrivoNo.Core;
 using PrivoNo.DB;
 using Autodesk.Revit.DB.Plumbing;
 using PrivoNo.Parameters;

@@ -33,7 +33,7 @@ namespace PrivoNo.Interface.Commands.VRF.Equipment
             Calculation.Calculation.ShowSelectMessage();
             // Each field is cast to double, so a missing field in the calculation result makes the
             // command fail here before any query is added.
-            dynamic system_data = JObject.Parse(system.GetSystemJSONData()).externalBlock.data;
+            dynamic system_data = ((dynamic)JObject.Parse(system.GetSystemJSONData())).externalBlock.data;
 
             string save_label = "save[VrfPipingParams]";
             // The comma is replaced because Convert.ToString uses the current culture, and a

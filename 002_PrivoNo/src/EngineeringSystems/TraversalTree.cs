@@ -1,0 +1,94 @@
+using Autodesk.Revit.DB;
+using System.Collections.Generic;
+using System.Linq;
+using PrivoNo.DB.EngineeringSystems;
+using PrivoNo.Utils;
+
+namespace PrivoNo.EngineeringSystems
+{
+    /// <summary>
+    /// Tree of a MEP system's elements: the root is the system's base equipment, else an element of
+    /// the system with an open end; the children of a node are the owners of the connectors joined
+    /// to its connectors within the same system.
+    /// </summary>
+    public class TraversalTree
+    {
+        private MEPSystem _MEPSystem;
+        private ElementFactory _ElementFactory;
+        private TreeNode _StartingTreeNode;
+        private Document _RevitDocument;
+
+        public MEPSystem MEPSystem => _MEPSystem;
+        public TreeNode StartingTreeNode => _StartingTreeNode;
+
+        public TraversalTree(MEPSystem mepSystem, ElementFactory elementFactory)
+        {
+            _MEPSystem = mepSystem;
+            _ElementFactory = elementFactory;
+            _RevitDocument = mepSystem.Document;
+        }
+
+        /// <summary>
+        /// Builds the tree; false when the system has no element to start from.
+        /// </summary>
+        public bool Traverse()
+        {
+            _StartingTreeNode = GetStartingElementNode();
+            if (_StartingTreeNode == null)
+            {
+                return false;
+            }
+            HashSet<ElementId> visited = new HashSet<ElementId> { _StartingTreeNode.Id };
+            Traverse(_StartingTreeNode, visited);
+            return true;
+        }
+
+        private IEnumerable<Connector> GetConnectors(Element element)
+        {
+            return ElementFactory.Factory(element, null).GetConnectors().Select(c => c.Connector);
+        }
+
+        private bool IsInSystem(Element element)
+        {
+            return element.Id == _MEPSystem.BaseEquipment?.Id
+                || _MEPSystem.Elements.Cast<Element>().Any(e => e.Id == element.Id);
+        }
+
+        private TreeNode GetStartingElementNode()
+        {
+            if (_MEPSystem.BaseEquipment != null)
+            {
+                return new TreeNode(_RevitDocument, _MEPSystem.BaseEquipment.Id);
+            }
+            foreach (Element element in _MEPSystem.Elements)
+            {
+                if (GetConnectors(element).Any(c => EngineeringSystemUtils.GetConnectedConnector(c) == null))
+                {
+                    return new TreeNode(_RevitDocument, element.Id);
+                }
+            }
+            return null;
+        }
+
+        private void Traverse(TreeNode node, HashSet<ElementId> visited)
+        {
+            foreach (Connector connector in GetConnectors(_RevitDocument.GetElement(node.Id)))
+            {
+                Connector connected = EngineeringSystemUtils.GetConnectedConnector(connector);
+                if (connected == null || visited.Contains(connected.Owner.Id) || !IsInSystem(connected.Owner))
+                {
+                    continue;
+                }
+                visited.Add(connected.Owner.Id);
+                TreeNode child = new TreeNode(_RevitDocument, connected.Owner.Id)
+                {
+                    Parent = node,
+                    InputConnector = connected,
+                    Direction = connected.Direction
+                };
+                node.ChildNodes.Add(child);
+                Traverse(child, visited);
+            }
+        }
+    }
+}

@@ -1,0 +1,15 @@
+// Plain stand-in of the CefSharp embedded browser (a renderer, not rebuilt here): a message the page posted.
+using System;
+
+namespace CefSharp
+{
+    public class JavascriptMessageReceivedEventArgs : EventArgs
+    {
+        public JavascriptMessageReceivedEventArgs(object message)
+        {
+            Message = message;
+        }
+
+        public object Message { get; }
+    }
+}

@@ -1,0 +1,209 @@
+// Plain stand-in of the Revit API (a host program, not rebuilt here): MEP systems and curves.
+// A system knows its elements and base equipment; a curve has two end connectors.
+namespace Autodesk.Revit.DB
+{
+    public enum PartType
+    {
+        Undefined = 0, Normal = 1, DuctMounted = 2, JunctionBoxTee = 3, JunctionBoxCross = 4, JunctionBoxElbow = 5,
+        Elbow = 6, Tee = 7, Transition = 8, Cross = 9, Cap = 10, TapPerpendicular = 11, TapAdjustable = 12,
+        Offset = 13, Union = 14, SpudPerpendicular = 15, SpudAdjustable = 16, Damper = 17, InlineSensor = 18,
+        Wye = 19, LateralTee = 20, LateralCross = 21, Pants = 22, MultiPort = 23, ValveBreaksInto = 24,
+        ValveNormal = 25, EndCap = 26, ChannelCableTrayFitting = 27, Flange = 28, PipeFlange = 29,
+    }
+
+    public abstract class MEPSystem : Element
+    {
+        readonly List<Element> _elements = new();
+
+        protected MEPSystem(Document document) : base(document)
+        {
+            ConnectorManager = new ConnectorManager(this);
+        }
+
+        public FamilyInstance BaseEquipment { get; set; }
+        public Connector BaseEquipmentConnector { get; set; }
+        public ConnectorManager ConnectorManager { get; }
+        public bool IsEmpty => _elements.Count == 0;
+        public bool IsValid => true;
+
+        public ElementSet Elements
+        {
+            get
+            {
+                var set = new ElementSet();
+                set.AddRange(_elements);
+                return set;
+            }
+        }
+
+        /// <summary>Stand-in host helper: makes an element part of the system; its connectors of
+        /// the system's domain join it.</summary>
+        public void AddElement(Element element, params Connector[] connectors)
+        {
+            if (!_elements.Contains(element))
+                _elements.Add(element);
+            foreach (var c in connectors)
+                c.MEPSystem = this;
+        }
+
+        public void Add(ConnectorSet connectors)
+        {
+            foreach (var c in connectors)
+                AddElement(c.Owner, c);
+        }
+
+        public void Remove(ConnectorSet connectors)
+        {
+            foreach (var c in connectors)
+            {
+                c.MEPSystem = null;
+                _elements.Remove(c.Owner);
+            }
+        }
+    }
+
+    public abstract class MEPSystemType : ElementType
+    {
+        protected MEPSystemType(Document document) : base(document) { }
+        public MEPSystemClassification SystemClassification { get; set; }
+        public ElementId FluidType { get; set; } = ElementId.InvalidElementId;
+        public double FluidTemperature { get; set; }
+        public ElementId MaterialId { get; set; } = ElementId.InvalidElementId;
+        public string Abbreviation { get; set; } = string.Empty;
+    }
+
+    public enum MEPSystemClassification
+    {
+        UndefinedSystemClassification = 0, SupplyAir = 1, ReturnAir = 2, ExhaustAir = 3, SupplyHydronic = 7,
+        ReturnHydronic = 8, OtherPipe = 26, FireProtectWet = 19, DomesticHotWater = 17, DomesticColdWater = 18, Sanitary = 16,
+    }
+
+    public abstract class MEPCurveType : ElementType
+    {
+        protected MEPCurveType(Document document) : base(document) { }
+        public double Roughness { get; set; }
+        public RoutingPreferenceManager RoutingPreferenceManager { get; } = new RoutingPreferenceManager();
+        public FamilySymbol Elbow { get; set; }
+        public FamilySymbol Tee { get; set; }
+        public FamilySymbol Cross { get; set; }
+        public FamilySymbol Transition { get; set; }
+        public FamilySymbol Union { get; set; }
+        public FamilySymbol Takeoff { get; set; }
+    }
+
+    public abstract class MEPCurve : Element
+    {
+        protected MEPCurve(Document document, Domain domain, ConnectorProfileType shape, XYZ start, XYZ end) : base(document)
+        {
+            ConnectorManager = new ConnectorManager(this);
+            var dir = (end - start).Normalize();
+            ConnectorManager.Add(new Connector(this, domain, shape, start, -dir));
+            ConnectorManager.Add(new Connector(this, domain, shape, end, dir));
+            Location = new LocationCurve(Line.CreateBound(start, end));
+        }
+
+        public ConnectorManager ConnectorManager { get; }
+        public MEPSystem MEPSystem => ConnectorManager.Connectors.Select(c => c.MEPSystem).FirstOrDefault(s => s != null);
+        public Level ReferenceLevel { get; set; }
+        public double LevelOffset { get; set; }
+
+        Connector End(int i) => ConnectorManager.Connectors.ElementAt(i);
+
+        public virtual double Diameter
+        {
+            get => End(0).Radius * 2;
+            set { foreach (var c in ConnectorManager.Connectors) c.Radius = value / 2; }
+        }
+
+        public virtual double Width
+        {
+            get => End(0).Width;
+            set { foreach (var c in ConnectorManager.Connectors) c.Width = value; }
+        }
+
+        public virtual double Height
+        {
+            get => End(0).Height;
+            set { foreach (var c in ConnectorManager.Connectors) c.Height = value; }
+        }
+
+        public virtual MEPCurveType MEPCurveType => Document.GetElement(GetTypeId()) as MEPCurveType;
+        public ElementId MEPSystemTypeId => MEPSystem?.GetTypeId() ?? ElementId.InvalidElementId;
+        public void SetSystemType(ElementId systemTypeId) { }
+    }
+
+    public class RoutingPreferenceRule
+    {
+        public RoutingPreferenceRule(ElementId partId, string description)
+        {
+            MEPPartId = partId;
+            Description = description;
+        }
+        public ElementId MEPPartId { get; }
+        public string Description { get; }
+        public PrimarySizeCriterion Criterion { get; set; } = PrimarySizeCriterion.All();
+        public int NumberOfCriteria => 1;
+        public RoutingCriterionBase GetCriterion(int index) => Criterion;
+        public void AddCriterion(RoutingCriterionBase criterion) => Criterion = (PrimarySizeCriterion)criterion;
+    }
+
+    public enum RoutingPreferenceRuleGroupType { Undefined = -1, Segments = 0, Elbows, Junctions, Crosses, Transitions, Unions, MechanicalJoints, TransitionsRectangularToRound, TransitionsRectangularToOval, TransitionsOvalToRound, Caps }
+
+    public enum PreferredJunctionType { Tee = 0, Tap = 1 }
+
+    public class RoutingPreferenceManager
+    {
+        readonly Dictionary<RoutingPreferenceRuleGroupType, List<RoutingPreferenceRule>> _rules = new();
+        public PreferredJunctionType PreferredJunctionType { get; set; }
+        List<RoutingPreferenceRule> Group(RoutingPreferenceRuleGroupType g) => _rules.TryGetValue(g, out var l) ? l : _rules[g] = new();
+        public int GetNumberOfRules(RoutingPreferenceRuleGroupType group) => Group(group).Count;
+        public RoutingPreferenceRule GetRule(RoutingPreferenceRuleGroupType group, int index) => Group(group)[index];
+        public void AddRule(RoutingPreferenceRuleGroupType group, RoutingPreferenceRule rule) => Group(group).Add(rule);
+        public void AddRule(RoutingPreferenceRuleGroupType group, RoutingPreferenceRule rule, int index) => Group(group).Insert(index, rule);
+        public void RemoveRule(RoutingPreferenceRuleGroupType group, int index) => Group(group).RemoveAt(index);
+    }
+
+    public abstract class RoutingCriterionBase { }
+
+    public class PrimarySizeCriterion : RoutingCriterionBase
+    {
+        public PrimarySizeCriterion(double minimumSize, double maximumSize)
+        {
+            MinimumSize = minimumSize;
+            MaximumSize = maximumSize;
+        }
+        public double MinimumSize { get; set; }
+        public double MaximumSize { get; set; }
+        public static PrimarySizeCriterion All() => new PrimarySizeCriterion(0, double.MaxValue);
+        public static PrimarySizeCriterion None() => new PrimarySizeCriterion(0, 0);
+        public bool IsEqual(PrimarySizeCriterion other) => other.MinimumSize == MinimumSize && other.MaximumSize == MaximumSize;
+    }
+
+    public class MEPSize
+    {
+        public MEPSize(double nominalDiameter, double innerDiameter, double outerDiameter, bool usedInSizeLists, bool usedInSizing)
+        {
+            NominalDiameter = nominalDiameter;
+            InnerDiameter = innerDiameter;
+            OuterDiameter = outerDiameter;
+            UsedInSizeLists = usedInSizeLists;
+            UsedInSizing = usedInSizing;
+        }
+        public double NominalDiameter { get; }
+        public double InnerDiameter { get; }
+        public double OuterDiameter { get; }
+        public bool UsedInSizeLists { get; }
+        public bool UsedInSizing { get; }
+    }
+
+    public class Segment : Element
+    {
+        readonly List<MEPSize> _sizes = new();
+        public Segment(Document document) : base(document) { }
+        public double Roughness { get; set; }
+        public ElementId MaterialId { get; set; } = ElementId.InvalidElementId;
+        public ICollection<MEPSize> GetSizes() => _sizes.ToList();
+        public void AddSize(MEPSize size) => _sizes.Add(size);
+        public void RemoveSize(double nominalDiameter) => _sizes.RemoveAll(s => s.NominalDiameter == nominalDiameter);
+    }
+}

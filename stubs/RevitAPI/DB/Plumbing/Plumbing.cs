@@ -1,0 +1,128 @@
+// Plain stand-in of the Revit API (a host program, not rebuilt here): pipes and piping systems.
+namespace Autodesk.Revit.DB.Plumbing
+{
+    public enum PipeSystemType
+    {
+        UndefinedSystemType = 0, SupplyHydronic = 7, ReturnHydronic = 8, DomesticHotWater = 17, DomesticColdWater = 18,
+        Sanitary = 16, Vent = 20, FireProtectWet = 19, OtherPipe = 26, Fitting = 29, Global = 30,
+    }
+
+    public class PipingSystem : MEPSystem
+    {
+        public PipingSystem(Document document) : base(document) { }
+        public PipeSystemType SystemType { get; set; }
+        public ElementSet PipingNetwork => Elements;
+
+        public static PipingSystem Create(Document document, ElementId pipingSystemTypeId, string name)
+        {
+            var system = new PipingSystem(document) { Name = name ?? string.Empty };
+            system.ChangeTypeId(pipingSystemTypeId);
+            system.Category = document.Settings.Categories[BuiltInCategory.OST_PipingSystem];
+            return system;
+        }
+    }
+
+    public class PipingSystemType : MEPSystemType
+    {
+        public PipingSystemType(Document document) : base(document) { }
+    }
+
+    public class PipeType : MEPCurveType
+    {
+        public PipeType(Document document) : base(document) { }
+    }
+
+    public class FlexPipeType : MEPCurveType
+    {
+        public FlexPipeType(Document document) : base(document) { }
+    }
+
+    public class PipeSegment : Segment
+    {
+        public PipeSegment(Document document, ElementId materialId, ElementId scheduleTypeId) : base(document)
+        {
+            MaterialId = materialId;
+            ScheduleTypeId = scheduleTypeId;
+        }
+
+        public ElementId ScheduleTypeId { get; }
+
+        public static PipeSegment Create(Document document, ElementId materialId, ElementId scheduleId, ICollection<MEPSize> sizes)
+        {
+            var segment = new PipeSegment(document, materialId, scheduleId);
+            foreach (var s in sizes) segment.AddSize(s);
+            return segment;
+        }
+    }
+
+    public class Pipe : MEPCurve
+    {
+        public Pipe(Document document, XYZ start, XYZ end)
+            : base(document, Domain.DomainPiping, ConnectorProfileType.Round, start, end)
+        {
+            Category = document.Settings.Categories[BuiltInCategory.OST_PipeCurves];
+        }
+
+        public PipeType PipeType
+        {
+            get => Document.GetElement(GetTypeId()) as PipeType;
+            set => ChangeTypeId(value.Id);
+        }
+
+        public PipeSegment PipeSegment { get; set; }
+
+        public static Pipe Create(Document document, ElementId systemTypeId, ElementId pipeTypeId, ElementId levelId, XYZ startPoint, XYZ endPoint)
+        {
+            var pipe = new Pipe(document, startPoint, endPoint);
+            pipe.ChangeTypeId(pipeTypeId);
+            pipe.ReferenceLevel = document.GetElement(levelId) as Level;
+            return pipe;
+        }
+    }
+
+    public class FlexPipe : MEPCurve
+    {
+        public FlexPipe(Document document, XYZ start, XYZ end)
+            : base(document, Domain.DomainPiping, ConnectorProfileType.Round, start, end)
+        {
+            Category = document.Settings.Categories[BuiltInCategory.OST_FlexPipeCurves];
+        }
+
+        public FlexPipeType FlexPipeType => Document.GetElement(GetTypeId()) as FlexPipeType;
+        public IList<XYZ> Points => new List<XYZ> { ConnectorManager.Connectors.First().Origin, ConnectorManager.Connectors.Last().Origin };
+    }
+
+    public class PipeInsulation : InsulationLiningBase
+    {
+        PipeInsulation(Document document, ElementId hostId, double thickness) : base(document, hostId, thickness) { }
+        public static PipeInsulation Create(Document document, ElementId pipeOrContentElementId, ElementId pipeInsulationTypeId, double thickness)
+        {
+            var insulation = new PipeInsulation(document, pipeOrContentElementId, thickness);
+            insulation.ChangeTypeId(pipeInsulationTypeId);
+            return insulation;
+        }
+    }
+
+    public class FluidType : ElementType, IEnumerable<FluidTemperature>
+    {
+        readonly Dictionary<double, FluidTemperature> _temperatures = new();
+        public FluidType(Document document, string name) : base(document) { Name = name; }
+        public FluidTemperature GetTemperature(double temperature) => _temperatures.TryGetValue(temperature, out var t) ? t : null;
+        public void AddTemperature(FluidTemperature temperature) => _temperatures[temperature.Temperature] = temperature;
+        public IEnumerator<FluidTemperature> GetEnumerator() => _temperatures.Values.GetEnumerator();
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    public class FluidTemperature
+    {
+        public FluidTemperature(double temperature, double viscosity, double density)
+        {
+            Temperature = temperature;
+            Viscosity = viscosity;
+            Density = density;
+        }
+        public double Temperature { get; }
+        public double Viscosity { get; set; }
+        public double Density { get; set; }
+    }
+}
