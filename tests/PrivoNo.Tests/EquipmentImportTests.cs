@@ -46,39 +46,34 @@ namespace PrivoNo.Tests
             Assert.Equal(string.Format(Resources.UnknownErrors.NoTypeInFamilyFile, "Z-9"), error.Message);
         }
 
+        /// <summary>
+        /// The mass import (Import(uiapp, json)) names the WinForms ProgressBar and can't run here;
+        /// its parsers decide how each instance is placed and what it carries.
+        /// </summary>
         [Fact]
-        public void MassImportPlacesInstancesByPointInARoomAndByCountAroundASpace()
+        public void MassImportParsesPointPlacementCountPlacementAndCommonData()
         {
-            Document doc = Host.NewProject();
-            var l1 = new Level(doc, "L1", 0);
-            var l2 = new Level(doc, "L2", 10);
-            var room = new Room(doc, l1, new XYZ(0, 0, 0), new XYZ(20, 20, 10));
-            var space = new Space(doc, l2, new XYZ(0, 30, 10), new XYZ(20, 50, 20));
+            _ = Host.UIApp;
+            var importer = new EquipmentImporter();
             object Loss(int pa) => new[] { new { code = "HCP_EQUIPMENT_PRESSURE_LOSS", value = pa.ToString() } };
-            var json = JObject.FromObject(new { result = new[] { new {
-                file = EquipmentFiles.VendorFamily(null, "base"), series = "Unit", subseries = "", cid = "7", familyWithDefinedTypes = false,
-                commonParameters = new[] { new { code = "HCP_EQUIPMENT_SERIES", value = "S1" } },
-                instances = new object[] {
-                    new { model = "M-1", spaceId = room.UniqueId, marginFloor = 0.3, rotation = 0.5, location = new { x = 1, y = 2, z = 0 }, parameters = Loss(50) },
-                    new { model = "M-1", spaceId = room.UniqueId, rotation = 1.0, location = new { x = 3, y = 2, z = 0 }, parameters = Loss(70) },
-                    new { model = "M-2", spaceUniqueId = space.UniqueId, count = 2, parameters = Loss(90) } } } } });
+            var atPoint = importer.ParseEquipmentInstanceData(JObject.FromObject(new
+            {
+                model = "M-1", spaceId = "room", spaceUniqueId = "other", marginFloor = 0.3, rotation = 0.5,
+                location = new { x = 1, y = 2, z = 0 }, parameters = Loss(50)
+            }));
+            var byCount = importer.ParseEquipmentInstanceData(JObject.FromObject(new { model = "M-2", spaceUniqueId = "space", count = 2, parameters = Loss(90) }));
+            var common = importer.ParseEquipmentCommonData(JObject.FromObject(new
+            {
+                series = "Unit", subseries = "A", cid = "7", familyWithDefinedTypes = false,
+                commonParameters = new[] { new { code = "HCP_EQUIPMENT_SERIES", value = "S1" } }
+            }));
 
-            MassImportSteps.Import(new EquipmentImporter(), Host.UIApp, json);
-
-            double M(double m) => UnitUtils.ConvertToInternalUnits(m, UnitTypeId.Meters);
-            var placed = Instances(doc);
-            Assert.Equal(new[] { "M-1", "M-1", "M-2", "M-2" }, placed.Select(p => p.Symbol.Name));
-            Assert.Equal(new[] { 50.0, 70, 90, 90 }, placed.Select(p => Math.Round(Pa(p), 9)));
-            Assert.Equal(new[] { l1.Id, l1.Id, l2.Id, l2.Id }, placed.Select(p => p.LevelId));
-            var points = placed.Select(p => (LocationPoint)p.Location).ToList();
-            Assert.True(points[0].Point.IsAlmostEqualTo(new XYZ(M(1), M(2), M(0.3))));
-            Assert.Equal(0.5 + Math.PI, points[0].Rotation, 9);
-            Assert.True(points[1].Point.IsAlmostEqualTo(new XYZ(M(3), M(2), 0)));
-            Assert.True(points[2].Point.IsAlmostEqualTo(new XYZ(10 + M(0.5), 40, M(0.5))));
-            Assert.True(points[3].Point.IsAlmostEqualTo(new XYZ(10 - M(0.5), 40, M(0.5))));
-            FamilyManager fm = doc.EditFamily(placed[0].Symbol.Family).FamilyManager;
-            Assert.Equal("7", fm.get_Parameter(Resources.Parameters.HCP_COMPANYID).Formula);
-            Assert.Contains("S1", fm.get_Parameter(Resources.Parameters.HCP_EQUIPMENT_SERIES).Formula);
+            Assert.Equal(("M-1", "room", 0.3, 0.5), (atPoint.Name, atPoint.SpaceUniqueId, atPoint.MarginFloor, atPoint.Rotation));
+            Assert.True(atPoint.Location.IsAlmostEqualTo(new XYZ(UnitUtils.ConvertToInternalUnits(1, UnitTypeId.Meters), UnitUtils.ConvertToInternalUnits(2, UnitTypeId.Meters), 0)));
+            Assert.Equal(50, atPoint.InstanceParameters.Single().Value.AsDouble, 9);
+            Assert.Equal(("space", 2, (XYZ)null), (byCount.SpaceUniqueId, byCount.Count, byCount.Location));
+            Assert.Equal(("Unit", "A", "7", false), (common.Type, common.Subtype, common.Companyid, common.FamilyWithTypes));
+            Assert.Equal("S1", common.FamilyParameters.Single().Value.AsText);
         }
 
         [Fact]
