@@ -65,6 +65,16 @@ public sealed class PluginSettings
             var url = new URL();
             url.Scheme = "https";
             url.Host = "app.engineering-service.example";
+            // PRIVONO_SERVICE_URL (e.g. http://localhost:5080) points the plugin at another
+            // service, such as the stand-in in stubs/CloudService; unset, the host above is used.
+            string serviceUrl = Environment.GetEnvironmentVariable("PRIVONO_SERVICE_URL");
+            if (!string.IsNullOrEmpty(serviceUrl))
+            {
+                var service = new Uri(serviceUrl);
+                url.Scheme = service.Scheme;
+                url.Host = service.Host;
+                url.Port = service.Port;
+            }
             // Language is added first, so its parameter precedes the o2_* pairs.
             LanguageUtils.AddLanguageToURL(ref url);
             url.AddQuery("o2_from", "revit");
