@@ -632,10 +632,10 @@ namespace PrivoNo.EngineeringSystems
             AddDuctType(ductType, dimensionsType);
 
 
-            double insideDiameter = UnitUtils.ConvertFromInternalUnits(element.get_Parameter(BuiltInParameter.RBS_CURVE_DIAMETER_PARAM).AsDouble(), UnitTypeId.Meters);
             double length = UnitUtils.ConvertFromInternalUnits(element.get_Parameter(BuiltInParameter.CURVE_ELEM_LENGTH).AsDouble(), UnitTypeId.Meters);
-            double flowMass = UnitUtils.ConvertFromInternalUnits(element.get_Parameter(BuiltInParameter.RBS_DUCT_MASS_FLOW_PARAM).AsDouble(), UnitTypeId.Meters);
-            double flowVolume = UnitUtils.ConvertFromInternalUnits(element.get_Parameter(BuiltInParameter.RBS_DUCT_FLOW_PARAM).AsDouble(), UnitTypeId.CubicMetersPerSecond);
+            Curve curve = ((LocationCurve)element.Location).Curve;
+            double topElevation = UnitUtils.ConvertFromInternalUnits(Math.Max(curve.GetEndPoint(0).Z, curve.GetEndPoint(1).Z), UnitTypeId.Meters);
+            double bottomElevation = UnitUtils.ConvertFromInternalUnits(Math.Min(curve.GetEndPoint(0).Z, curve.GetEndPoint(1).Z), UnitTypeId.Meters);
 
             DimensionsStructure dimensionsStructure;
             if (dimensionsType == DimensionsType.ROUND)
@@ -647,11 +647,11 @@ namespace PrivoNo.EngineeringSystems
             {
                 double height = UnitUtils.ConvertFromInternalUnits(element.get_Parameter(BuiltInParameter.RBS_CURVE_HEIGHT_PARAM).AsDouble(), UnitTypeId.Meters);
                 double width = UnitUtils.ConvertFromInternalUnits(element.get_Parameter(BuiltInParameter.RBS_CURVE_WIDTH_PARAM).AsDouble(), UnitTypeId.Meters);
-                // Height and width are each passed twice, the same way the round case repeats the
+                // Width and height are each passed twice, the same way the round case repeats the
                 // diameter.
-                dimensionsStructure = new RectangularDimensionsStructure(height, height, width, width);
+                dimensionsStructure = new RectangularDimensionsStructure(width, width, height, height);
             }
-            AddDuctVent(element, ductType.Id.IntegerValue, insideDiameter, length, flowMass, flowVolume, CheckElementSizeIsFixed(cloudElement), dimensionsStructure);
+            AddDuctVent(element, ductType.Id.IntegerValue, length, dimensionsStructure.DiameterEquivalentExternal, topElevation, bottomElevation, CheckElementSizeIsFixed(cloudElement), dimensionsStructure);
         }
 
         /// <summary>

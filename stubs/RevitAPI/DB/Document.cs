@@ -54,8 +54,11 @@ namespace Autodesk.Revit.DB
         public ICollection<ElementId> Delete(ElementId id)
         {
             var deleted = new List<ElementId>();
-            if (_elements.Remove(id))
+            if (_elements.Remove(id, out var element))
+            {
                 deleted.Add(id);
+                Detach(element);
+            }
             return deleted;
         }
 

@@ -91,7 +91,7 @@ namespace Autodesk.Revit.DB
         public FamilySymbol Takeoff { get; set; }
     }
 
-    public abstract class MEPCurve : Element
+    public abstract partial class MEPCurve : Element
     {
         protected MEPCurve(Document document, Domain domain, ConnectorProfileType shape, XYZ start, XYZ end) : base(document)
         {
@@ -100,6 +100,7 @@ namespace Autodesk.Revit.DB
             ConnectorManager.Add(new Connector(this, domain, shape, start, -dir));
             ConnectorManager.Add(new Connector(this, domain, shape, end, dir));
             Location = new LocationCurve(Line.CreateBound(start, end));
+            AddCurveParameters(domain, shape);
         }
 
         public ConnectorManager ConnectorManager { get; }

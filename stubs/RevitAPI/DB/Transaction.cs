@@ -1,4 +1,5 @@
-// Plain stand-in of the Revit API (a host program, not rebuilt here): transactions keep a status.
+// Plain stand-in of the Revit API (a host program, not rebuilt here): transactions keep a status;
+// rolling one back restores the parameter values set while it was open.
 namespace Autodesk.Revit.DB
 {
     public enum TransactionStatus { Uninitialized, Started, RolledBack, Committed, Pending, Error, Proceed }
@@ -43,7 +44,20 @@ namespace Autodesk.Revit.DB
             if (Status != TransactionStatus.Started)
                 throw new Autodesk.Revit.Exceptions.InvalidOperationException("The transaction has not been started.");
             _open.Remove(Document);
+            if (status == TransactionStatus.RolledBack)
+                for (var i = _undo.Count - 1; i >= 0; i--)
+                    _undo[i]();
+            _undo.Clear();
             return Status = status;
+        }
+
+        readonly List<Action> _undo = new();
+
+        /// <summary>Parameter values set while the transaction is open go back on rollback.</summary>
+        internal static void Remember(Document document, Action undo)
+        {
+            if (document != null && Open(document) is Transaction open)
+                open._undo.Add(undo);
         }
 
         public TransactionStatus GetStatus() => Status;

@@ -94,7 +94,7 @@ namespace PrivoNo.EngineeringSystems.ElementHandlers
         private static void FlushFlangeToCalculator(ElementHandlerContext context, FlangeDto dto)
         {
             dynamic json = new JObject();
-            json.ID = dto.Id;
+            json.ID = Convert.ToString(dto.Id, CultureInfo.GetCultureInfo("en-US"));
             json.Length = dto.Length;
             json.InputDimensions = dto.InputDimensions.GetDynamicData();
             json.OutputDimensions = dto.OutputDimensions.GetDynamicData();
@@ -103,7 +103,7 @@ namespace PrivoNo.EngineeringSystems.ElementHandlers
             // rather than sent as zero. Flanges and unions send it as an en-US formatted string.
             if (dto.SystemId != 0)
                 json.SystemId = Convert.ToString(dto.SystemId, CultureInfo.GetCultureInfo("en-US"));
-            context.HydronicSystem.Calculator.JSON.CircularBends.Add(json);
+            context.HydronicSystem.Calculator.JSON.Flanges.Add(json);
             // LastCreatedElementId is overwritten on every flush, so it always holds the id of the
             // element most recently added to the calculator.
             context.HydronicSystem.Calculator.LastCreatedElementId = dto.Id;
@@ -112,7 +112,7 @@ namespace PrivoNo.EngineeringSystems.ElementHandlers
         private static void FlushCircularBendJsonToCalculator(ElementHandlerContext context, CircularBendDto dto)
         {
             dynamic json = new JObject();
-            json.ID = dto.Id;
+            json.ID = Convert.ToString(dto.Id, CultureInfo.GetCultureInfo("en-US"));
             json.KMS = dto.Kms;
             json.Ends = new JArray();
             // Each end keeps its own coordinates, connected element, flow direction and
@@ -142,7 +142,7 @@ namespace PrivoNo.EngineeringSystems.ElementHandlers
         private static void FlushUnionToCalculator(ElementHandlerContext context, UnionFittingDto dto)
         {
             dynamic json = new JObject();
-            json.ID = dto.Id;
+            json.ID = Convert.ToString(dto.Id, CultureInfo.GetCultureInfo("en-US"));
             json.Length = dto.Length;
             json.InputDimensions = dto.Dimensions.GetDynamicData();
             json.KMS = dto.Kms;
