@@ -124,5 +124,92 @@ namespace PrivoNo.Tests
             Assert.Same(elbow, EngineeringSystemUtils.GetConnectedConnector(Start(s.D2)).Owner);
             Assert.Equal(5, new CloudElement(elbow).GetParameter(CloudParameters.HCP_EQUIPMENT_PRESSURE_LOSS).Value.AsDouble, 9);
         }
+        [Fact]
+        public void FlueSystemJsonAndSmokeRemovalResultsWrittenToSupplyAndExhaustSystems()
+        {
+            var m = new VentilationModel();
+            var supply = new CloudElement(m.NewSystem(DuctSystemType.SupplyAir, "ПД1"));
+            var riser = m.Duct(new XYZ(0, 0, 0), new XYZ(0, 0, 20), 400);
+            m.System.BaseEquipment = m.Place(m.Fan, Start(riser));
+            var supplyTerminal = m.Place(m.Terminal, End(riser));
+            supply.GetParameter(CloudParameters.HCP_SYSTEM_SMOKE_REMOVAL_PARAMETERS_DAMPER_WORK_CONFIGURATION).Set("One");
+            supply.GetParameter(CloudParameters.HCP_SYSTEM_SMOKE_REMOVAL_PARAMETERS_AIR_FLOW).Set(3600.0);
+            supply.GetParameter(CloudParameters.HCP_SYSTEM_SMOKE_REMOVAL_PARAMETERS_CALCULATION_ID).Set("fv-1");
+            var exhaust = new CloudElement(m.NewSystem(DuctSystemType.ExhaustAir, "ДУ1"));
+            var shaft = m.Duct(new XYZ(5, 0, 0), new XYZ(5, 0, 20), 400);
+            m.System.BaseEquipment = m.Place(m.Fan, End(shaft));
+            var exhaustTerminal = m.Place(m.Terminal, Start(shaft));
+            var picks = Host.UIApp.ActiveUIDocument.Selection.Picks;
+
+            picks.Enqueue(supplyTerminal);
+            JObject json = new VentilationSystemSteps(CalculationType.CALCULATE_DIMENSIONS_NO_BALANCING, true).GetSystemJSONDataSteps();
+            Assert.Equal("3", (string)json["DuctSystemType"]);
+            Assert.Equal(((int)CalculationType.CALCULATE_DIMENSIONS_NO_BALANCING_SINGLE_OPENED_VALVE).ToString(), (string)json["CalculationType"]);
+            Assert.Equal(((int)TerminalsVolumeFlowMode.CALCULATE_PROPORTIONAL).ToString(), (string)json["TerminalsVolumeFlowMode"]);
+            Assert.Equal(1, (double)json["SystemVolumeFlow"], 9);
+            Assert.Equal("fv-1", (string)json["FireVentilationSystemParametersCalculationId"]);
+            Assert.Equal(6.096, (double)json["Lines"].Single()["TopElevation"], 9);
+            Assert.Equal(0, (double)json["Lines"].Single()["BottomElevation"], 9);
+            Assert.Equal(0, (double)json["Terminals"].Single()["VolumeFlow"]);
+
+            var fire = new FireVentilationSystemParametersCalculation();
+            picks.Enqueue(supplyTerminal);
+            fire.SelectSupplySystem();
+            picks.Enqueue(exhaustTerminal);
+            fire.SelectExhaustSystem();
+            Assert.Equal((supply.ElementId, "fv-1"), (fire.SelectedSupplySystemId, fire.SupplySystemCalcId));
+            Assert.Equal((exhaust.ElementId, ""), (fire.SelectedExhaustSystemId, fire.ExhaustSystemCalcId));
+            fire.SetParamsToSystems("calc-7", """{ "flow": { "code": "HCP_SYSTEM_SMOKE_REMOVAL_PARAMETERS_AIR_FLOW", "value": "5400" } }""",
+                """{ "pressure": { "code": "HCP_SYSTEM_SMOKE_REMOVAL_FAN_AIR_PRESSURE", "value": "300" } }""");
+            foreach (var system in new[] { supply, exhaust })
+                Assert.Equal("calc-7", new CloudElement(system.Element).GetParameter(CloudParameters.HCP_SYSTEM_SMOKE_REMOVAL_PARAMETERS_CALCULATION_ID).Value.AsText);
+            Assert.Equal(5400, new CloudElement(supply.Element).GetParameter(CloudParameters.HCP_SYSTEM_SMOKE_REMOVAL_PARAMETERS_AIR_FLOW).Value.AsDouble, 9);
+            Assert.Equal(300, new CloudElement(exhaust.Element).GetParameter(CloudParameters.HCP_SYSTEM_SMOKE_REMOVAL_FAN_AIR_PRESSURE).Value.AsDouble, 9);
+        }
+
+        [Fact]
+        public void DuctSplitterBreaksATapFlaggedDuctPastEachTap()
+        {
+            var m = new VentilationModel();
+            m.NewSystem(DuctSystemType.SupplyAir, "П2");
+            var inlet = m.Duct(new XYZ(0, -5, 10), new XYZ(0, 0, 10), 400);
+            var main = m.Duct(new XYZ(0, 0, 10), new XYZ(30, 0, 10), 400);
+            m.System.BaseEquipment = m.Place(m.Fan, Start(inlet));
+            m.Doc.Create.NewElbowFitting(End(inlet), Start(main));
+            m.Doc.Create.NewElbowFitting(End(main), Start(m.Duct(new XYZ(30, 0, 10), new XYZ(30, 5, 10), 400)));
+            var taps = new[] { 10, 20 }.Select(x => m.Doc.Create.NewTakeoffFitting(Start(m.Duct(new XYZ(x, 0, 10), new XYZ(x, 10, 10), 200)), main)).ToList();
+            new CloudElement(main).GetParameter(CloudParameters.HCP_SPLIT_ELEMENT_BY_TAPS).Set(true);
+
+            DuctSplitter.SplitDucts(m.Doc, m.System);
+
+            MEPCurve Next(MEPCurve duct)
+            {
+                var transition = (FamilyInstance)EngineeringSystemUtils.GetConnectedConnector(End(duct)).Owner;
+                Assert.Equal(PartType.Transition, transition.PartType);
+                return (MEPCurve)transition.MEPModel.ConnectorManager.Connectors.Select(EngineeringSystemUtils.GetConnectedConnector).Single(c => c.Owner != duct).Owner;
+            }
+            var middle = Next(main);
+            var last = Next(middle);
+            double offset = 2 * Mm(200);
+            Assert.Equal(new[] { 10 + offset, 10, 10 - offset }.Select(l => Math.Round(l, 9)),
+                new[] { main, middle, last }.Select(d => Math.Round(d.get_Parameter(BuiltInParameter.CURVE_ELEM_LENGTH).AsDouble(), 9)));
+            Assert.Equal(new MEPCurve[] { main, middle }, taps.Select(t => t.MEPModel.ConnectorManager.Connectors.Select(EngineeringSystemUtils.GetConnectedConnector).OfType<Connector>().Select(c => c.Owner).OfType<MEPCurve>().Single(d => d.ConnectorManager.Connectors.Count() > 2)));
+        }
+
+        [Fact]
+        public void ElbowWithAThirdConnectorIsReportedWithItsKnownError()
+        {
+            var m = new VentilationModel();
+            m.NewSystem(DuctSystemType.SupplyAir, "П3");
+            var d1 = m.Duct(new XYZ(0, 0, 10), new XYZ(10, 0, 10), 400);
+            var d2 = m.Duct(new XYZ(10, 0, 10), new XYZ(10, 10, 10), 400);
+            m.System.BaseEquipment = m.Place(m.Fan, Start(d1));
+            var elbow = m.Doc.Create.NewElbowFitting(End(d1), Start(d2));
+            elbow.MEPModel.ConnectorManager.Add(new Connector(elbow, Domain.DomainHvac, ConnectorProfileType.Round, End(d1).Origin, XYZ.BasisZ));
+            Host.UIApp.ActiveUIDocument.Selection.Picks.Enqueue(d2);
+
+            var error = Assert.Throws<KnownErrorException>(() => new VentilationSystemSteps(CalculationType.CALCULATE_DIMENSIONS, false).GetSystemJSONDataSteps());
+            Assert.Equal(string.Format(Resources.KnownErrors.ElbowHasMoreThanTwoConnectors, elbow.Id.IntegerValue), error.Message);
+        }
     }
 }
