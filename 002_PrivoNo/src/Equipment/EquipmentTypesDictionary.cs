@@ -79,12 +79,7 @@ namespace PrivoNo.Equipment
                 CloudParameters.HCP_EQUIPMENT_REGULATING_VALVE_PARTNER, CloudParameters.HCP_EQUIPMENT_REGULATING_VALVE_SUBSYSTEM_PRESSURE_DROP,
                 CloudParameters.HCP_EQUIPMENT_VOLUME_FLOW, CloudParameters.HCP_EQUIPMENT_PRESSURE_LOSS, CloudParameters.HCP_SYSTEM_PRESSURE_LOSS_IN_EQUIPMENT,
                 CloudParameters.HCP_EQUIPMENT_FLOW_REGULATOR_SETTING);
-            AddType(EquipmentTypes.ET_HYDRAULICS_ACCESSORY,
-                CloudParameters.HCP_COMPANYID, CloudParameters.HCP_EQUIPMENT_SERIES, CloudParameters.HCP_EQUIPMENT_MODEL,
-                CloudParameters.HCP_EQUIPMENT_FIXED_SIZE, CloudParameters.HCP_DO_NOT_CHANGE_FAMILY_TYPE_WHEN_EQUIPMENT_MODEL_CHANGES,
-                CloudParameters.HCP_EQUIPMENT_REGULATING_VALVE_PARTNER, CloudParameters.HCP_EQUIPMENT_REGULATING_VALVE_SUBSYSTEM_PRESSURE_DROP,
-                CloudParameters.HCP_EQUIPMENT_VOLUME_FLOW, CloudParameters.HCP_EQUIPMENT_PRESSURE_LOSS, CloudParameters.HCP_SYSTEM_PRESSURE_LOSS_IN_EQUIPMENT,
-                CloudParameters.HCP_EQUIPMENT_FLOW_REGULATOR_SETTING);
+            _Dictionary[EquipmentTypes.ET_HYDRAULICS_ACCESSORY] = _Dictionary[EquipmentTypes.ET_HYDRAULICS_REGULATING_VALVE];
 
             // Chillers and fan coils: a fan coil is a plain terminal of the hydronic calculation;
             // a chiller is recognised by its type only.
