@@ -300,10 +300,9 @@ namespace PrivoNo.EngineeringSystems
                     }
                     else
                     {
-                        // On an open end this compares against the neighbour's owner, so it
-                        // depends on connectedConnector not being null whenever the system has
-                        // base equipment.
-                        if (system.BaseEquipment != null && system.BaseEquipment.Id != connectedConnector.Owner.Id)
+                        // In a system with base equipment only the end at that equipment may be
+                        // free; an open end is an error.
+                        if (system.BaseEquipment != null && (connectedConnector == null || system.BaseEquipment.Id != connectedConnector.Owner.Id))
                         {
                             throw new KnownErrorException(
                                 string.Format(

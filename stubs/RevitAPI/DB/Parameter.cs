@@ -49,7 +49,18 @@ namespace Autodesk.Revit.DB
 
     public class Parameter : APIObject
     {
-        object _value;
+        object _stored;
+
+        /// <summary>Stand-in host helper: a value the host derives from the element (a curve's
+        /// length or size) is read and written through these instead of being stored.</summary>
+        internal Func<object> Reader;
+        internal Action<object> Writer;
+
+        object _value
+        {
+            get => Reader != null ? Reader() : _stored;
+            set { if (Writer != null) Writer(value); else _stored = value; }
+        }
 
         public Parameter(Element element, Definition definition, bool isReadOnly = false)
         {

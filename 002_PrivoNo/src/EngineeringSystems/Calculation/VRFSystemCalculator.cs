@@ -44,8 +44,9 @@ namespace PrivoNo.EngineeringSystems.Calculation
         {
             double distance = 0;
 
-            foreach (var unit in unitData)
+            foreach (var item in unitData)
             {
+                var unit = item;
                 // The refnet values are added to each unit only for the moment its distance is
                 // read. Reading GetDistance must stay between AddValues and SubstractValues.
                 unit.AddValues(
@@ -104,9 +105,11 @@ namespace PrivoNo.EngineeringSystems.Calculation
         public double GetFarthestDistance(List<TraverseData> unitData, TraverseData refnetData)
         {
             double distance = 0;
+            double farthest = 0;
 
-            foreach (var unit in unitData)
+            foreach (var item in unitData)
             {
+                var unit = item;
                 unit.AddValues(
                     refnetData.summaryLenght,
                     refnetData.innerTurnsCount,
@@ -114,10 +117,10 @@ namespace PrivoNo.EngineeringSystems.Calculation
                 );
 
                 if (distance == 0)
-                    distance = unit.summaryLenght;
+                    (distance, farthest) = (unit.summaryLenght, unit.GetDistance);
 
-                if (unit.GetDistance > distance)
-                    distance = unit.summaryLenght;
+                if (unit.GetDistance > farthest)
+                    (distance, farthest) = (unit.summaryLenght, unit.GetDistance);
 
                 unit.SubstractValues(
                     refnetData.summaryLenght,

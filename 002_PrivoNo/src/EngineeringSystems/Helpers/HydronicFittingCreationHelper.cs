@@ -4,6 +4,7 @@ using PrivoNo.EngineeringSystems.Calculation;
 using PrivoNo.EngineeringSystems.ElementHandlers;
 using PrivoNo.Library.Exceptions;
 using PrivoNo.Resources;
+using PrivoNo.Settings;
 using PrivoNo.Utils;
 
 namespace PrivoNo.EngineeringSystems.Helpers
@@ -246,7 +247,7 @@ namespace PrivoNo.EngineeringSystems.Helpers
                 Normals = new XYZ[size];
                 Origins = new XYZ[size];
                 Dimensions = new DimensionsStructure[size];
-                ElementIDs = new int[size];
+                ElementIDs = Enumerable.Repeat( Constants.ES_SOURCE_INDEX, size ).ToArray();
                 UnconnectedCount = 0;
             }
         }

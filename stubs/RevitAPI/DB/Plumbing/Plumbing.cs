@@ -29,7 +29,10 @@ namespace Autodesk.Revit.DB.Plumbing
 
     public class PipeType : MEPCurveType
     {
-        public PipeType(Document document) : base(document) { }
+        public PipeType(Document document) : base(document)
+        {
+            AddParameter(BuiltInParameter.PIPE_MATERIAL_PARAM, StorageType.ElementId);
+        }
     }
 
     public class FlexPipeType : MEPCurveType
@@ -61,6 +64,11 @@ namespace Autodesk.Revit.DB.Plumbing
             : base(document, Domain.DomainPiping, ConnectorProfileType.Round, start, end)
         {
             Category = document.Settings.Categories[BuiltInCategory.OST_PipeCurves];
+            if (get_Parameter(BuiltInParameter.CURVE_ELEM_LENGTH) == null)
+                AddParameter(BuiltInParameter.CURVE_ELEM_LENGTH, StorageType.Double, true).Reader = () => ((LocationCurve)Location).Curve.Length;
+            var diameter = AddParameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM, StorageType.Double);
+            diameter.Reader = () => Diameter;
+            diameter.Writer = value => Diameter = (double)value;
         }
 
         public PipeType PipeType
@@ -69,7 +77,24 @@ namespace Autodesk.Revit.DB.Plumbing
             set => ChangeTypeId(value.Id);
         }
 
-        public PipeSegment PipeSegment { get; set; }
+        /// <summary>The segment the type's routing preferences give for the pipe's size: the first
+        /// segment rule whose size range holds the diameter and whose segment lists that size.</summary>
+        public PipeSegment PipeSegment
+        {
+            get
+            {
+                var manager = PipeType?.RoutingPreferenceManager;
+                for (var i = 0; i < (manager?.GetNumberOfRules(RoutingPreferenceRuleGroupType.Segments) ?? 0); i++)
+                {
+                    var rule = manager.GetRule(RoutingPreferenceRuleGroupType.Segments, i);
+                    var range = (PrimarySizeCriterion)rule.GetCriterion(0);
+                    if (Document.GetElement(rule.MEPPartId) is PipeSegment segment && Diameter >= range.MinimumSize - 1e-9
+                        && Diameter <= range.MaximumSize + 1e-9 && segment.GetSizes().Any(s => Math.Abs(s.NominalDiameter - Diameter) < 1e-9))
+                        return segment;
+                }
+                return null;
+            }
+        }
 
         public static Pipe Create(Document document, ElementId systemTypeId, ElementId pipeTypeId, ElementId levelId, XYZ startPoint, XYZ endPoint)
         {
@@ -86,6 +111,8 @@ namespace Autodesk.Revit.DB.Plumbing
             : base(document, Domain.DomainPiping, ConnectorProfileType.Round, start, end)
         {
             Category = document.Settings.Categories[BuiltInCategory.OST_FlexPipeCurves];
+            if (get_Parameter(BuiltInParameter.CURVE_ELEM_LENGTH) == null)
+                AddParameter(BuiltInParameter.CURVE_ELEM_LENGTH, StorageType.Double, true).Reader = () => ((LocationCurve)Location).Curve.Length;
         }
 
         public FlexPipeType FlexPipeType => Document.GetElement(GetTypeId()) as FlexPipeType;
