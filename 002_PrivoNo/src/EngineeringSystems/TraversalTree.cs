@@ -9,12 +9,11 @@ namespace PrivoNo.EngineeringSystems
     /// <summary>
     /// Tree of a MEP system's elements: the root is the system's base equipment, else an element of
     /// the system with an open end; the children of a node are the owners of the connectors joined
-    /// to its connectors within the same system.
+    /// to its connectors within the same system. Elements are read through ElementFactory.
     /// </summary>
     public class TraversalTree
     {
         private MEPSystem _MEPSystem;
-        private ElementFactory _ElementFactory;
         private TreeNode _StartingTreeNode;
         private Document _RevitDocument;
 
@@ -24,7 +23,6 @@ namespace PrivoNo.EngineeringSystems
         public TraversalTree(MEPSystem mepSystem, ElementFactory elementFactory)
         {
             _MEPSystem = mepSystem;
-            _ElementFactory = elementFactory;
             _RevitDocument = mepSystem.Document;
         }
 

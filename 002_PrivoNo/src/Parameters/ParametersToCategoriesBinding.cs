@@ -139,6 +139,13 @@ namespace PrivoNo.Parameters
 			//Заправка фреоном систем VRF
 			ParameterUtils.BindSharedParameterToCategory(RuntimeSettings.Current.UIApp, new List<BuiltInCategory>() { BuiltInCategory.OST_PipingSystem },
 				CloudParametersDictionary.Instance[CloudParameters.HCP_VRF_SYSTEM_FREON_CHARGE]);
+			//Расчётные условия систем VRF, которые хранятся в сведениях о проекте
+			foreach(CloudParameters code in new[] { CloudParameters.HCP_VRF_SYSTEM_MODE_COOLING_DRY_BULB_INSIDE, CloudParameters.HCP_VRF_SYSTEM_MODE_COOLING_WET_BULB_INSIDE,
+				CloudParameters.HCP_VRF_SYSTEM_MODE_COOLING_DRY_BULB_OUTSIDE, CloudParameters.HCP_VRF_SYSTEM_COOLING_HUMIDITY, CloudParameters.HCP_VRF_SYSTEM_MODE_HEATING_DRY_BULB_INSIDE,
+				CloudParameters.HCP_VRF_SYSTEM_MODE_HEATING_DRY_BULB_OUTSIDE, CloudParameters.HCP_VRF_SYSTEM_MODE_HEATING_WET_BULB_OUTSIDE, CloudParameters.HCP_VRF_SYSTEM_HEATING_HUMIDITY }) {
+				ParameterUtils.BindSharedParameterToCategory(RuntimeSettings.Current.UIApp, new List<BuiltInCategory>() { BuiltInCategory.OST_ProjectInformation },
+					CloudParametersDictionary.Instance[code]);
+			}
 
 			// This progress text is shown after the VRF binding above has already run.
 			ProgressBar.Instance.SetText(Messages.AttachingParametersVRFSystems);

@@ -8,7 +8,7 @@ namespace PrivoNo.EngineeringSystems.Calculation
     public partial class EngineeringSystemCalculator
     {
         /// <summary>
-        /// ID of the created element
+        /// Identifier of the most recently created model element.
         /// </summary>
         public int LastCreatedElementId = 0;
 
