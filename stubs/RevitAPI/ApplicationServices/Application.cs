@@ -13,8 +13,6 @@ namespace Autodesk.Revit.ApplicationServices
     public class ControlledApplication
     {
         public string VersionBuild { get; set; } = "20240110_1515(x64)";
-        public string VersionNumber { get; set; } = "2025";
-        public string VersionName { get; set; } = "Autodesk Revit 2025";
         public LanguageType Language { get; set; } = LanguageType.English_USA;
     }
 
@@ -25,12 +23,6 @@ namespace Autodesk.Revit.ApplicationServices
         public Autodesk.Revit.Creation.Application Create { get; } = new Autodesk.Revit.Creation.Application();
 
         public Document OpenDocumentFile(string filename) => Document.Open(this, filename);
-
-        public Document NewFamilyDocument(string templateFileName)
-        {
-            var template = Document.Open(this, templateFileName);
-            return new Document(this, true, "Family1") { };
-        }
 
         /// <summary>
         /// Reads the file named in SharedParametersFilename (the host's shared-parameter text

@@ -10,6 +10,5 @@ namespace Autodesk.Revit.Creation
         public InstanceBinding NewInstanceBinding(CategorySet categories) => new InstanceBinding(categories);
         public TypeBinding NewTypeBinding(CategorySet categories) => new TypeBinding(categories);
         public Options NewGeometryOptions() => new Options();
-        public XYZ NewXYZ(double x, double y, double z) => new XYZ(x, y, z);
     }
 }

@@ -20,27 +20,11 @@ namespace Autodesk.Revit.DB
         public override bool PassesFilter(Element element) => (element.Category?.Id == _category) != _inverted;
     }
 
-    public class ElementClassFilter : ElementFilter
-    {
-        readonly Type _type;
-        public ElementClassFilter(Type type) { _type = type; }
-        public override bool PassesFilter(Element element) => _type.IsInstanceOfType(element);
-    }
-
     public class LogicalOrFilter : ElementFilter
     {
         readonly IList<ElementFilter> _filters;
-        public LogicalOrFilter(ElementFilter a, ElementFilter b) : this(new List<ElementFilter> { a, b }) { }
         public LogicalOrFilter(IList<ElementFilter> filters) { _filters = filters; }
         public override bool PassesFilter(Element element) => _filters.Any(f => f.PassesFilter(element));
-    }
-
-    public class LogicalAndFilter : ElementFilter
-    {
-        readonly IList<ElementFilter> _filters;
-        public LogicalAndFilter(ElementFilter a, ElementFilter b) : this(new List<ElementFilter> { a, b }) { }
-        public LogicalAndFilter(IList<ElementFilter> filters) { _filters = filters; }
-        public override bool PassesFilter(Element element) => _filters.All(f => f.PassesFilter(element));
     }
 
     public class FilteredElementCollector : IEnumerable<Element>
@@ -48,7 +32,6 @@ namespace Autodesk.Revit.DB
         IEnumerable<Element> _elements;
 
         public FilteredElementCollector(Document document) { _elements = document.Elements.ToList(); }
-        public FilteredElementCollector(Document document, ICollection<ElementId> ids) { _elements = ids.Select(document.GetElement).Where(e => e != null).ToList(); }
 
         FilteredElementCollector Where(Func<Element, bool> predicate)
         {
@@ -58,14 +41,10 @@ namespace Autodesk.Revit.DB
 
         public FilteredElementCollector OfClass(Type type) => Where(type.IsInstanceOfType);
         public FilteredElementCollector OfCategory(BuiltInCategory category) => Where(e => e.Category?.Id == new ElementId(category));
-        public FilteredElementCollector OfCategoryId(ElementId categoryId) => Where(e => e.Category?.Id == categoryId);
         public FilteredElementCollector WherePasses(ElementFilter filter) => Where(filter.PassesFilter);
         public FilteredElementCollector WhereElementIsNotElementType() => Where(e => e is not ElementType);
-        public FilteredElementCollector WhereElementIsElementType() => Where(e => e is ElementType);
         public IList<Element> ToElements() => _elements.ToList();
         public ICollection<ElementId> ToElementIds() => _elements.Select(e => e.Id).ToList();
-        public Element FirstElement() => _elements.FirstOrDefault();
-        public int GetElementCount() => _elements.Count();
         public IEnumerator<Element> GetEnumerator() => _elements.GetEnumerator();
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -76,6 +55,5 @@ namespace Autodesk.Revit.DB
         Document LinkDocument { get; }
         public Document GetLinkDocument() => LinkDocument;
         public Transform GetTotalTransform() => Transform.Identity;
-        public Transform GetTransform() => Transform.Identity;
     }
 }

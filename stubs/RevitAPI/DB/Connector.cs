@@ -8,30 +8,18 @@ namespace Autodesk.Revit.DB
     public enum FlowDirectionType { Bidirectional = 0, In = 1, Out = 2 }
     public enum Domain { DomainUndefined = 0, DomainHvac = 1, DomainElectrical = 2, DomainPiping = 3, DomainCableTrayConduit = 4 }
 
-    public interface IConnector
-    {
-        XYZ Origin { get; }
-        ConnectorSet AllRefs { get; }
-    }
-
     public interface IConnectorInfo
     {
-        bool IsPrimary { get; }
-        bool IsSecondary { get; }
     }
 
     public class MEPFamilyConnectorInfo : IConnectorInfo
     {
         readonly Dictionary<ElementId, ElementId> _associated = new();
-        public bool IsPrimary { get; set; }
-        public bool IsSecondary { get; set; }
         public ElementId GetAssociateFamilyParameterId(ElementId id) =>
             _associated.TryGetValue(id, out var v) ? v : ElementId.InvalidElementId;
-        /// <summary>Stand-in host helper: ties a connector parameter to a family parameter.</summary>
-        public void Associate(ElementId connectorParameterId, ElementId familyParameterId) => _associated[connectorParameterId] = familyParameterId;
     }
 
-    public class Connector : IConnector
+    public class Connector
     {
         readonly ConnectorSet _refs = new();
         static int _nextId;
@@ -64,11 +52,6 @@ namespace Autodesk.Revit.DB
         public double Radius { get; set; }
         public double Width { get; set; }
         public double Height { get; set; }
-        public double Flow { get; set; }
-        public double Angle { get; set; }
-        public string Description { get; set; } = string.Empty;
-        public double Coefficient { get; set; }
-        public double PressureDrop { get; set; }
         public MEPSystem MEPSystem { get; set; }
         public Plumbing.PipeSystemType PipeSystemType { get; set; }
         public Mechanical.DuctSystemType DuctSystemType { get; set; }
@@ -96,11 +79,9 @@ namespace Autodesk.Revit.DB
     {
         readonly List<Connector> _items = new();
         public int Size => _items.Count;
-        public bool IsEmpty => _items.Count == 0;
         public void Insert(Connector connector) => _items.Add(connector);
         public void Erase(Connector connector) => _items.Remove(connector);
         public bool Contains(Connector connector) => _items.Contains(connector);
-        public void Clear() => _items.Clear();
         public ConnectorSetIterator ForwardIterator() => new ConnectorSetIterator(_items);
         public IEnumerator<Connector> GetEnumerator() => _items.GetEnumerator();
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
@@ -113,7 +94,6 @@ namespace Autodesk.Revit.DB
         internal ConnectorSetIterator(List<Connector> items) { _items = items; }
         public bool MoveNext() => ++_index < _items.Count;
         public object Current => _items[_index];
-        public void Reset() => _index = -1;
     }
 
     public class ConnectorManager
@@ -121,16 +101,6 @@ namespace Autodesk.Revit.DB
         public ConnectorManager(Element owner) { Owner = owner; }
         public Element Owner { get; }
         public ConnectorSet Connectors { get; } = new ConnectorSet();
-        public ConnectorSet UnusedConnectors
-        {
-            get
-            {
-                var set = new ConnectorSet();
-                foreach (var c in Connectors)
-                    if (!c.IsConnected) set.Insert(c);
-                return set;
-            }
-        }
         public Connector Lookup(int index) => Connectors.FirstOrDefault(c => c.Id == index);
 
         /// <summary>Stand-in host helper: adds a connector to the owner.</summary>
@@ -146,6 +116,5 @@ namespace Autodesk.Revit.DB
     {
         public MEPModel(Element owner) { ConnectorManager = new ConnectorManager(owner); }
         public ConnectorManager ConnectorManager { get; }
-        public ElementSet GetElectricalSystems() => new ElementSet();
     }
 }

@@ -39,7 +39,6 @@ namespace Autodesk.Revit.DB
 
     public class DefinitionGroups : List<DefinitionGroup>
     {
-        public DefinitionGroup get_Item(string name) => this.FirstOrDefault(g => g.Name == name);
     }
 
     public class DefinitionGroup
@@ -51,6 +50,5 @@ namespace Autodesk.Revit.DB
 
     public class Definitions : List<Definition>
     {
-        public Definition get_Item(string name) => this.FirstOrDefault(d => d.Name == name);
     }
 }

@@ -32,7 +32,6 @@ namespace Autodesk.Revit.DB
         public DefinitionBindingMap ParameterBindings { get; }
         public ProjectInfo ProjectInformation { get; }
         public FamilyManager FamilyManager { get; }
-        public bool IsModifiable => Transaction.Open(this) != null;
 
         internal ElementId Register(Element element)
         {
@@ -61,8 +60,6 @@ namespace Autodesk.Revit.DB
             }
             return deleted;
         }
-
-        public ICollection<ElementId> Delete(ICollection<ElementId> ids) => ids.SelectMany(Delete).ToList();
 
         public void Regenerate() { }
 
@@ -101,8 +98,6 @@ namespace Autodesk.Revit.DB
             .ToDictionary(c => c, c => new Category(c, c.ToString().Replace("OST_", "")));
 
         public Category this[BuiltInCategory category] => _categories.TryGetValue(category, out var c) ? c : null;
-        public Category this[string name] => _categories.Values.FirstOrDefault(c => c.Name == name);
-        public int Size => _categories.Count;
         public IEnumerator<Category> GetEnumerator() => _categories.Values.GetEnumerator();
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -117,8 +112,6 @@ namespace Autodesk.Revit.DB
             return true;
         }
         public bool Contains(Category category) => _items.Any(c => c.Id == category.Id);
-        public int Size => _items.Count;
-        public bool IsEmpty => _items.Count == 0;
         public IEnumerator<Category> GetEnumerator() => _items.GetEnumerator();
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -147,14 +140,12 @@ namespace Autodesk.Revit.DB
 
         internal IEnumerable<(Definition, ElementBinding)> Entries => _map.Values.Select(v => (v.Definition, v.Binding));
 
-        public bool Insert(Definition key, Binding item) => Insert(key, item, GroupTypeId.Data);
         public bool Insert(Definition key, Binding item, ForgeTypeId group)
         {
             if (_map.ContainsKey(key.Name)) return false;
             _map[key.Name] = (key, (ElementBinding)item);
             return true;
         }
-        public bool ReInsert(Definition key, Binding item) => ReInsert(key, item, GroupTypeId.Data);
         public bool ReInsert(Definition key, Binding item, ForgeTypeId group)
         {
             _map[key.Name] = (key, (ElementBinding)item);
@@ -162,7 +153,5 @@ namespace Autodesk.Revit.DB
         }
         public bool Contains(Definition key) => key != null && _map.ContainsKey(key.Name);
         public bool Remove(Definition key) => _map.Remove(key.Name);
-        public Binding get_Item(Definition key) => _map.TryGetValue(key.Name, out var v) ? v.Binding : null;
-        public int Size => _map.Count;
     }
 }

@@ -15,9 +15,6 @@ namespace Autodesk.Revit.DB
         public ElementId Id { get; }
         public BuiltInCategory BuiltInCategory { get; }
         public string Name { get; }
-        public bool AllowsBoundParameters => true;
-
-        public static Category GetCategory(Document document, BuiltInCategory category) => document.Settings.Categories[category];
     }
 
     public partial class Element
@@ -73,9 +70,6 @@ namespace Autodesk.Revit.DB
         public Parameter get_Parameter(Definition definition) =>
             AllParameters().FirstOrDefault(p => p.Definition == definition
                 || (definition is ExternalDefinition e && p.Definition is ExternalDefinition o && o.GUID == e.GUID));
-
-        public Parameter get_Parameter(Guid guid) =>
-            AllParameters().FirstOrDefault(p => p.Definition is ExternalDefinition e && e.GUID == guid);
     }
 
     public class ElementType : Element
@@ -95,12 +89,6 @@ namespace Autodesk.Revit.DB
         {
             Point = Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin).OfPoint(Point);
             Rotation += angle;
-            return true;
-        }
-
-        public override bool Move(XYZ translation)
-        {
-            Point += translation;
             return true;
         }
     }

@@ -3,8 +3,5 @@ namespace Autodesk.Revit.DB
 {
     public class ElementSet : List<Element>
     {
-        public void Insert(Element element) => Add(element);
-        public int Size => Count;
-        public bool IsEmpty => Count == 0;
     }
 }

@@ -28,15 +28,6 @@ namespace Autodesk.Revit.DB
         public bool IsActive { get; private set; }
         public void Activate() => IsActive = true;
 
-        public virtual ElementType Duplicate(string name)
-        {
-            var copy = new FamilySymbol(Family, name);
-            foreach (var p in Parameters)
-                if (copy.get_Parameter(p.Definition) == null)
-                    Copy(p, copy.AddParameter(p.Definition, p.IsReadOnly));
-            return copy;
-        }
-
         internal static void Copy(Parameter from, Parameter to)
         {
             switch (from.StorageType)
@@ -91,11 +82,6 @@ namespace Autodesk.Revit.DB
         public MEPModel MEPModel { get; }
         public Element Host { get; set; }
         public ElementId LevelId { get; set; } = ElementId.InvalidElementId;
-        public Element SuperComponent { get; set; }
-        public bool HandFlipped { get; set; }
-        public bool FacingFlipped { get; set; }
-        public XYZ FacingOrientation => GetTransform().BasisY;
-        public XYZ HandOrientation => GetTransform().BasisX;
 
         public Transform GetTransform()
         {
@@ -106,7 +92,6 @@ namespace Autodesk.Revit.DB
         }
 
         public Transform GetTotalTransform() => GetTransform();
-        public ICollection<ElementId> GetSubComponentIds() => new List<ElementId>();
     }
 
     public class Level : Element
@@ -119,8 +104,6 @@ namespace Autodesk.Revit.DB
         }
 
         public double Elevation { get; set; }
-        public double ProjectElevation => Elevation;
-        public static Level Create(Document document, double elevation) => new Level(document, "Level", elevation);
     }
 
     public class Material : Element

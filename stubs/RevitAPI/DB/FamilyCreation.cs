@@ -49,7 +49,6 @@ namespace Autodesk.Revit.DB
 
         public CurveArrArray Profile { get; }
         public SketchPlane SketchPlane { get; }
-        public double ExtrusionStart { get; set; }
         public double ExtrusionEnd { get; set; }
     }
 
@@ -77,7 +76,6 @@ namespace Autodesk.Revit.DB
         public XYZ Origin { get; }
         public XYZ Direction { get; }
         public ElementId HostId { get; }
-        public Transform CoordinateSystem => new Connector(this, Domain, Shape, Origin, Direction).CoordinateSystem;
         public PipeSystemType PipeSystemType { get; private set; }
         public DuctSystemType DuctSystemType { get; private set; }
         public ConnectorElement LinkedConnector { get; private set; }
@@ -133,13 +131,6 @@ namespace Autodesk.Revit.DB
 
         public static void MoveElement(Document document, ElementId elementToMove, XYZ translation) =>
             Apply(document, elementToMove, Transform.CreateTranslation(translation));
-
-        public static void RotateElement(Document document, ElementId elementToRotate, Line axis, double angle)
-        {
-            Apply(document, elementToRotate, Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin));
-            if (document.GetElement(elementToRotate)?.Location is LocationPoint lp)
-                lp.Rotation += angle;
-        }
     }
 }
 

@@ -15,10 +15,7 @@ namespace Autodesk.Revit.DB
         public bool IsInstance { get; }
         public ElementId Id { get; }
         public StorageType StorageType => Definition.StorageType;
-        public bool IsShared => Definition is ExternalDefinition;
-        public Guid GUID => ((ExternalDefinition)Definition).GUID;
         public string Formula { get; internal set; }
-        public bool IsDeterminedByFormula => !string.IsNullOrEmpty(Formula);
     }
 
     public class FamilyType
@@ -26,23 +23,15 @@ namespace Autodesk.Revit.DB
         internal readonly Dictionary<ElementId, object> Values = new();
         internal FamilyType(string name) { Name = name; }
         public string Name { get; internal set; }
-        public bool HasValue(FamilyParameter p) => Values.ContainsKey(p.Id);
-        public double? AsDouble(FamilyParameter p) => Values.TryGetValue(p.Id, out var v) && v is double d ? d : null;
-        public int? AsInteger(FamilyParameter p) => Values.TryGetValue(p.Id, out var v) && v is int i ? i : null;
-        public string AsString(FamilyParameter p) => Values.TryGetValue(p.Id, out var v) ? v as string : null;
-        public ElementId AsElementId(FamilyParameter p) => Values.TryGetValue(p.Id, out var v) ? v as ElementId : null;
     }
 
     public class FamilyTypeSet : List<FamilyType>
     {
-        public int Size => Count;
-        public bool IsEmpty => Count == 0;
     }
 
     public class FamilyParameterSet : List<FamilyParameter>
     {
         public int Size => Count;
-        public bool IsEmpty => Count == 0;
     }
 
     public partial class FamilyManager
@@ -57,7 +46,6 @@ namespace Autodesk.Revit.DB
         public FamilyType CurrentType { get; set; }
         public FamilyTypeSet Types => _types;
         public FamilyParameterSet Parameters => _parameters;
-        public IList<FamilyParameter> GetParameters() => _parameters.ToList();
 
         public FamilyType NewType(string typeName)
         {
@@ -72,12 +60,6 @@ namespace Autodesk.Revit.DB
         }
 
         public void RenameCurrentType(string typeName) => CurrentType.Name = typeName;
-
-        public void DeleteCurrentType()
-        {
-            _types.Remove(CurrentType);
-            CurrentType = _types.FirstOrDefault();
-        }
 
         public FamilyParameter AddParameter(ExternalDefinition definition, ForgeTypeId groupTypeId, bool isInstance) =>
             Add(definition, isInstance);
@@ -94,13 +76,9 @@ namespace Autodesk.Revit.DB
             return parameter;
         }
 
-        public void RemoveParameter(FamilyParameter parameter) => _parameters.Remove(parameter);
-
         public FamilyParameter get_Parameter(string name) => _parameters.FirstOrDefault(p => p.Definition.Name == name);
         public FamilyParameter get_Parameter(Definition definition) => definition == null ? null : _parameters.FirstOrDefault(p =>
             p.Definition == definition || (definition is ExternalDefinition e && p.Definition is ExternalDefinition o && o.GUID == e.GUID));
-        public FamilyParameter get_Parameter(Guid guid) => _parameters.FirstOrDefault(p => p.Definition is ExternalDefinition e && e.GUID == guid);
-        public FamilyParameter get_Parameter(BuiltInParameter builtIn) => _parameters.FirstOrDefault(p => p.Definition is InternalDefinition d && d.BuiltInParameter == builtIn);
 
         FamilyType Current => CurrentType ?? throw new Autodesk.Revit.Exceptions.InvalidOperationException("The family has no current type.");
 
@@ -114,17 +92,12 @@ namespace Autodesk.Revit.DB
         public void Set(FamilyParameter parameter, double value) => Store(parameter, value, StorageType.Double);
         public void Set(FamilyParameter parameter, int value) => Store(parameter, value, StorageType.Integer);
         public void Set(FamilyParameter parameter, string value) => Store(parameter, value, StorageType.String);
-        public void Set(FamilyParameter parameter, ElementId value) => Store(parameter, value, StorageType.ElementId);
-        public void SetValueString(FamilyParameter parameter, string value) => Current.Values[parameter.Id] = value;
         public void SetFormula(FamilyParameter parameter, string formula) => parameter.Formula = formula;
-        public void MakeInstance(FamilyParameter parameter) { }
-        public void MakeType(FamilyParameter parameter) { }
     }
 
     public static class SpecTypeId
     {
         public static ForgeTypeId Number { get; } = new ForgeTypeId("autodesk.spec:NUMBER");
-        public static ForgeTypeId Length { get; } = new ForgeTypeId("autodesk.spec:LENGTH");
 
         public static class String
         {

@@ -26,7 +26,6 @@ namespace Autodesk.Revit.DB
             return new IntersectionResult(p, point.DistanceTo(p));
         }
         protected abstract XYZ ProjectPoint(XYZ point);
-        public double Distance(XYZ point) => point.DistanceTo(ProjectPoint(point));
     }
 
     public class Line : Curve
@@ -77,8 +76,6 @@ namespace Autodesk.Revit.DB
             _middle = middle;
         }
 
-        public static Arc Create(XYZ end0, XYZ end1, XYZ pointOnArc) => new Arc(end0, end1, pointOnArc);
-
         public static Arc Create(Plane plane, double radius, double startAngle, double endAngle)
         {
             XYZ At(double a) => plane.Origin + plane.XVec * (radius * Math.Cos(a)) + plane.YVec * (radius * Math.Sin(a));
@@ -98,17 +95,11 @@ namespace Autodesk.Revit.DB
     public class CurveArray : List<Curve>
     {
         public void Append(Curve curve) => Add(curve);
-        public int Size => Count;
-        public bool IsEmpty => Count == 0;
-        public Curve get_Item(int index) => this[index];
     }
 
     public class CurveArrArray : List<CurveArray>
     {
         public void Append(CurveArray array) => Add(array);
-        public int Size => Count;
-        public bool IsEmpty => Count == 0;
-        public CurveArray get_Item(int index) => this[index];
     }
 
     public class Plane : GeometryObject
@@ -142,7 +133,6 @@ namespace Autodesk.Revit.DB
     {
         SketchPlane(Document document, Plane plane) : base(document) { Plane = plane; }
         public Plane Plane { get; }
-        public Plane GetPlane() => Plane;
         public static SketchPlane Create(Document document, Plane plane) => new SketchPlane(document, plane);
     }
 
@@ -162,7 +152,6 @@ namespace Autodesk.Revit.DB
         public double Area { get; }
         public double Extent { get; }
         public Reference Reference { get; internal set; }
-        public XYZ ComputeNormal(UV point) => FaceNormal;
 
         /// <summary>The nearest point of the face, or null when the point does not project onto it.</summary>
         public IntersectionResult Project(XYZ point)
@@ -195,7 +184,6 @@ namespace Autodesk.Revit.DB
     public class FaceArray : List<Face>
     {
         public int Size => Count;
-        public Face get_Item(int index) => this[index];
     }
 
     /// <summary>A solid given by its planar faces and volume.</summary>
@@ -207,26 +195,8 @@ namespace Autodesk.Revit.DB
             Volume = volume;
         }
 
-        /// <summary>Stand-in host helper: an axis-aligned box.</summary>
-        public static Solid Box(XYZ min, XYZ max)
-        {
-            var c = (min + max) / 2;
-            var s = max - min;
-            double Half(double a, double b) => Math.Sqrt(a * a + b * b) / 2;
-            return new Solid(new Face[]
-            {
-                new PlanarFace(new XYZ(max.X, c.Y, c.Z), XYZ.BasisX, s.Y * s.Z, Half(s.Y, s.Z)),
-                new PlanarFace(new XYZ(min.X, c.Y, c.Z), -XYZ.BasisX, s.Y * s.Z, Half(s.Y, s.Z)),
-                new PlanarFace(new XYZ(c.X, max.Y, c.Z), XYZ.BasisY, s.X * s.Z, Half(s.X, s.Z)),
-                new PlanarFace(new XYZ(c.X, min.Y, c.Z), -XYZ.BasisY, s.X * s.Z, Half(s.X, s.Z)),
-                new PlanarFace(new XYZ(c.X, c.Y, max.Z), XYZ.BasisZ, s.X * s.Y, Half(s.X, s.Y)),
-                new PlanarFace(new XYZ(c.X, c.Y, min.Z), -XYZ.BasisZ, s.X * s.Y, Half(s.X, s.Y)),
-            }, s.X * s.Y * s.Z);
-        }
-
         public FaceArray Faces { get; } = new FaceArray();
         public double Volume { get; }
-        public double SurfaceArea => Faces.Sum(f => f.Area);
         internal Solid Transformed(Transform t) => new Solid(Faces.Select(f => f.Transformed(t)), Volume);
     }
 
@@ -234,7 +204,6 @@ namespace Autodesk.Revit.DB
     {
         readonly List<GeometryObject> _objects;
         public GeometryElement(IEnumerable<GeometryObject> objects) { _objects = objects.ToList(); }
-        public GeometryElement GetTransformed(Transform transform) => this;
         public IEnumerator<GeometryObject> GetEnumerator() => _objects.GetEnumerator();
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -242,14 +211,7 @@ namespace Autodesk.Revit.DB
     public class GeometryInstance : GeometryObject
     {
         readonly GeometryElement _symbolGeometry;
-        public GeometryInstance(GeometryElement symbolGeometry, Transform transform)
-        {
-            _symbolGeometry = symbolGeometry;
-            Transform = transform;
-        }
-        public Transform Transform { get; }
         public GeometryElement GetInstanceGeometry() => _symbolGeometry;
-        public GeometryElement GetSymbolGeometry() => _symbolGeometry;
     }
 
     public partial class Element

@@ -21,10 +21,7 @@ namespace Autodesk.Revit.DB
         }
 
         public FamilyInstance BaseEquipment { get; set; }
-        public Connector BaseEquipmentConnector { get; set; }
         public ConnectorManager ConnectorManager { get; }
-        public bool IsEmpty => _elements.Count == 0;
-        public bool IsValid => true;
 
         public ElementSet Elements
         {
@@ -46,12 +43,6 @@ namespace Autodesk.Revit.DB
                 c.MEPSystem = this;
         }
 
-        public void Add(ConnectorSet connectors)
-        {
-            foreach (var c in connectors)
-                AddElement(c.Owner, c);
-        }
-
         public void Remove(ConnectorSet connectors)
         {
             foreach (var c in connectors)
@@ -68,8 +59,6 @@ namespace Autodesk.Revit.DB
         public MEPSystemClassification SystemClassification { get; set; }
         public ElementId FluidType { get; set; } = ElementId.InvalidElementId;
         public double FluidTemperature { get; set; }
-        public ElementId MaterialId { get; set; } = ElementId.InvalidElementId;
-        public string Abbreviation { get; set; } = string.Empty;
     }
 
     public enum MEPSystemClassification
@@ -83,12 +72,6 @@ namespace Autodesk.Revit.DB
         protected MEPCurveType(Document document) : base(document) { }
         public double Roughness { get; set; }
         public RoutingPreferenceManager RoutingPreferenceManager { get; } = new RoutingPreferenceManager();
-        public FamilySymbol Elbow { get; set; }
-        public FamilySymbol Tee { get; set; }
-        public FamilySymbol Cross { get; set; }
-        public FamilySymbol Transition { get; set; }
-        public FamilySymbol Union { get; set; }
-        public FamilySymbol Takeoff { get; set; }
     }
 
     public abstract partial class MEPCurve : Element
@@ -106,7 +89,6 @@ namespace Autodesk.Revit.DB
         public ConnectorManager ConnectorManager { get; }
         public MEPSystem MEPSystem => ConnectorManager.Connectors.Select(c => c.MEPSystem).FirstOrDefault(s => s != null);
         public Level ReferenceLevel { get; set; }
-        public double LevelOffset { get; set; }
 
         Connector End(int i) => ConnectorManager.Connectors.ElementAt(i);
 
@@ -129,8 +111,6 @@ namespace Autodesk.Revit.DB
         }
 
         public virtual MEPCurveType MEPCurveType => Document.GetElement(GetTypeId()) as MEPCurveType;
-        public ElementId MEPSystemTypeId => MEPSystem?.GetTypeId() ?? ElementId.InvalidElementId;
-        public void SetSystemType(ElementId systemTypeId) { }
     }
 
     public class RoutingPreferenceRule
@@ -143,25 +123,18 @@ namespace Autodesk.Revit.DB
         public ElementId MEPPartId { get; }
         public string Description { get; }
         public PrimarySizeCriterion Criterion { get; set; } = PrimarySizeCriterion.All();
-        public int NumberOfCriteria => 1;
         public RoutingCriterionBase GetCriterion(int index) => Criterion;
-        public void AddCriterion(RoutingCriterionBase criterion) => Criterion = (PrimarySizeCriterion)criterion;
     }
 
     public enum RoutingPreferenceRuleGroupType { Undefined = -1, Segments = 0, Elbows, Junctions, Crosses, Transitions, Unions, MechanicalJoints, TransitionsRectangularToRound, TransitionsRectangularToOval, TransitionsOvalToRound, Caps }
 
-    public enum PreferredJunctionType { Tee = 0, Tap = 1 }
-
     public class RoutingPreferenceManager
     {
         readonly Dictionary<RoutingPreferenceRuleGroupType, List<RoutingPreferenceRule>> _rules = new();
-        public PreferredJunctionType PreferredJunctionType { get; set; }
         List<RoutingPreferenceRule> Group(RoutingPreferenceRuleGroupType g) => _rules.TryGetValue(g, out var l) ? l : _rules[g] = new();
         public int GetNumberOfRules(RoutingPreferenceRuleGroupType group) => Group(group).Count;
         public RoutingPreferenceRule GetRule(RoutingPreferenceRuleGroupType group, int index) => Group(group)[index];
         public void AddRule(RoutingPreferenceRuleGroupType group, RoutingPreferenceRule rule) => Group(group).Add(rule);
-        public void AddRule(RoutingPreferenceRuleGroupType group, RoutingPreferenceRule rule, int index) => Group(group).Insert(index, rule);
-        public void RemoveRule(RoutingPreferenceRuleGroupType group, int index) => Group(group).RemoveAt(index);
     }
 
     public abstract class RoutingCriterionBase { }
@@ -176,8 +149,6 @@ namespace Autodesk.Revit.DB
         public double MinimumSize { get; set; }
         public double MaximumSize { get; set; }
         public static PrimarySizeCriterion All() => new PrimarySizeCriterion(0, double.MaxValue);
-        public static PrimarySizeCriterion None() => new PrimarySizeCriterion(0, 0);
-        public bool IsEqual(PrimarySizeCriterion other) => other.MinimumSize == MinimumSize && other.MaximumSize == MaximumSize;
     }
 
     public class MEPSize
@@ -205,6 +176,5 @@ namespace Autodesk.Revit.DB
         public ElementId MaterialId { get; set; } = ElementId.InvalidElementId;
         public ICollection<MEPSize> GetSizes() => _sizes.ToList();
         public void AddSize(MEPSize size) => _sizes.Add(size);
-        public void RemoveSize(double nominalDiameter) => _sizes.RemoveAll(s => s.NominalDiameter == nominalDiameter);
     }
 }

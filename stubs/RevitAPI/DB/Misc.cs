@@ -64,7 +64,6 @@ namespace Autodesk.Revit.DB
         }
         public bool IsShared { get; }
         public XYZ Position { get; set; }
-        public XYZ SharedPosition => Position;
     }
 
     public class CurtainGrid { }
@@ -106,7 +105,6 @@ namespace Autodesk.Revit.DB
     {
         public IFCVersion FileVersion { get; set; }
         public ElementId FilterViewId { get; set; } = ElementId.InvalidElementId;
-        public bool ExportBaseQuantities { get; set; }
         public void AddOption(string name, string value) { }
     }
 
@@ -142,16 +140,13 @@ namespace Autodesk.Revit.DB
         public TransactionStatus Status { get; private set; } = TransactionStatus.Uninitialized;
         public TransactionStatus Start() => Status = TransactionStatus.Started;
         public TransactionStatus Assimilate() => Status = TransactionStatus.Committed;
-        public TransactionStatus Commit() => Status = TransactionStatus.Committed;
         public TransactionStatus RollBack() => Status = TransactionStatus.RolledBack;
-        public bool HasStarted() => Status == TransactionStatus.Started;
         public void Dispose() { if (Status == TransactionStatus.Started) RollBack(); }
     }
 
     public abstract partial class Location
     {
         public virtual bool Rotate(Line axis, double angle) => false;
-        public virtual bool Move(XYZ translation) => false;
     }
 
     public class DefinitionBindingMap : BindingMap { }

@@ -16,7 +16,6 @@ namespace Autodesk.Revit.DB
         public string Name { get; }
         public StorageType StorageType { get; }
         internal ForgeTypeId DataType { get; }
-        public ForgeTypeId GetDataType() => DataType;
     }
 
     public class InternalDefinition : Definition
@@ -80,17 +79,11 @@ namespace Autodesk.Revit.DB
         public Definition Definition { get; }
         public StorageType StorageType => Definition.StorageType;
         public bool HasValue { get; private set; }
-        public bool IsShared => Definition is ExternalDefinition;
-        public Guid GUID => Definition is ExternalDefinition e ? e.GUID : throw new InvalidOperationException("Not a shared parameter.");
-        public ElementId Id => Definition is InternalDefinition i && i.BuiltInParameter != BuiltInParameter.INVALID
-            ? new ElementId(i.BuiltInParameter)
-            : new ElementId(Math.Abs(Definition.Name.GetHashCode()));
 
         public double AsDouble() => _value is double d ? d : _value is int i ? i : 0;
         public int AsInteger() => _value is int i ? i : 0;
         public string AsString() => _value as string ?? (_value is ElementId || _value is null ? null : System.Convert.ToString(_value, System.Globalization.CultureInfo.InvariantCulture));
         public ElementId AsElementId() => _value as ElementId ?? ElementId.InvalidElementId;
-        public string AsValueString() => _value is ElementId id ? Element?.Document?.GetElement(id)?.Name : System.Convert.ToString(_value, System.Globalization.CultureInfo.InvariantCulture);
 
         bool Store(object value, StorageType type)
         {
@@ -107,16 +100,10 @@ namespace Autodesk.Revit.DB
         public bool Set(int value) => Store(value, StorageType.Integer);
         public bool Set(string value) => Store(value, StorageType.String);
         public bool Set(ElementId value) => Store(value, StorageType.ElementId);
-        public bool SetValueString(string value) => StorageType == StorageType.Double
-            ? double.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var d) && Set(d)
-            : Set(value);
     }
 
     public class ParameterSet : List<Parameter>
     {
-        public ParameterSet() { }
         public ParameterSet(IEnumerable<Parameter> parameters) : base(parameters) { }
-        public bool IsEmpty => Count == 0;
-        public int Size => Count;
     }
 }

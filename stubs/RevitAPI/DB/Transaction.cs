@@ -60,9 +60,6 @@ namespace Autodesk.Revit.DB
                 open._undo.Add(undo);
         }
 
-        public TransactionStatus GetStatus() => Status;
-        public bool HasStarted() => Status == TransactionStatus.Started;
-        public bool HasEnded() => Status == TransactionStatus.Committed || Status == TransactionStatus.RolledBack;
         public FailureHandlingOptions GetFailureHandlingOptions() => _options;
         public void SetFailureHandlingOptions(FailureHandlingOptions options) => _options = options;
 
@@ -80,7 +77,6 @@ namespace Autodesk.Revit.DB
         public TransactionStatus Status { get; private set; }
         public TransactionStatus Start() => Status = TransactionStatus.Started;
         public TransactionStatus Commit() => Status = TransactionStatus.Committed;
-        public TransactionStatus RollBack() => Status = TransactionStatus.RolledBack;
         public void Dispose() { }
     }
 
@@ -104,24 +100,13 @@ namespace Autodesk.Revit.DB
 
     public class FailureMessageAccessor
     {
-        public FailureMessageAccessor(FailureSeverity severity, string description)
-        {
-            Severity = severity;
-            Description = description;
-        }
         public FailureSeverity Severity { get; }
-        public string Description { get; }
-        public FailureSeverity GetSeverity() => Severity;
-        public string GetDescriptionText() => Description;
     }
 
     public class FailuresAccessor
     {
         readonly List<FailureMessageAccessor> _messages;
-        public FailuresAccessor(IEnumerable<FailureMessageAccessor> messages) { _messages = messages.ToList(); }
         public IList<FailureMessageAccessor> GetFailureMessages() => _messages;
-        public void DeleteWarning(FailureMessageAccessor message) => _messages.Remove(message);
         public void DeleteAllWarnings() => _messages.RemoveAll(m => m.Severity == FailureSeverity.Warning);
-        public void ResolveFailure(FailureMessageAccessor message) => _messages.Remove(message);
     }
 }

@@ -8,7 +8,6 @@ namespace Autodesk.Revit.DB
         public ForgeTypeId(string typeId) { TypeId = typeId ?? string.Empty; }
 
         public string TypeId { get; }
-        public bool Empty() => TypeId.Length == 0;
 
         public bool Equals(ForgeTypeId other) => other is not null && other.TypeId == TypeId;
         public override bool Equals(object obj) => Equals(obj as ForgeTypeId);
@@ -30,13 +29,9 @@ namespace Autodesk.Revit.DB
         }
 
         public static ForgeTypeId General { get; } = Unit("autodesk.unit.unit:general", 1);
-        public static ForgeTypeId Feet { get; } = Unit("autodesk.unit.unit:feet", 1);
         public static ForgeTypeId Meters { get; } = Unit("autodesk.unit.unit:meters", 1 / Ft);
         public static ForgeTypeId Millimeters { get; } = Unit("autodesk.unit.unit:millimeters", 1 / (Ft * 1000));
-        public static ForgeTypeId SquareMeters { get; } = Unit("autodesk.unit.unit:squareMeters", 1 / (Ft * Ft));
-        public static ForgeTypeId CubicMeters { get; } = Unit("autodesk.unit.unit:cubicMeters", 1 / (Ft * Ft * Ft));
         public static ForgeTypeId Celsius { get; } = Unit("autodesk.unit.unit:celsius", 1, 273.15);
-        public static ForgeTypeId Kelvin { get; } = Unit("autodesk.unit.unit:kelvin", 1);
         public static ForgeTypeId CubicMetersPerSecond { get; } = Unit("autodesk.unit.unit:cubicMetersPerSecond", 1 / (Ft * Ft * Ft));
         public static ForgeTypeId CubicMetersPerHour { get; } = Unit("autodesk.unit.unit:cubicMetersPerHour", 1 / (Ft * Ft * Ft) / 3600);
         public static ForgeTypeId MetersPerSecond { get; } = Unit("autodesk.unit.unit:metersPerSecond", 1 / Ft);
@@ -51,9 +46,7 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId KilogramsPerCubicMeter { get; } = Unit("autodesk.unit.unit:kilogramsPerCubicMeter", Ft * Ft * Ft);
         public static ForgeTypeId LitersPerSecondSquareMeter { get; } = Unit("autodesk.unit.unit:litersPerSecondSquareMeter", 0.001 / Ft);
         public static ForgeTypeId Volts { get; } = Unit("autodesk.unit.unit:volts", 1 / (Ft * Ft));
-        public static ForgeTypeId Degrees { get; } = Unit("autodesk.unit.unit:degrees", Math.PI / 180);
         public static ForgeTypeId DegreesMinutes { get; } = Unit("autodesk.unit.unit:degreesMinutes", Math.PI / 180);
-        public static ForgeTypeId Percentage { get; } = Unit("autodesk.unit.unit:percentage", 0.01);
     }
 
     public static class UnitUtils
@@ -77,8 +70,6 @@ namespace Autodesk.Revit.DB
 
         public static double Convert(double value, ForgeTypeId from, ForgeTypeId to) =>
             ConvertFromInternalUnits(ConvertToInternalUnits(value, from), to);
-
-        public static bool IsUnit(ForgeTypeId id) => id != null && UnitTypeId.Factors.ContainsKey(id.TypeId);
     }
 
     public static class GroupTypeId

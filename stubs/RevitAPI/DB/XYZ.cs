@@ -20,7 +20,6 @@ namespace Autodesk.Revit.DB
         public double X { get; }
         public double Y { get; }
         public double Z { get; }
-        public double this[int index] => index switch { 0 => X, 1 => Y, 2 => Z, _ => throw new ArgumentOutOfRangeException(nameof(index)) };
 
         public double GetLength() => Math.Sqrt(X * X + Y * Y + Z * Z);
         public XYZ Normalize()
@@ -37,14 +36,8 @@ namespace Autodesk.Revit.DB
         public XYZ Divide(double v) => new XYZ(X / v, Y / v, Z / v);
         public XYZ Negate() => new XYZ(-X, -Y, -Z);
         public bool IsZeroLength() => GetLength() < 1e-9;
-        public bool IsUnitLength() => Math.Abs(GetLength() - 1) < 1e-9;
         public bool IsAlmostEqualTo(XYZ o) => IsAlmostEqualTo(o, 1e-9);
         public bool IsAlmostEqualTo(XYZ o, double tolerance) => DistanceTo(o) <= tolerance;
-        public double AngleTo(XYZ o)
-        {
-            var d = GetLength() * o.GetLength();
-            return d == 0 ? 0 : Math.Acos(Math.Clamp(DotProduct(o) / d, -1, 1));
-        }
         public double AngleOnPlaneTo(XYZ right, XYZ normal)
         {
             var a = Math.Atan2(normal.DotProduct(CrossProduct(right)), DotProduct(right));
@@ -55,21 +48,7 @@ namespace Autodesk.Revit.DB
         public static XYZ operator -(XYZ a, XYZ b) => a.Subtract(b);
         public static XYZ operator -(XYZ a) => a.Negate();
         public static XYZ operator *(XYZ a, double v) => a.Multiply(v);
-        public static XYZ operator *(double v, XYZ a) => a.Multiply(v);
         public static XYZ operator /(XYZ a, double v) => a.Divide(v);
-
-        public override string ToString() => FormattableString.Invariant($"({X}, {Y}, {Z})");
-    }
-
-    public class UV
-    {
-        public UV(double u, double v)
-        {
-            U = u;
-            V = v;
-        }
-        public double U { get; }
-        public double V { get; }
     }
 
     public class Transform
@@ -77,19 +56,11 @@ namespace Autodesk.Revit.DB
         public static Transform Identity => new Transform();
 
         public Transform() { }
-        public Transform(Transform other)
-        {
-            Origin = other.Origin;
-            BasisX = other.BasisX;
-            BasisY = other.BasisY;
-            BasisZ = other.BasisZ;
-        }
 
         public XYZ Origin { get; set; } = XYZ.Zero;
         public XYZ BasisX { get; set; } = XYZ.BasisX;
         public XYZ BasisY { get; set; } = XYZ.BasisY;
         public XYZ BasisZ { get; set; } = XYZ.BasisZ;
-        public bool IsIdentity => Origin.IsZeroLength() && BasisX.IsAlmostEqualTo(XYZ.BasisX) && BasisY.IsAlmostEqualTo(XYZ.BasisY) && BasisZ.IsAlmostEqualTo(XYZ.BasisZ);
 
         public static Transform CreateTranslation(XYZ vector) => new Transform { Origin = vector };
 
@@ -107,14 +78,6 @@ namespace Autodesk.Revit.DB
         public XYZ OfVector(XYZ v) => BasisX * v.X + BasisY * v.Y + BasisZ * v.Z;
         public XYZ OfPoint(XYZ p) => Origin + OfVector(p);
 
-        public Transform Multiply(Transform right) => new Transform
-        {
-            Origin = OfPoint(right.Origin),
-            BasisX = OfVector(right.BasisX),
-            BasisY = OfVector(right.BasisY),
-            BasisZ = OfVector(right.BasisZ),
-        };
-
         public Transform Inverse
         {
             get
@@ -128,7 +91,5 @@ namespace Autodesk.Revit.DB
                 return t;
             }
         }
-
-        public static Transform operator *(Transform a, Transform b) => a.Multiply(b);
     }
 }

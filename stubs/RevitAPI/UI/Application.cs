@@ -75,7 +75,6 @@ namespace Autodesk.Revit.UI
             remove => UIApplication.Idling -= value;
         }
 
-        public IReadOnlyList<string> Tabs => _tabs;
         public IReadOnlyList<RibbonPanel> Panels => _panels;
 
         public void CreateRibbonTab(string tabName)
@@ -104,7 +103,6 @@ namespace Autodesk.Revit.UI
     {
         public ExternalCommandData(UIApplication application) { Application = application; }
         public UIApplication Application { get; }
-        public IDictionary<string, string> JournalData { get; } = new Dictionary<string, string>();
     }
 
     public interface IExternalApplication
@@ -128,6 +126,5 @@ namespace Autodesk.Revit.UI.Events
 {
     public class IdlingEventArgs : EventArgs
     {
-        public void SetRaiseWithoutDelay() { }
     }
 }

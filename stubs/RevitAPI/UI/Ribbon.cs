@@ -11,15 +11,11 @@ namespace Autodesk.Revit.UI
         public string Text { get; set; }
         public string ToolTip { get; set; }
         public string LongDescription { get; set; }
-        public ImageSource ToolTipImage { get; set; }
-        public ContextualHelp ContextualHelp { get; private set; }
-        public void SetContextualHelp(ContextualHelp help) => ContextualHelp = help;
     }
 
     public abstract class ButtonData : RibbonItemData
     {
         protected ButtonData(string name, string text) : base(name) { Text = text; }
-        public ImageSource Image { get; set; }
         public ImageSource LargeImage { get; set; }
     }
 
@@ -40,38 +36,17 @@ namespace Autodesk.Revit.UI
         public PulldownButtonData(string name, string text) : base(name, text) { }
     }
 
-    public enum ContextualHelpType { None, Url, ChmFile, ContextId }
-
-    public class ContextualHelp
-    {
-        public ContextualHelp(ContextualHelpType type, string value)
-        {
-            HelpType = type;
-            HelpPath = value;
-        }
-        public ContextualHelpType HelpType { get; }
-        public string HelpPath { get; }
-    }
-
     public class RibbonItem
     {
         internal RibbonItem(RibbonItemData data) { Data = data; }
         public RibbonItemData Data { get; }
         public string Name => Data.Name;
-        public string ItemText { get => Data.Text; set => Data.Text = value; }
-        public string ToolTip { get => Data.ToolTip; set => Data.ToolTip = value; }
-        public bool Enabled { get; set; } = true;
-        public bool Visible { get; set; } = true;
     }
 
     public class PushButton : RibbonItem
     {
         internal PushButton(PushButtonData data) : base(data) { }
         public string ClassName => ((PushButtonData)Data).ClassName;
-        public string AssemblyName => ((PushButtonData)Data).AssemblyName;
-        public string AvailabilityClassName { get => ((PushButtonData)Data).AvailabilityClassName; set => ((PushButtonData)Data).AvailabilityClassName = value; }
-        public ImageSource LargeImage { get => ((ButtonData)Data).LargeImage; set => ((ButtonData)Data).LargeImage = value; }
-        public ImageSource Image { get => ((ButtonData)Data).Image; set => ((ButtonData)Data).Image = value; }
     }
 
     public class PulldownButton : RibbonItem
@@ -102,9 +77,7 @@ namespace Autodesk.Revit.UI
 
         public string TabName { get; }
         public string Name { get; }
-        public string Title { get => Name; }
         public bool Visible { get; set; } = true;
-        public bool Enabled { get; set; } = true;
         public IList<RibbonItem> GetItems() => _items;
 
         public RibbonItem AddItem(RibbonItemData data)
@@ -118,7 +91,5 @@ namespace Autodesk.Revit.UI
             _items.Add(item);
             return item;
         }
-
-        public void AddSeparator() { }
     }
 }

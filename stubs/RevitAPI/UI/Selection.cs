@@ -9,7 +9,6 @@ namespace Autodesk.Revit.UI.Selection
     public interface ISelectionFilter
     {
         bool AllowElement(Element elem);
-        bool AllowReference(Reference reference, XYZ position);
     }
 
     public class Selection
@@ -30,8 +29,6 @@ namespace Autodesk.Revit.UI.Selection
         }
 
         public Reference PickObject(ObjectType objectType) => PickObject(objectType, null, string.Empty);
-        public Reference PickObject(ObjectType objectType, string statusPrompt) => PickObject(objectType, null, statusPrompt);
-        public Reference PickObject(ObjectType objectType, ISelectionFilter filter) => PickObject(objectType, filter, string.Empty);
 
         public Reference PickObject(ObjectType objectType, ISelectionFilter filter, string statusPrompt)
         {
@@ -52,6 +49,5 @@ namespace Autodesk.Revit.DB
     {
         public Reference(Element element) { ElementId = element.Id; }
         public ElementId ElementId { get; }
-        public XYZ GlobalPoint { get; set; }
     }
 }

@@ -19,15 +19,9 @@ namespace Autodesk.Revit.UI
         public string Title { get; set; }
         public string MainInstruction { get; set; }
         public string MainContent { get; set; }
-        public string ExpandedContent { get; set; }
         public string FooterText { get; set; }
-        public TaskDialogCommonButtons CommonButtons { get; set; }
-        public TaskDialogResult DefaultButton { get; set; }
-        public bool AllowCancellation { get; set; } = true;
 
         public TaskDialogResult Show() => Present(Title, MainInstruction + (string.IsNullOrEmpty(MainContent) ? "" : "\n" + MainContent));
-
-        public static TaskDialogResult Show(string title, string mainInstruction) => Present(title, mainInstruction);
 
         public static TaskDialogResult Show(string title, string mainInstruction, TaskDialogCommonButtons buttons) => Present(title, mainInstruction);
 

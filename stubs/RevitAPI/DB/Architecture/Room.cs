@@ -13,13 +13,9 @@ namespace Autodesk.Revit.DB
         }
 
         public Level Level { get; }
-        public ElementId LevelId => Level?.Id ?? ElementId.InvalidElementId;
         public double BaseOffset { get; set; }
         public XYZ Min { get; }
         public XYZ Max { get; }
-        public double Area => (Max.X - Min.X) * (Max.Y - Min.Y);
-        public double Volume => Area * (Max.Z - Min.Z);
-        public string Number { get; set; } = string.Empty;
 
         public bool IsPointInRoom(XYZ p) => p.X >= Min.X && p.X <= Max.X && p.Y >= Min.Y && p.Y <= Max.Y && p.Z >= Min.Z && p.Z <= Max.Z;
     }
@@ -27,8 +23,6 @@ namespace Autodesk.Revit.DB
     public partial class Document
     {
         public Architecture.Room GetRoomAtPoint(XYZ point) => Elements.OfType<Architecture.Room>().FirstOrDefault(r => r.IsPointInRoom(point));
-        public Architecture.Room GetRoomAtPoint(XYZ point, Phase phase) => GetRoomAtPoint(point);
-        public Mechanical.Space GetSpaceAtPoint(XYZ point) => Elements.OfType<Mechanical.Space>().FirstOrDefault(r => r.IsPointInSpace(point));
     }
 
     public class Phase : Element
@@ -56,7 +50,5 @@ namespace Autodesk.Revit.DB.Mechanical
         {
             Category = document.Settings.Categories[BuiltInCategory.OST_MEPSpaces];
         }
-
-        public bool IsPointInSpace(XYZ point) => IsPointInRoom(point);
     }
 }

@@ -7,7 +7,6 @@ namespace Autodesk.Revit.DB.Mechanical
     {
         public MechanicalSystem(Document document) : base(document) { }
         public DuctSystemType SystemType { get; set; }
-        public bool IsWellConnected => true;
         public ElementSet DuctNetwork => Elements;
 
         public static MechanicalSystem Create(Document document, ElementId systemTypeId, string name)
@@ -64,7 +63,6 @@ namespace Autodesk.Revit.DB.Mechanical
         }
 
         public FlexDuctType FlexDuctType => Document.GetElement(GetTypeId()) as FlexDuctType;
-        public IList<XYZ> Points => new List<XYZ> { ConnectorManager.Connectors.First().Origin, ConnectorManager.Connectors.Last().Origin };
     }
 
     public class DuctInsulation : InsulationLiningBase
@@ -104,7 +102,6 @@ namespace Autodesk.Revit.DB.Mechanical
         public static DuctSizeSettings GetDuctSizeSettings(Document document) =>
             _settings.TryGetValue(document, out var s) ? s : _settings[document] = new DuctSizeSettings();
 
-        public DuctSizes this[DuctShape shape] => _sizes[shape];
         public void AddSize(DuctShape shape, MEPSize size) => _sizes[shape].Add(size);
         public IEnumerator<KeyValuePair<DuctShape, DuctSizes>> GetEnumerator() => _sizes.GetEnumerator();
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();

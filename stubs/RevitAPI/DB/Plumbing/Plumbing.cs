@@ -116,25 +116,12 @@ namespace Autodesk.Revit.DB.Plumbing
         }
 
         public FlexPipeType FlexPipeType => Document.GetElement(GetTypeId()) as FlexPipeType;
-        public IList<XYZ> Points => new List<XYZ> { ConnectorManager.Connectors.First().Origin, ConnectorManager.Connectors.Last().Origin };
-    }
-
-    public class PipeInsulation : InsulationLiningBase
-    {
-        PipeInsulation(Document document, ElementId hostId, double thickness) : base(document, hostId, thickness) { }
-        public static PipeInsulation Create(Document document, ElementId pipeOrContentElementId, ElementId pipeInsulationTypeId, double thickness)
-        {
-            var insulation = new PipeInsulation(document, pipeOrContentElementId, thickness);
-            insulation.ChangeTypeId(pipeInsulationTypeId);
-            return insulation;
-        }
     }
 
     public class FluidType : ElementType, IEnumerable<FluidTemperature>
     {
         readonly Dictionary<double, FluidTemperature> _temperatures = new();
         public FluidType(Document document, string name) : base(document) { Name = name; }
-        public FluidTemperature GetTemperature(double temperature) => _temperatures.TryGetValue(temperature, out var t) ? t : null;
         public void AddTemperature(FluidTemperature temperature) => _temperatures[temperature.Temperature] = temperature;
         public IEnumerator<FluidTemperature> GetEnumerator() => _temperatures.Values.GetEnumerator();
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
