@@ -5,6 +5,11 @@ namespace CefSharp
 {
     public class JavascriptMessageReceivedEventArgs : EventArgs
     {
+        public JavascriptMessageReceivedEventArgs(object message)
+        {
+            Message = message;
+        }
+
         public object Message { get; }
     }
 }
