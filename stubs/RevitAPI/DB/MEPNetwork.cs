@@ -20,7 +20,7 @@ namespace Autodesk.Revit.DB
             }
         }
 
-        void Size(BuiltInParameter builtIn, Func<double> read, Action<double> write)
+        protected void Size(BuiltInParameter builtIn, Func<double> read, Action<double> write)
         {
             var parameter = AddParameter(builtIn, StorageType.Double);
             parameter.Reader = () => read();

@@ -64,11 +64,7 @@ namespace Autodesk.Revit.DB.Plumbing
             : base(document, Domain.DomainPiping, ConnectorProfileType.Round, start, end)
         {
             Category = document.Settings.Categories[BuiltInCategory.OST_PipeCurves];
-            if (get_Parameter(BuiltInParameter.CURVE_ELEM_LENGTH) == null)
-                AddParameter(BuiltInParameter.CURVE_ELEM_LENGTH, StorageType.Double, true).Reader = () => ((LocationCurve)Location).Curve.Length;
-            var diameter = AddParameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM, StorageType.Double);
-            diameter.Reader = () => Diameter;
-            diameter.Writer = value => Diameter = (double)value;
+            Size(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM, () => Diameter, v => Diameter = v);
         }
 
         public PipeType PipeType
@@ -111,8 +107,6 @@ namespace Autodesk.Revit.DB.Plumbing
             : base(document, Domain.DomainPiping, ConnectorProfileType.Round, start, end)
         {
             Category = document.Settings.Categories[BuiltInCategory.OST_FlexPipeCurves];
-            if (get_Parameter(BuiltInParameter.CURVE_ELEM_LENGTH) == null)
-                AddParameter(BuiltInParameter.CURVE_ELEM_LENGTH, StorageType.Double, true).Reader = () => ((LocationCurve)Location).Curve.Length;
         }
 
         public FlexPipeType FlexPipeType => Document.GetElement(GetTypeId()) as FlexPipeType;
