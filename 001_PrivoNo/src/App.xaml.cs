@@ -1,8 +1,10 @@
+using PrivoNo.CoreWCFCommonLib.WCFInterfaces;
 using Serilog;
 using Serilog.Events;
 using System;
 using System.Diagnostics;
 using System.ServiceModel;
+using System.ServiceModel.Channels;
 using System.Windows;
 using System.Windows.Interop;
 

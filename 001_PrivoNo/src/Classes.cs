@@ -5,6 +5,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using PrivoNo.CoreWCFCommonLib.WCFInterfaces;
 using System.ServiceModel;
+using System.ServiceModel.Channels;
 using Serilog;
 
 namespace PrivoNo

@@ -1,4 +1,5 @@
 using CefSharp;
+using PrivoNo.CoreWCFCommonLib.WCFInterfaces;
 
 namespace PrivoNo
 {

@@ -243,11 +243,15 @@ namespace PrivoNo.Tests
         }
 
         [Fact]
-        public void JoinOpenEndsWithNoPipesSelectedChangesNothing()
+        public void JoinOpenEndsWithNoPipesOrMoreThanTwoSelectedChangesNothing()
         {
-            Host.NewProject();
+            var doc = Host.NewProject();
             Assert.Equal(Result.Cancelled, Run(new Commands.Heating.Equipment.JoinOpenEndsCommand()));
             Assert.EndsWith(Resources.Messages.JoinOpenEnds_NoPipesSelected, TaskDialog.Shown.Last());
+
+            Host.UIApp.ActiveUIDocument.Selection.SetElementIds(new[] { 0, 1, 2 }.Select(y => new Pipe(doc, new XYZ(0, y, 0), new XYZ(10, y, 0)).Id).ToList());
+            Assert.Equal(Result.Cancelled, Run(new Commands.Heating.Equipment.JoinOpenEndsCommand()));
+            Assert.EndsWith(string.Format(Resources.Messages.JoinOpenEnds_MoreThanTwoPipes, 3), TaskDialog.Shown.Last());
         }
     }
 }

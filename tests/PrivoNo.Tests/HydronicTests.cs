@@ -105,10 +105,14 @@ namespace PrivoNo.Tests
                 new[] { (string)p1["MainEnd1"], (string)p1["MainEnd2"], (string)p1["TypeID"], (string)p1["SystemId"], (string)p1["Outputs"].Single()["ID"] });
             Assert.Equal(0.02, double.Parse((string)p1["Dimensions"]["d_nominal"]), 9);
             Assert.Equal(8, ((JArray)json["Lines"]).Count);
-            Assert.Equal("58", (string)json["LineTypes"].Single()["Series"].Single()["ThermalConductivity"]);
-            var sizes = json["LineTypes"].Single()["Series"].Single()["Sizes"];
+            JToken Series(Element type) => json["LineTypes"].Single(t => (string)t["ID"] == Id(type))["Series"].Single();
+            Assert.Equal("58", (string)Series(m.PipeType)["ThermalConductivity"]);
+            var sizes = Series(m.PipeType)["Sizes"];
             Assert.Equal(new[] { "1.2", "1.2", null }, sizes.Select(z => (string)z["maximalFluidVelocity"]));
             Assert.Equal(new[] { "150", "150", null }, sizes.Select(z => (string)z["maximalSpecificPressureDrop"]));
+            // The flex pipe's fixed sizes take the same row up to 20 mm only.
+            var flexSizes = Series(m.FlexPipeType)["Sizes"];
+            Assert.Equal(flexSizes.Select(z => double.Parse((string)z["d_nominal"]) <= 0.02 ? "1.2" : null), flexSizes.Select(z => (string)z["maximalFluidVelocity"]));
             Assert.Equal(new[] { Id(m.P1), Id(m.P2), Id(m.P4) }, ById(json["T_Branches"], m.Tee)["Ends"].Select(e => (string)e["C_ID"]));
             Assert.Equal(new[] { Id(m.P2), Id(m.P3) }, ById(json["CircularBends"], m.Elbow)["Ends"].Select(e => (string)e["C_ID"]));
             var unit = ById(json["TerminalHeatExchangers"], m.Unit1);

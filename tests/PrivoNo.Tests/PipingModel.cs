@@ -18,6 +18,7 @@ namespace PrivoNo.Tests
     {
         public readonly Document Doc = Host.NewProject();
         public readonly PipeType PipeType;
+        public readonly FlexPipeType FlexPipeType;
         public readonly PipeSegment Segment;
         public PipingSystem Supply, Return;
 
@@ -29,8 +30,9 @@ namespace PrivoNo.Tests
                 foreach (var code in codes)
                     (bindings.TryGetValue(code, out var list) ? list : bindings[code] = new()).Add(category);
             }
-            To(BuiltInCategory.OST_PipeCurves, new[] { HCP_EQUIPMENT_VOLUME_FLOW, HCP_EQUIPMENT_VELOCITY, HCP_EQUIPMENT_LINEAR_PRESSURE_LOSS, HCP_EQUIPMENT_FIXED_SIZE,
-                HCP_EQUIPMENT_PRESSURE_LOSS, HCP_SYSTEM_PRESSURE_LOSS_IN_EQUIPMENT, HCP_EQUIPMENT_TEMPERATURE, HCP_SPLIT_ELEMENT_BY_TAPS, HCP_EQUIPMENT_COOLING_POWER, HCP_EQUIPMENT_HEATING_POWER });
+            foreach (var curves in new[] { BuiltInCategory.OST_PipeCurves, BuiltInCategory.OST_FlexPipeCurves })
+                To(curves, new[] { HCP_EQUIPMENT_VOLUME_FLOW, HCP_EQUIPMENT_VELOCITY, HCP_EQUIPMENT_LINEAR_PRESSURE_LOSS, HCP_EQUIPMENT_FIXED_SIZE,
+                    HCP_EQUIPMENT_PRESSURE_LOSS, HCP_SYSTEM_PRESSURE_LOSS_IN_EQUIPMENT, HCP_EQUIPMENT_TEMPERATURE, HCP_SPLIT_ELEMENT_BY_TAPS, HCP_EQUIPMENT_COOLING_POWER, HCP_EQUIPMENT_HEATING_POWER });
             To(BuiltInCategory.OST_PipeFitting, new[] { HCP_EQUIPMENT_FIXED_SIZE, HCP_EQUIPMENT_PRESSURE_LOSS, HCP_SYSTEM_PRESSURE_LOSS_IN_EQUIPMENT, HCP_EQUIPMENT_TEMPERATURE });
             To(BuiltInCategory.OST_PipingSystem, new[] { HCP_SYSTEM_CALCULATION_ID, HCP_VRF_SYSTEM_FREON_CHARGE });
             To(BuiltInCategory.OST_ProjectInformation, new[] { HCP_HYDRAULIC_SYSTEM_CALCULATION_SETTINGS, HCP_VRF_SYSTEM_MODE_COOLING_DRY_BULB_INSIDE,
@@ -50,6 +52,7 @@ namespace PrivoNo.Tests
             Segment.Roughness = UnitUtils.ConvertToInternalUnits(0.2, UnitTypeId.Millimeters);
             PipeType = new PipeType(Doc) { Name = "Steel pipe" };
             PipeType.RoutingPreferenceManager.AddRule(RoutingPreferenceRuleGroupType.Segments, new RoutingPreferenceRule(Segment.Id, ""));
+            FlexPipeType = new FlexPipeType(Doc) { Name = "Flex pipe", Roughness = Segment.Roughness };
         }
 
         static MEPSize Size(double nominal, double inner, double outer) => new MEPSize(Mm(nominal), Mm(inner), Mm(outer), true, true);
@@ -116,9 +119,19 @@ namespace PrivoNo.Tests
         /// both ends, in the system given.</summary>
         public Pipe Pipe(PipingSystem system, Connector from, Connector to, double mm = 20) => Pipe(system, from, to.Origin, to, mm);
 
-        public Pipe Pipe(PipingSystem system, Connector from, XYZ end, Connector to = null, double mm = 20)
+        public Pipe Pipe(PipingSystem system, Connector from, XYZ end, Connector to = null, double mm = 20) =>
+            Join(system, Autodesk.Revit.DB.Plumbing.Pipe.Create(Doc, system.GetTypeId(), PipeType.Id, ElementId.InvalidElementId, from.Origin, end), from, to, mm);
+
+        /// <summary>A flex pipe of the model's flex type from one connector to another, as Pipe.</summary>
+        public FlexPipe Flex(PipingSystem system, Connector from, Connector to, double mm = 20)
         {
-            var pipe = Autodesk.Revit.DB.Plumbing.Pipe.Create(Doc, system.GetTypeId(), PipeType.Id, ElementId.InvalidElementId, from.Origin, end);
+            var pipe = new FlexPipe(Doc, from.Origin, to.Origin);
+            pipe.ChangeTypeId(FlexPipeType.Id);
+            return Join(system, pipe, from, to, mm);
+        }
+
+        T Join<T>(PipingSystem system, T pipe, Connector from, Connector to, double mm) where T : MEPCurve
+        {
             pipe.Diameter = Mm(mm);
             system.AddElement(pipe, pipe.ConnectorManager.Connectors.ToArray());
             Start(pipe).ConnectTo(from);
@@ -127,13 +140,14 @@ namespace PrivoNo.Tests
         }
 
         public FamilyInstance Boiler, Union, Tee, Elbow, Valve, Collector, Unit1, Unit2;
-        public Pipe P1, P2, P3, P4, P5, P6, P7, P8;
+        public Pipe P1, P2, P3, P4, P5, P6, P8;
+        public FlexPipe P7;
 
         /// <summary>
         /// Two-pipe system: boiler (or chiller) → union → P1 → tee; run P2 → elbow → P3 → unit 1;
-        /// branch P4 → regulating valve → P5 → unit 2; returns P6, P7 → collector branches 1, 2 →
-        /// P8 → boiler. Units are radiators (80/60 °C) or fan coils (7/12 °C). The user's pick (P1)
-        /// is queued.
+        /// branch P4 → regulating valve → P5 → unit 2; returns P6, P7 (a flex pipe) → collector
+        /// branches 1, 2 → P8 → boiler. Units are radiators (80/60 °C) or fan coils (7/12 °C). The
+        /// user's pick (P1) is queued.
         /// </summary>
         public static PipingModel Hydronic(bool fanCoils = false)
         {
@@ -164,7 +178,7 @@ namespace PrivoNo.Tests
             m.Collector = m.Place(BuiltInCategory.OST_PipeAccessory, P(6, -2), type: EquipmentTypes.ET_HEATING_COLLECTOR);
             var main = m.Port(m.Collector, r, P(5, -2, 1), XYZ.BasisZ);
             m.P6 = m.Pipe(r, m.Port(m.Unit1, r, P(21, 10), -XYZ.BasisY), m.Port(m.Collector, r, P(6, -2, -1), -XYZ.BasisZ));
-            m.P7 = m.Pipe(r, m.Port(m.Unit2, r, P(11, 10), -XYZ.BasisY), m.Port(m.Collector, r, P(7, -2, -1), -XYZ.BasisZ));
+            m.P7 = m.Flex(r, m.Port(m.Unit2, r, P(11, 10), -XYZ.BasisY), m.Port(m.Collector, r, P(7, -2, -1), -XYZ.BasisZ));
             m.P8 = m.Pipe(r, main, boilerIn);
 
             foreach (var unit in new[] { m.Unit1, m.Unit2 })
@@ -182,15 +196,16 @@ namespace PrivoNo.Tests
             return m;
         }
 
-        public FamilyInstance Outdoor, LiquidRefnet, GasRefnet;
+        public FamilyInstance Outdoor, LiquidRefnet, GasRefnet, Unit3;
 
         /// <summary>
         /// VRF system: outdoor unit → P1 (liquid, supply system) → refnet → P2, P3 → indoor units 1
         /// and 2; the gas lines (return system) the same way through a second refnet, P4 → P5, P6.
         /// Without refnets, indoor unit 1 hangs straight on the outdoor unit (P1 liquid, P2 gas).
+        /// With a second refnet pair, P3 and P6 end at a refnet that feeds indoor units 2 and 3.
         /// The user's pick (P1) is queued.
         /// </summary>
-        public static PipingModel Vrf(bool withRefnets = true)
+        public static PipingModel Vrf(bool withRefnets = true, bool secondRefnets = false)
         {
             var m = new PipingModel();
             m.Outdoor = m.Place(BuiltInCategory.OST_MechanicalEquipment, P(0, 0, 5), type: EquipmentTypes.ET_VRF_OUTDOOR_UNIT);
@@ -201,7 +216,8 @@ namespace PrivoNo.Tests
             var gas = m.Port(m.Outdoor, r, P(0, 1, 5), XYZ.BasisX);
             m.Unit1 = m.Place(BuiltInCategory.OST_MechanicalEquipment, P(20, 0, 2), type: EquipmentTypes.ET_VRF_INDOOR_UNIT);
             m.Unit2 = m.Place(BuiltInCategory.OST_MechanicalEquipment, P(10, 10, 3), type: EquipmentTypes.ET_VRF_INDOOR_UNIT);
-            foreach (var unit in new[] { m.Unit1, m.Unit2 })
+            m.Unit3 = secondRefnets ? m.Place(BuiltInCategory.OST_MechanicalEquipment, P(20, 5, 3), type: EquipmentTypes.ET_VRF_INDOOR_UNIT) : null;
+            foreach (var unit in new[] { m.Unit1, m.Unit2, m.Unit3 }.OfType<FamilyInstance>())
             {
                 Set(unit, HCP_EQUIPMENT_CALCULATION_DATA, "{ \"model\": \"IDU-28\" }");
                 Set(unit, HCP_EQUIPMENT_COOLING_POWER, 2.8, UnitTypeId.Kilowatts);
@@ -218,11 +234,22 @@ namespace PrivoNo.Tests
             m.LiquidRefnet = m.Place(BuiltInCategory.OST_PipeFitting, P(10, 0, 5), type: EquipmentTypes.ET_VRF_REFNET, typeNames: new[] { "Refnet", "KHRQ22M20T" });
             m.Port(m.LiquidRefnet, s, P(10, 0, 5), -XYZ.BasisX).ConnectTo(End(m.P1));
             m.P2 = m.Pipe(s, m.Port(m.LiquidRefnet, s, P(10, 0, 5), XYZ.BasisX), m.Port(m.Unit1, s, P(20, 0, 2), -XYZ.BasisX));
-            m.P3 = m.Pipe(s, m.Port(m.LiquidRefnet, s, P(10, 0, 5), XYZ.BasisY), m.Port(m.Unit2, s, P(10, 10, 3), -XYZ.BasisY));
+            // Unit 2's side of a refnet: the unit itself, or a refnet on to units 2 and 3.
+            Connector Unit2Side(PipingSystem system, double y)
+            {
+                if (!secondRefnets)
+                    return m.Port(m.Unit2, system, P(10 + y, 10, 3), -XYZ.BasisY);
+                var refnet = m.Place(BuiltInCategory.OST_PipeFitting, P(10, 5 + y, 5), type: EquipmentTypes.ET_VRF_REFNET, typeNames: new[] { "Refnet", "KHRQ22M20T" });
+                var inlet = m.Port(refnet, system, P(10, 5 + y, 5), -XYZ.BasisY);
+                m.Pipe(system, m.Port(refnet, system, P(10, 5 + y, 5), XYZ.BasisX), m.Port(m.Unit3, system, P(20, 5 + y, 3), -XYZ.BasisX));
+                m.Pipe(system, m.Port(refnet, system, P(10, 5 + y, 5), XYZ.BasisY), m.Port(m.Unit2, system, P(10 + y, 10, 3), -XYZ.BasisY));
+                return inlet;
+            }
+            m.P3 = m.Pipe(s, m.Port(m.LiquidRefnet, s, P(10, 0, 5), XYZ.BasisY), Unit2Side(s, 0));
             m.GasRefnet = m.Place(BuiltInCategory.OST_PipeFitting, P(10, 1, 5), type: EquipmentTypes.ET_VRF_REFNET, typeNames: new[] { "Refnet", "KHRQ22M20T" });
             m.P4 = m.Pipe(r, gas, m.Port(m.GasRefnet, r, P(10, 1, 5), -XYZ.BasisX));
             m.P5 = m.Pipe(r, m.Port(m.GasRefnet, r, P(10, 1, 5), XYZ.BasisX), m.Port(m.Unit1, r, P(20, 1, 2), -XYZ.BasisX));
-            m.P6 = m.Pipe(r, m.Port(m.GasRefnet, r, P(10, 1, 5), XYZ.BasisY), m.Port(m.Unit2, r, P(11, 10, 3), -XYZ.BasisY));
+            m.P6 = m.Pipe(r, m.Port(m.GasRefnet, r, P(10, 1, 5), XYZ.BasisY), Unit2Side(r, 1));
             return m;
         }
 

@@ -1,3 +1,4 @@
+using System.Reflection;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Newtonsoft.Json.Linq;
@@ -96,6 +97,14 @@ namespace PrivoNo.Tests
                 Assert.Equal("vrf-7", new CloudElement(s).GetParameter(HCP_SYSTEM_CALCULATION_ID).Value.AsText);
                 Assert.Equal(4.2, new CloudElement(s).GetParameter(HCP_VRF_SYSTEM_FREON_CHARGE).Value.AsDouble, 9);
             });
+
+            // With a second refnet pair, each gas pipe is sized (TraverseNode_WriteData, which names
+            // the ProgressBar) from the refnet or unit its liquid twin is sized from.
+            m = Vrf(secondRefnets: true);
+            system = new VrfSystemData(Host.UIApp);
+            system.GetSystemJSONDataSteps();
+            var pipeChild = (Dictionary<int, int>)typeof(VRFSystem).GetField("_PipeChild", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(system);
+            Assert.Equal(new[] { m.P2, m.P3 }.Select(p => pipeChild[p.Id.IntegerValue]), new[] { m.P5, m.P6 }.Select(p => pipeChild[p.Id.IntegerValue]));
         }
 
         [Fact]

@@ -549,8 +549,8 @@ namespace PrivoNo.DB
             // Connectors that lie past any matching intermediate fitting are collected here.
             // Building these sets can also delete that intermediate fitting, which changes the
             // middle-id lists.
-            originConnectors.UnionWith(GetMiddleElements(ref ID_1_Middle, ID_1_Duct));
-            originConnectors.UnionWith(GetMiddleElements(ref ID_2_Middle, ID_2_Duct));
+            originConnectors.UnionWith(GetMiddleElements(ref ID_1_Middle, ID_T_Branch));
+            originConnectors.UnionWith(GetMiddleElements(ref ID_2_Middle, ID_T_Branch));
             originConnectors.UnionWith(GetMiddleElements(ref ID_T_1_Middle, ID_T_Branch));
 
             MEPModel model = fitting.MEPModel;

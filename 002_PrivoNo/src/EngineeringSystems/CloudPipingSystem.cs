@@ -155,12 +155,12 @@ namespace PrivoNo.EngineeringSystems
                                             diameter,
                                             diameter);
                 segmentDimensions.Add(dimension, new Dictionary<string, DoubleConstraint>());
-                // Only rows for all types apply here; the first row whose diameter in mm is below
-                // this diameter wins, e.g. 0.02 m is compared as 20 mm.
+                // Only rows for all types apply here; the first row whose diameter in mm is at or
+                // above this diameter wins, e.g. 0.02 m is compared as 20 mm.
                 foreach (var setting in HydronicSettings
                     .Where(s => s.Key.PipeSegmentName == Labels.AllTypes || s.Key.PipeSegmentName == string.Empty))
                 {
-                    if (!setting.Key.Diameter.IsGreaterOrEqual(diameter * 1000, 1e-8))
+                    if (setting.Key.Diameter.IsGreaterOrEqual(diameter * 1000, 1e-8))
                     {
                         segmentDimensions[dimension] = setting.Value;
                         break;

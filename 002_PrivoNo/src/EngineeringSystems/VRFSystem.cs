@@ -343,6 +343,7 @@ namespace PrivoNo.EngineeringSystems
                     {
                         isFirstRefnetFound = true;
                         _FirstGasRefnetId = elementId;  //первый рефнет (Return)                     
+                        _RefsCounter++;
                     }
 
                     int pipeChildId = 0;

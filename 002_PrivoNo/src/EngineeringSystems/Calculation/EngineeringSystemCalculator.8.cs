@@ -8,7 +8,7 @@ namespace PrivoNo.EngineeringSystems.Calculation
     public partial class EngineeringSystemCalculator
     {
         /// <summary>
-        /// Identifier of the most recently created model element.
+        /// ID of the created element
         /// </summary>
         public int LastCreatedElementId = 0;
 

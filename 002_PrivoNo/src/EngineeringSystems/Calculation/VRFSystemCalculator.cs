@@ -44,9 +44,8 @@ namespace PrivoNo.EngineeringSystems.Calculation
         {
             double distance = 0;
 
-            foreach (var item in unitData)
+            foreach (var unit in unitData)
             {
-                var unit = item;
                 // The refnet values are added to each unit only for the moment its distance is
                 // read. Reading GetDistance must stay between AddValues and SubstractValues.
                 unit.AddValues(
@@ -107,9 +106,8 @@ namespace PrivoNo.EngineeringSystems.Calculation
             double distance = 0;
             double farthest = 0;
 
-            foreach (var item in unitData)
+            foreach (var unit in unitData)
             {
-                var unit = item;
                 unit.AddValues(
                     refnetData.summaryLenght,
                     refnetData.innerTurnsCount,

@@ -100,7 +100,7 @@ namespace PrivoNo.Interface.Commands.Heating.Equipment
             }
             if (selectedPipes.Count > 2)
             {
-                return Messages.JoinOpenEnds_MoreThanTwoPipes;
+                return string.Format(Messages.JoinOpenEnds_MoreThanTwoPipes, selectedPipes.Count);
             }
 
             Pipe firstPipe = selectedPipes[0];
