@@ -1,4 +1,3 @@
-using System;
 using System.Windows;
 
 namespace PrivoNo
@@ -10,15 +9,14 @@ namespace PrivoNo
             InitializeComponent();
             Browser.DownloadHandler = new DownloadHandler();
             Browser.JavascriptMessageReceived += HCPCallbackObject.Instance.OnBrowserJavascriptMessageReceived;
-            Browser.IsBrowserInitializedChanged += Browser_IsBrowserInitializedChanged;
-        }
-
-        private void Browser_IsBrowserInitializedChanged(object sender, EventArgs e)
-        {
-            if (Browser.IsBrowserInitialized)
+            // The real control raises this as a dependency-property change, the stand-in as a plain event: a lambda fits both.
+            Browser.IsBrowserInitializedChanged += (sender, e) =>
             {
-                Client.Instance.SendMessage("{\"event\":\"EVT_BROWSER_IS_READY\",\"data\":{}}");
-            }
+                if (Browser.IsBrowserInitialized)
+                {
+                    Client.Instance.SendMessage("{\"event\":\"EVT_BROWSER_IS_READY\",\"data\":{}}");
+                }
+            };
         }
     }
 }

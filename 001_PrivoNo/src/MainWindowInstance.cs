@@ -14,12 +14,20 @@ namespace PrivoNo
         {
             get
             {
+                if (_Instance == null)
+                {
+                    throw new Exception("MainWindowInstance is not initialized.");
+                }
                 return _Instance;
             }
         }
 
         public static void Initialize(MainWindow window)
         {
+            if (_Instance != null)
+            {
+                throw new Exception("MainWindowInstance already been initialized.");
+            }
             _Instance = new MainWindowInstance(window);
         }
 

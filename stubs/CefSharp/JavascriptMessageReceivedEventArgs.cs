@@ -5,11 +5,6 @@ namespace CefSharp
 {
     public class JavascriptMessageReceivedEventArgs : EventArgs
     {
-        public JavascriptMessageReceivedEventArgs(object message)
-        {
-            Message = message;
-        }
-
         public object Message { get; }
     }
 }

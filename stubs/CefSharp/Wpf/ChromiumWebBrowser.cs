@@ -1,6 +1,6 @@
 // Plain stand-in of the CefSharp embedded browser (a renderer, not rebuilt here): the WPF control.
 // It renders nothing: it becomes initialized when it is loaded into a window, Load records the address
-// and raises the loading events, ExecuteScriptAsync records the script, PostMessage raises what the page would post.
+// and raises the loading events, ExecuteScriptAsync records the script.
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -8,7 +8,7 @@ using System.Windows.Controls;
 
 namespace CefSharp.Wpf
 {
-    public class ChromiumWebBrowser : Control, IWebBrowser
+    public class ChromiumWebBrowser : Control
     {
         public ChromiumWebBrowser()
         {
@@ -39,11 +39,6 @@ namespace CefSharp.Wpf
         public void ExecuteScriptAsync(string script)
         {
             ExecutedScripts.Add(script);
-        }
-
-        public void PostMessage(object message)
-        {
-            JavascriptMessageReceived?.Invoke(this, new JavascriptMessageReceivedEventArgs(message));
         }
 
         private void OnLoaded(object sender, RoutedEventArgs e)
