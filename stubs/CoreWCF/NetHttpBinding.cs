@@ -15,10 +15,7 @@ namespace CoreWCF
     {
         public NetHttpBinding(BasicHttpSecurityMode securityMode)
         {
-            SecurityMode = securityMode;
         }
-
-        internal BasicHttpSecurityMode SecurityMode { get; }
 
         /// <summary>Largest message, in bytes, a session accepts; a larger one closes it.</summary>
         public long MaxReceivedMessageSize { get; set; } = 65536;

@@ -1,5 +1,6 @@
 // Small working replacement of CoreWCF, which is not served here: ServiceBehaviorAttribute and
-// InstanceContextMode, read by the dispatcher to decide how many service instances it creates.
+// InstanceContextMode as the add-in's service names them; the dispatcher makes one service
+// instance for each session, the one mode the service uses.
 
 namespace CoreWCF
 {
@@ -8,10 +9,6 @@ namespace CoreWCF
     {
         /// <summary>One instance for each client session (each WebSocket connection).</summary>
         PerSession,
-        /// <summary>A new instance for each call.</summary>
-        PerCall,
-        /// <summary>One instance for all clients.</summary>
-        Single,
     }
 
     [AttributeUsage(AttributeTargets.Class, Inherited = false)]

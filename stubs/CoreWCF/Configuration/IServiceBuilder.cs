@@ -11,8 +11,8 @@ namespace CoreWCF.Configuration
         IServiceBuilder AddService<TService>(Action<ServiceOptions> options) where TService : class;
 
         /// <summary>
-        /// Adds an endpoint of contract TContract to service TService at an address that is
-        /// absolute or relative to each of the service's base addresses.
+        /// Adds an endpoint of contract TContract to service TService at an address relative to
+        /// each of the service's base addresses.
         /// </summary>
         IServiceBuilder AddServiceEndpoint<TService, TContract>(Binding binding, string address);
     }

@@ -37,14 +37,6 @@ namespace CoreWCF.Configuration
             {
                 throw new ArgumentNullException(nameof(address));
             }
-            if (!(binding is NetHttpBinding))
-            {
-                throw new NotSupportedException("Only NetHttpBinding endpoints are supported.");
-            }
-            if (!typeof(TContract).IsAssignableFrom(typeof(TService)))
-            {
-                throw new ArgumentException(typeof(TService).FullName + " does not implement " + typeof(TContract).FullName + ".");
-            }
             var entry = FindService(typeof(TService));
             if (entry == null)
             {
@@ -65,20 +57,13 @@ namespace CoreWCF.Configuration
         internal ServiceEntry(Type serviceType)
         {
             ServiceType = serviceType;
-            var behavior = (ServiceBehaviorAttribute)Attribute.GetCustomAttribute(serviceType, typeof(ServiceBehaviorAttribute));
-            InstanceContextMode = behavior?.InstanceContextMode ?? InstanceContextMode.PerSession;
         }
 
         internal Type ServiceType { get; }
 
-        internal InstanceContextMode InstanceContextMode { get; }
-
         internal ServiceOptions Options { get; } = new ServiceOptions();
 
         internal List<EndpointEntry> Endpoints { get; } = new List<EndpointEntry>();
-
-        /// <summary>The instance of an InstanceContextMode.Single service, made on first use.</summary>
-        internal object SingleInstance { get; set; }
     }
 
     internal sealed class EndpointEntry
@@ -99,17 +84,9 @@ namespace CoreWCF.Configuration
 
         internal string Address { get; }
 
-        /// <summary>
-        /// The absolute addresses of the endpoint: the address itself when absolute, otherwise
-        /// the address under each base address.
-        /// </summary>
+        /// <summary>The absolute addresses of the endpoint: the address under each base address.</summary>
         internal IEnumerable<Uri> ResolveAddresses()
         {
-            if (Uri.TryCreate(Address, UriKind.Absolute, out var absolute) && (absolute.Scheme == Uri.UriSchemeHttp || absolute.Scheme == Uri.UriSchemeHttps))
-            {
-                yield return absolute;
-                yield break;
-            }
             foreach (var baseAddress in Service.Options.BaseAddresses)
             {
                 var text = baseAddress.AbsoluteUri;

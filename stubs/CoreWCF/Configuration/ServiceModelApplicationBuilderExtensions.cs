@@ -8,7 +8,6 @@ using Microsoft.AspNetCore.Hosting.Server.Features;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
-using Microsoft.Extensions.Logging;
 
 namespace CoreWCF.Configuration
 {
@@ -66,7 +65,6 @@ namespace CoreWCF.Configuration
             }
 
             var stopping = app.ApplicationServices.GetService<IHostApplicationLifetime>()?.ApplicationStopping ?? CancellationToken.None;
-            var logger = app.ApplicationServices.GetService<ILoggerFactory>()?.CreateLogger("CoreWCF");
             app.UseWebSockets();
             app.Use(async (HttpContext context, Func<Task> next) =>
             {
@@ -75,7 +73,7 @@ namespace CoreWCF.Configuration
                     await next();
                     return;
                 }
-                await ServiceSession.AcceptAsync(context, endpoint, app.ApplicationServices, logger, stopping);
+                await ServiceSession.AcceptAsync(context, endpoint, app.ApplicationServices, stopping);
             });
             return app;
         }

@@ -17,7 +17,6 @@ namespace CoreWCF.Configuration
                 throw new ArgumentNullException(nameof(services));
             }
             services.TryAddSingleton<ServiceBuilder>();
-            services.TryAddSingleton<IServiceBuilder>(provider => provider.GetRequiredService<ServiceBuilder>());
             return services;
         }
 

@@ -71,16 +71,13 @@ namespace CoreWCF.Dispatcher
 
         internal OperationDispatcher(SMD.OperationDescription operation)
         {
-            Name = operation.Name;
-            Method = operation.SyncMethod ?? operation.TaskMethod;
+            Method = operation.SyncMethod;
             IsOneWay = operation.IsOneWay;
             _Request = operation.Messages[0];
             _Reply = operation.Messages.Count > 1 ? operation.Messages[1] : null;
             Action = _Request.Action;
             ReplyAction = _Reply?.Action;
         }
-
-        internal string Name { get; }
 
         internal MethodInfo Method { get; }
 
@@ -133,15 +130,10 @@ namespace CoreWCF.Dispatcher
             return arguments;
         }
 
-        /// <summary>The reply to a request: the wrapped return value, related to the request.</summary>
-        internal SMC.Message CreateReply(SMC.MessageVersion version, SMC.Message request, object result)
+        /// <summary>The reply to a request: the empty wrapper of a void operation, related to the request.</summary>
+        internal SMC.Message CreateReply(SMC.MessageVersion version, SMC.Message request)
         {
-            var returnValue = _Reply.Body.ReturnValue;
             var values = new List<(SMD.MessagePartDescription, object)>();
-            if (returnValue != null && returnValue.Type != typeof(void))
-            {
-                values.Add((returnValue, result));
-            }
             var reply = SMC.Message.CreateMessage(version, ReplyAction, new WrappedBodyWriter(_Reply.Body.WrapperName, _Reply.Body.WrapperNamespace, values));
             reply.Headers.RelatesTo = request.Headers.MessageId;
             return reply;

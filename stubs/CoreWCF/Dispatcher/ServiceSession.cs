@@ -10,12 +10,10 @@
 using System.Collections.Concurrent;
 using System.Net;
 using System.Net.WebSockets;
-using System.Reflection;
 using System.Xml;
 using CoreWCF.Configuration;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.Logging;
 using SM = System.ServiceModel;
 using SMC = System.ServiceModel.Channels;
 
@@ -28,12 +26,13 @@ namespace CoreWCF.Dispatcher
         private const string BinarySessionContentType = "application/soap+msbinsession1";
         private const string BinaryTransferModeHeader = "microsoft-binary-transfer-mode";
         private const string FaultAction = "http://www.w3.org/2005/08/addressing/soap/fault";
+        // The reason a service without exception details in its faults gives for an operation that threw.
+        private const string InternalErrorReason = "The server was unable to process the request due to an internal error.";
         private static readonly TimeSpan SendTimeout = TimeSpan.FromMinutes(1);
 
         private readonly WebSocket _Socket;
         private readonly EndpointEntry _Endpoint;
         private readonly IServiceProvider _Services;
-        private readonly ILogger _Logger;
         private readonly SMC.MessageEncoder _Encoder;
         private readonly SMC.BufferManager _BufferManager;
         private readonly SemaphoreSlim _SendLock = new SemaphoreSlim(1, 1);
@@ -41,12 +40,11 @@ namespace CoreWCF.Dispatcher
         private object _Instance;
         private volatile bool _Closed;
 
-        private ServiceSession(WebSocket socket, EndpointEntry endpoint, IServiceProvider services, ILogger logger)
+        private ServiceSession(WebSocket socket, EndpointEntry endpoint, IServiceProvider services)
         {
             _Socket = socket;
             _Endpoint = endpoint;
             _Services = services;
-            _Logger = logger;
             var encoding = new SMC.BinaryMessageEncodingBindingElement();
             // The limits are the binding's message size; strings and arrays are not limited further.
             XmlDictionaryReaderQuotas.Max.CopyTo(encoding.ReaderQuotas);
@@ -54,7 +52,7 @@ namespace CoreWCF.Dispatcher
             _BufferManager = SMC.BufferManager.CreateBufferManager(0, int.MaxValue);
         }
 
-        internal static async Task AcceptAsync(HttpContext context, EndpointEntry endpoint, IServiceProvider services, ILogger logger, CancellationToken stopping)
+        internal static async Task AcceptAsync(HttpContext context, EndpointEntry endpoint, IServiceProvider services, CancellationToken stopping)
         {
             if (!context.WebSockets.IsWebSocketRequest || !context.WebSockets.WebSocketRequestedProtocols.Contains(SubProtocol, StringComparer.OrdinalIgnoreCase))
             {
@@ -73,7 +71,7 @@ namespace CoreWCF.Dispatcher
             var socket = await context.WebSockets.AcceptWebSocketAsync(SubProtocol).ConfigureAwait(false);
             using (var aborted = CancellationTokenSource.CreateLinkedTokenSource(context.RequestAborted, stopping))
             {
-                await new ServiceSession(socket, endpoint, services, logger).RunAsync(aborted.Token).ConfigureAwait(false);
+                await new ServiceSession(socket, endpoint, services).RunAsync(aborted.Token).ConfigureAwait(false);
             }
         }
 
@@ -125,18 +123,11 @@ namespace CoreWCF.Dispatcher
             {
                 // The client went away, the session idled past ReceiveTimeout or the host stops.
             }
-            catch (Exception ex)
-            {
-                _Logger?.LogError(ex, "CoreWCF session of {Contract} failed.", _Endpoint.Contract.ContractType.Name);
-            }
             finally
             {
                 _Closed = true;
                 await CloseAsync().ConfigureAwait(false);
-                if (_Endpoint.Service.InstanceContextMode == InstanceContextMode.PerSession)
-                {
-                    (_Instance as IDisposable)?.Dispose();
-                }
+                (_Instance as IDisposable)?.Dispose();
             }
         }
 
@@ -196,20 +187,12 @@ namespace CoreWCF.Dispatcher
             {
                 try
                 {
-                    var result = Invoke(operation, request);
-                    if (result is Task task)
-                    {
-                        await task.ConfigureAwait(false);
-                        var resultProperty = task.GetType().GetProperty("Result");
-                        result = task.GetType().IsGenericType ? resultProperty?.GetValue(task) : null;
-                    }
-                    reply = operation.IsOneWay ? null : operation.CreateReply(_Encoder.MessageVersion, request, result);
+                    Invoke(operation, request);
+                    reply = operation.IsOneWay ? null : operation.CreateReply(_Encoder.MessageVersion, request);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    var error = ex is TargetInvocationException && ex.InnerException != null ? ex.InnerException : ex;
-                    _Logger?.LogError(error, "CoreWCF operation {Operation} failed.", operation.Name);
-                    reply = operation.IsOneWay ? null : CreateFault(request, "InternalServiceFault", error.Message);
+                    reply = operation.IsOneWay ? null : CreateFault(request, "InternalServiceFault", InternalErrorReason);
                     keepSession = false;
                 }
             }
@@ -220,7 +203,7 @@ namespace CoreWCF.Dispatcher
             return keepSession;
         }
 
-        private object Invoke(OperationDispatcher operation, SMC.Message request)
+        private void Invoke(OperationDispatcher operation, SMC.Message request)
         {
             var arguments = operation.ReadArguments(request);
             var instance = GetInstance();
@@ -228,7 +211,7 @@ namespace CoreWCF.Dispatcher
             OperationContext.Current = new OperationContext(this);
             try
             {
-                return operation.Method.Invoke(instance, arguments);
+                operation.Method.Invoke(instance, arguments);
             }
             finally
             {
@@ -236,22 +219,10 @@ namespace CoreWCF.Dispatcher
             }
         }
 
-        /// <summary>The service instance for this call, as the service's InstanceContextMode says.</summary>
+        /// <summary>The session's service instance (InstanceContextMode.PerSession), made on its first call.</summary>
         private object GetInstance()
         {
-            var service = _Endpoint.Service;
-            switch (service.InstanceContextMode)
-            {
-                case InstanceContextMode.Single:
-                    lock (service)
-                    {
-                        return service.SingleInstance ??= ActivatorUtilities.GetServiceOrCreateInstance(_Services, service.ServiceType);
-                    }
-                case InstanceContextMode.PerCall:
-                    return ActivatorUtilities.CreateInstance(_Services, service.ServiceType);
-                default:
-                    return _Instance ??= ActivatorUtilities.CreateInstance(_Services, service.ServiceType);
-            }
+            return _Instance ??= ActivatorUtilities.CreateInstance(_Services, _Endpoint.Service.ServiceType);
         }
 
         private SMC.Message CreateFault(SMC.Message request, string subcode, string reason)
