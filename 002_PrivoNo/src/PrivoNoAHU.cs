@@ -40,7 +40,10 @@ namespace PrivoNo
         /// </summary>
         private const double BaseHeight = 100;
 
-        private readonly List<Extrusion> _sectionExtrusions = new List<Extrusion>();
+        /// <summary>
+        /// Thickness of the plate each connector sits on, in millimetres.
+        /// </summary>
+        private const double ConnectorPlateThickness = 10;
 
         private Document _familyDoc;
         private AHU _ahu;
@@ -120,7 +123,7 @@ namespace PrivoNo
 
         /// <summary>
         /// A box for each section, the base under the sections that want one, and a duct connector
-        /// for each connector on the section face it sits on.
+        /// for each connector, on a plate of its own centred on its position.
         /// </summary>
         private void CreateGeometry()
         {
@@ -128,7 +131,7 @@ namespace PrivoNo
             {
                 XYZ min = FromMillimeters(section.positionX, section.positionY, section.positionZ);
                 XYZ max = min + FromMillimeters(section.length, section.width, section.height);
-                _sectionExtrusions.Add(CreateBox(min, max));
+                CreateBox(min, max);
             }
 
             List<Section> baseSections = _sections.Where(s => !s.doNotDrawBase).ToList();
@@ -146,12 +149,14 @@ namespace PrivoNo
                 CreateBox(min, max);
             }
 
+            List<Extrusion> plates = _connectors.Select(CreateConnectorPlate).ToList();
+
             // Faces are read from the regenerated geometry.
             _familyDoc.Regenerate();
 
-            foreach (ConnectorSection connector in _connectors)
+            for (int i = 0; i < _connectors.Count; i++)
             {
-                CreateDuctConnector(connector);
+                CreateDuctConnector(_connectors[i], plates[i]);
             }
         }
 
@@ -160,12 +165,41 @@ namespace PrivoNo
         /// </summary>
         private Extrusion CreateBox(XYZ min, XYZ max)
         {
+            XYZ origin = new XYZ(min.X, (min.Y + max.Y) / 2, (min.Z + max.Z) / 2);
+            return CreateExtrusion(origin, XYZ.BasisX, max.Y - min.Y, max.Z - min.Z, max.X - min.X);
+        }
+
+        /// <summary>
+        /// The plate of the connector's width and height that lies inside the face the connector
+        /// sits on: its outer face is in that face, centred on the connector's position, the way
+        /// the joiner's extrusions are centred on the pipe ends.
+        /// </summary>
+        private Extrusion CreateConnectorPlate(ConnectorSection connector)
+        {
+            XYZ position = FromMillimeters(connector.positionX, connector.positionY, connector.positionZ);
+            XYZ normal = new XYZ(connector.normalX, connector.normalY, connector.normalZ).Normalize();
+            double thickness = UnitConversionUtils.FromMillimeters(ConnectorPlateThickness);
+
+            return CreateExtrusion(position - normal * thickness, normal,
+                UnitConversionUtils.FromMillimeters(connector.width), UnitConversionUtils.FromMillimeters(connector.height), thickness);
+        }
+
+        /// <summary>
+        /// Extrudes a width by height rectangle centred on the origin and square to the normal,
+        /// along the normal by the depth. The width runs along normal × Z (normal × X when the
+        /// normal is near vertical), the height square to the normal and the width.
+        /// </summary>
+        private Extrusion CreateExtrusion(XYZ origin, XYZ normal, double width, double height, double depth)
+        {
+            XYZ reference = Math.Abs(normal.Z) < 0.99 ? XYZ.BasisZ : XYZ.BasisX;
+            XYZ halfWidth = normal.CrossProduct(reference).Normalize() * (width / 2);
+            XYZ halfHeight = normal.CrossProduct(halfWidth).Normalize() * (height / 2);
             XYZ[] corners =
             {
-                new XYZ(min.X, min.Y, min.Z),
-                new XYZ(min.X, max.Y, min.Z),
-                new XYZ(min.X, max.Y, max.Z),
-                new XYZ(min.X, min.Y, max.Z),
+                origin - halfWidth - halfHeight,
+                origin + halfWidth - halfHeight,
+                origin + halfWidth + halfHeight,
+                origin - halfWidth + halfHeight,
             };
 
             CurveArray curveArray = new CurveArray();
@@ -177,25 +211,19 @@ namespace PrivoNo
             CurveArrArray profile = new CurveArrArray();
             profile.Append(curveArray);
 
-            Plane plane = Plane.CreateByNormalAndOrigin(XYZ.BasisX, (corners[0] + corners[2]) / 2);
+            Plane plane = Plane.CreateByNormalAndOrigin(normal, origin);
 
-            return _familyDoc.FamilyCreate.NewExtrusion(true, profile, SketchPlane.Create(_familyDoc, plane), max.X - min.X);
+            return _familyDoc.FamilyCreate.NewExtrusion(true, profile, SketchPlane.Create(_familyDoc, plane), depth);
         }
 
         /// <summary>
-        /// Places the connector on the section face through its position that faces its normal,
-        /// and gives it the connector's width and height.
+        /// Places the connector on the face of its plate through its position, and gives it the
+        /// connector's width and height.
         /// </summary>
-        private void CreateDuctConnector(ConnectorSection connector)
+        private void CreateDuctConnector(ConnectorSection connector, Extrusion plate)
         {
             XYZ position = FromMillimeters(connector.positionX, connector.positionY, connector.positionZ);
-            XYZ normal = new XYZ(connector.normalX, connector.normalY, connector.normalZ).Normalize();
-
-            PlanarFace face = _sectionExtrusions
-                .SelectMany(extrusion => ThreeDFaceUtils.GetFacesByPoint(extrusion, position, 0.001))
-                .OfType<PlanarFace>()
-                .OrderByDescending(f => f.FaceNormal.DotProduct(normal))
-                .First();
+            Face face = ThreeDFaceUtils.GetFacesByPoint(plate, position, 0.001)[0];
 
             ConnectorElement result = ConnectorElement.CreateDuctConnector(_familyDoc, GetDuctSystemType(connector.type),
                 ConnectorProfileType.Rectangular, face.Reference);
@@ -221,12 +249,13 @@ namespace PrivoNo
         }
 
         /// <summary>
-        /// A type named after the unit, carrying the unit's values as type parameters.
+        /// The template's type, renamed after the unit, carrying the unit's values as type
+        /// parameters.
         /// </summary>
         private void AddParameters()
         {
             FamilyManager familyManager = _familyDoc.FamilyManager;
-            familyManager.NewType(_ahu.name);
+            familyManager.RenameCurrentType(_ahu.name);
 
             AddParameter(familyManager, nameof(AHU.series), GroupTypeId.IdentityData, _ahu.series);
             AddParameter(familyManager, nameof(AHU.code), GroupTypeId.IdentityData, _ahu.code);

@@ -226,13 +226,16 @@ namespace PrivoNo.Tests
             Assert.Equal(Result.Cancelled, Run(new Commands.Repo.AirTerminal()));
             Assert.EndsWith(Resources.MainMenu.RepoPanel_Warning, TaskDialog.Shown.Last());
 
-            Document family = Host.UIApp.OpenAndActivateDocument(new Document(Host.UIApp.Application, true, "Grille")).Document;
-            using (var t = new Transaction(family, "type"))
+            Document Family(string name, string type)
             {
+                Document family = Host.UIApp.OpenAndActivateDocument(new Document(Host.UIApp.Application, true, name)).Document;
+                using var t = new Transaction(family, "type");
                 t.Start();
-                family.FamilyManager.NewType("600x300");
+                family.FamilyManager.NewType(type);
                 t.Commit();
+                return family;
             }
+            Document family = Family("Grille", "600x300");
             Assert.True(availability.IsCommandAvailable(Host.UIApp, null));
             Assert.Equal(Result.Succeeded, Run(new Commands.Repo.AirTerminal()));
             Assert.True(family.FamilyManager.Parameters.Size > 1);
@@ -240,6 +243,11 @@ namespace PrivoNo.Tests
 
             Assert.Equal(Result.Succeeded, Run(new Commands.Repo.Damper()));
             Assert.Equal("if (1 = 1, \"ET_VENTILATION_AIR_TERMINAL\", \"ET_VENTILATION_AIR_TERMINAL\")", family.FamilyManager.get_Parameter(Resources.Parameters.HCP_EQUIPMENT_TYPE).Formula);
+
+            // "Other" equipment carries the pressure loss UnknownElementHandler reads.
+            Document other = Family("Other", "Standard");
+            Assert.Equal(Result.Succeeded, Run(new Commands.Repo.Other()));
+            Assert.NotNull(other.FamilyManager.get_Parameter(Resources.Parameters.HCP_EQUIPMENT_PRESSURE_LOSS));
         }
 
         [Fact]

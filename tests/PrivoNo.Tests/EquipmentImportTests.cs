@@ -77,7 +77,7 @@ namespace PrivoNo.Tests
         }
 
         [Fact]
-        public void AhuImportBuildsAFamilyWithABoxPerSectionAConnectorPerConnectorAndTheUnitsParameters()
+        public void AhuImportBuildsAFamilyWithABoxPerSectionAConnectorAtEachConnectorsPositionAndOneTypeWithTheUnitsParameters()
         {
             EquipmentFiles.LayDownTemplate();
             Document doc = Host.NewProject();
@@ -86,21 +86,27 @@ namespace PrivoNo.Tests
                 'sections': [ { 'positionX': 0, 'length': 1000, 'width': 900, 'height': 800 },
                               { 'positionX': 1000, 'length': 1500, 'width': 900, 'height': 800 } ],
                 'connectors': [ { 'type': 'supply', 'positionY': 450, 'positionZ': 400, 'width': 500, 'height': 400, 'normalX': -1 },
-                                { 'type': 'exhaust', 'positionX': 2500, 'positionY': 450, 'positionZ': 400, 'width': 500, 'height': 400, 'normalX': 1 } ] }";
+                                { 'type': 'exhaust', 'positionX': 2500, 'positionY': 450, 'positionZ': 400, 'width': 500, 'height': 400, 'normalX': 1 },
+                                { 'type': 'supply', 'positionX': 500, 'positionY': 200, 'positionZ': 800, 'width': 200, 'height': 200, 'normalZ': 1 } ] }";
 
             new PrivoNoAHU().runPlugin(Host.UIApp, 7, ahu);
 
             var unit = Assert.Single(Instances(doc));
             Assert.Equal("AHU-1", unit.Symbol.Name);
-            Assert.Equal(2, new FilteredElementCollector(doc.EditFamily(unit.Symbol.Family)).OfClass(typeof(Extrusion)).Count());
+            Assert.Single(unit.Symbol.Family.GetFamilySymbolIds());
+            // A box per section and a plate under each connector.
+            Assert.Equal(2 + 3, new FilteredElementCollector(doc.EditFamily(unit.Symbol.Family)).OfClass(typeof(Extrusion)).Count());
             Assert.Equal("S", unit.Symbol.LookupParameter("series").AsString());
             Assert.Equal(3, unit.Symbol.LookupParameter("phase").AsInteger());
             Assert.Equal(5000, unit.Symbol.LookupParameter("supplyAirFlow").AsDouble());
             var connectors = unit.MEPModel.ConnectorManager.Connectors.ToList();
-            Assert.Equal(new[] { DuctSystemType.SupplyAir, DuctSystemType.ExhaustAir }, connectors.Select(c => c.DuctSystemType));
+            Assert.Equal(new[] { DuctSystemType.SupplyAir, DuctSystemType.ExhaustAir, DuctSystemType.SupplyAir }, connectors.Select(c => c.DuctSystemType));
             Assert.True(connectors[0].CoordinateSystem.BasisZ.IsAlmostEqualTo(-XYZ.BasisX));
             Assert.True(connectors[1].Origin.IsAlmostEqualTo(new XYZ(5, 5, 0) + new XYZ(2500, 450, 400) / 304.8));
             Assert.Equal(500 / 304.8, connectors[1].Width, 9);
+            // Off the centre of the face it sits on.
+            Assert.True(connectors[2].Origin.IsAlmostEqualTo(new XYZ(5, 5, 0) + new XYZ(500, 200, 800) / 304.8));
+            Assert.True(connectors[2].CoordinateSystem.BasisZ.IsAlmostEqualTo(XYZ.BasisZ));
         }
 
         static Pipe OpenEndedPipe(Document doc, double y, MEPSystemClassification classification)

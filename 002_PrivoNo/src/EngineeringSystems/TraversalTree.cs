@@ -1,4 +1,6 @@
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Mechanical;
+using Autodesk.Revit.DB.Plumbing;
 using System.Collections.Generic;
 using System.Linq;
 using PrivoNo.DB.EngineeringSystems;
@@ -9,13 +11,16 @@ namespace PrivoNo.EngineeringSystems
     /// <summary>
     /// Tree of a MEP system's elements: the root is the system's base equipment, else an element of
     /// the system with an open end; the children of a node are the owners of the connectors joined
-    /// to its connectors within the same system. Elements are read through ElementFactory.
+    /// to its connectors within the same system. Elements are read through ElementFactory. The
+    /// system's elements are its base equipment, its network (ducts, pipes, fittings, accessories)
+    /// and its Elements (terminals, equipment), gathered as the system wrappers gather them.
     /// </summary>
     public class TraversalTree
     {
         private MEPSystem _MEPSystem;
         private TreeNode _StartingTreeNode;
         private Document _RevitDocument;
+        private HashSet<ElementId> _SystemElementIds;
 
         public MEPSystem MEPSystem => _MEPSystem;
         public TreeNode StartingTreeNode => _StartingTreeNode;
@@ -31,6 +36,7 @@ namespace PrivoNo.EngineeringSystems
         /// </summary>
         public bool Traverse()
         {
+            _SystemElementIds = GetSystemElementIds();
             _StartingTreeNode = GetStartingElementNode();
             if (_StartingTreeNode == null)
             {
@@ -46,10 +52,22 @@ namespace PrivoNo.EngineeringSystems
             return ElementFactory.Factory(element, null).GetConnectors().Select(c => c.Connector);
         }
 
+        private HashSet<ElementId> GetSystemElementIds()
+        {
+            HashSet<ElementId> ids = new HashSet<ElementId>();
+            if (_MEPSystem.BaseEquipment != null)
+            {
+                ids.Add(_MEPSystem.BaseEquipment.Id);
+            }
+            ElementSet network = (_MEPSystem as MechanicalSystem)?.DuctNetwork ?? (_MEPSystem as PipingSystem)?.PipingNetwork ?? new ElementSet();
+            ids.UnionWith(network.Cast<Element>().Select(e => e.Id));
+            ids.UnionWith(_MEPSystem.Elements.Cast<Element>().Select(e => e.Id));
+            return ids;
+        }
+
         private bool IsInSystem(Element element)
         {
-            return element.Id == _MEPSystem.BaseEquipment?.Id
-                || _MEPSystem.Elements.Cast<Element>().Any(e => e.Id == element.Id);
+            return _SystemElementIds.Contains(element.Id);
         }
 
         private TreeNode GetStartingElementNode()
@@ -58,11 +76,11 @@ namespace PrivoNo.EngineeringSystems
             {
                 return new TreeNode(_RevitDocument, _MEPSystem.BaseEquipment.Id);
             }
-            foreach (Element element in _MEPSystem.Elements)
+            foreach (ElementId id in _SystemElementIds)
             {
-                if (GetConnectors(element).Any(c => EngineeringSystemUtils.GetConnectedConnector(c) == null))
+                if (GetConnectors(_RevitDocument.GetElement(id)).Any(c => EngineeringSystemUtils.GetConnectedConnector(c) == null))
                 {
-                    return new TreeNode(_RevitDocument, element.Id);
+                    return new TreeNode(_RevitDocument, id);
                 }
             }
             return null;

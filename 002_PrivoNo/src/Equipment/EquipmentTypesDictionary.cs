@@ -48,14 +48,17 @@ namespace PrivoNo.Equipment
 
             // Ventilation: air terminals and dampers are sent to the calculation and receive its
             // results; a smoke removal damper may stand either as a damper or as a terminal. Fans,
-            // wall dampers and other equipment are recognised by their type only.
+            // wall dampers and other equipment are sent as additional elements with their pressure
+            // loss, the one parameter read from them; other equipment in a hydronic system reaches
+            // UnknownElementHandler, which reads it without a guard.
             AddType(EquipmentTypes.ET_VENTILATION_AIR_TERMINAL,
                 CloudParameters.HCP_COMPANYID, CloudParameters.HCP_EQUIPMENT_MODEL, CloudParameters.HCP_EQUIPMENT_CALCULATION_DATA,
                 CloudParameters.HCP_EQUIPMENT_SERIES_WITH_FLOW_REGULATOR, CloudParameters.HCP_EQUIPMENT_SPECIFIC_SMOKEPROOF_RESISTANCE,
                 CloudParameters.HCP_EQUIPMENT_FIXED_SIZE, CloudParameters.HCP_DO_NOT_CHANGE_FAMILY_TYPE_WHEN_EQUIPMENT_MODEL_CHANGES,
                 CloudParameters.HCP_EQUIPMENT_VOLUME_FLOW, CloudParameters.HCP_EQUIPMENT_PRESSURE_LOSS, CloudParameters.HCP_SYSTEM_PRESSURE_LOSS_IN_EQUIPMENT,
                 CloudParameters.HCP_EQUIPMENT_FLOW_REGULATOR_SETTING);
-            AddType(EquipmentTypes.ET_VENTILATION_FAN);
+            AddType(EquipmentTypes.ET_VENTILATION_FAN,
+                CloudParameters.HCP_EQUIPMENT_PRESSURE_LOSS);
             AddType(EquipmentTypes.ET_VENTILATION_DAMPER,
                 CloudParameters.HCP_COMPANYID, CloudParameters.HCP_EQUIPMENT_SERIES, CloudParameters.HCP_EQUIPMENT_MODEL,
                 CloudParameters.HCP_EQUIPMENT_SPECIFIC_SMOKEPROOF_RESISTANCE,
@@ -68,8 +71,10 @@ namespace PrivoNo.Equipment
                 CloudParameters.HCP_EQUIPMENT_FIXED_SIZE, CloudParameters.HCP_DO_NOT_CHANGE_FAMILY_TYPE_WHEN_EQUIPMENT_MODEL_CHANGES,
                 CloudParameters.HCP_EQUIPMENT_VOLUME_FLOW, CloudParameters.HCP_EQUIPMENT_PRESSURE_LOSS, CloudParameters.HCP_SYSTEM_PRESSURE_LOSS_IN_EQUIPMENT,
                 CloudParameters.HCP_EQUIPMENT_FLOW_REGULATOR_SETTING);
-            AddType(EquipmentTypes.ET_VENTILATION_SMOKE_REMOVAL_WALL_DAMPER);
-            AddType(EquipmentTypes.ET_VENTILATION_NONE);
+            AddType(EquipmentTypes.ET_VENTILATION_SMOKE_REMOVAL_WALL_DAMPER,
+                CloudParameters.HCP_EQUIPMENT_PRESSURE_LOSS);
+            AddType(EquipmentTypes.ET_VENTILATION_NONE,
+                CloudParameters.HCP_EQUIPMENT_PRESSURE_LOSS);
 
             // Hydronics: regulating valves and other accessories go through the same valve
             // handling and receive the same results.
@@ -82,11 +87,13 @@ namespace PrivoNo.Equipment
             _Dictionary[EquipmentTypes.ET_HYDRAULICS_ACCESSORY] = _Dictionary[EquipmentTypes.ET_HYDRAULICS_REGULATING_VALVE];
 
             // Chillers and fan coils: a fan coil is a plain terminal of the hydronic calculation;
-            // a chiller is recognised by its type only.
+            // a chiller that is not the base equipment of its system is an additional element,
+            // whose pressure loss UnknownElementHandler reads.
             AddType(EquipmentTypes.ET_CHF_FANCOIL,
                 CloudParameters.HCP_EQUIPMENT_PRESSURE_LOSS, CloudParameters.HCP_EQUIPMENT_HEATING_POWER, CloudParameters.HCP_EQUIPMENT_COOLING_POWER,
                 CloudParameters.HCP_EQUIPMENT_VOLUME_FLOW, CloudParameters.HCP_INLET_COOLANT_TEMP, CloudParameters.HCP_OUTLET_COOLANT_TEMP);
-            AddType(EquipmentTypes.ET_CHF_CHILLER);
+            AddType(EquipmentTypes.ET_CHF_CHILLER,
+                CloudParameters.HCP_EQUIPMENT_PRESSURE_LOSS);
 
             // Heating: a heating terminal is a terminal of the hydronic calculation, possibly with
             // a flow regulator, and the subject of the radiators recalculation; a collector

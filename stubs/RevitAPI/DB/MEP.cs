@@ -1,5 +1,7 @@
 // Plain stand-in of the Revit API (a host program, not rebuilt here): MEP systems and curves.
-// A system knows its elements and base equipment; a curve has two end connectors.
+// A system knows its elements and base equipment: Elements gives its terminals and equipment, the
+// network (DuctNetwork, PipingNetwork) its curves, fittings and accessories; a curve has two end
+// connectors.
 namespace Autodesk.Revit.DB
 {
     public enum PartType
@@ -23,15 +25,22 @@ namespace Autodesk.Revit.DB
         public FamilyInstance BaseEquipment { get; set; }
         public ConnectorManager ConnectorManager { get; }
 
-        public ElementSet Elements
+        public ElementSet Elements => Set(e => !InNetwork(e));
+
+        /// <summary>The curves, fittings and accessories of the system.</summary>
+        protected ElementSet Network => Set(InNetwork);
+
+        internal bool Holds(Element element) => _elements.Contains(element);
+
+        ElementSet Set(Func<Element, bool> which)
         {
-            get
-            {
-                var set = new ElementSet();
-                set.AddRange(_elements);
-                return set;
-            }
+            var set = new ElementSet();
+            set.AddRange(_elements.Where(which));
+            return set;
         }
+
+        static bool InNetwork(Element element) => element is MEPCurve || element.Category?.BuiltInCategory is BuiltInCategory.OST_DuctFitting
+            or BuiltInCategory.OST_PipeFitting or BuiltInCategory.OST_DuctAccessory or BuiltInCategory.OST_PipeAccessory;
 
         /// <summary>Stand-in host helper: makes an element part of the system; its connectors of
         /// the system's domain join it.</summary>

@@ -58,7 +58,7 @@ namespace Autodesk.Revit.DB
             foreach (var connector in manager.Connectors)
                 foreach (var other in connector.AllRefs.ToList())
                     connector.DisconnectFrom(other);
-            foreach (var system in Elements.OfType<MEPSystem>().Where(s => s.Elements.Contains(element)))
+            foreach (var system in Elements.OfType<MEPSystem>().Where(s => s.Holds(element)))
                 system.Remove(manager.Connectors);
         }
     }

@@ -7,7 +7,7 @@ namespace Autodesk.Revit.DB.Mechanical
     {
         public MechanicalSystem(Document document) : base(document) { }
         public DuctSystemType SystemType { get; set; }
-        public ElementSet DuctNetwork => Elements;
+        public ElementSet DuctNetwork => Network;
 
         public static MechanicalSystem Create(Document document, ElementId systemTypeId, string name)
         {

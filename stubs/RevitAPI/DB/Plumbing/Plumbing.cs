@@ -11,7 +11,7 @@ namespace Autodesk.Revit.DB.Plumbing
     {
         public PipingSystem(Document document) : base(document) { }
         public PipeSystemType SystemType { get; set; }
-        public ElementSet PipingNetwork => Elements;
+        public ElementSet PipingNetwork => Network;
 
         public static PipingSystem Create(Document document, ElementId pipingSystemTypeId, string name)
         {
