@@ -54,5 +54,38 @@ namespace PrivoNo.Tests
             Assert.Equal(UnitUtils.ConvertToInternalUnits(120, UnitTypeId.Pascals), stored.AsDouble(), 9);
             Assert.Equal(120, new CloudElement(duct).GetParameter(CloudParameters.HCP_EQUIPMENT_PRESSURE_LOSS).Value.AsDouble, 9);
         }
+
+        [Fact]
+        public void ParameterMissingOnElementStaysMissingOnEveryLookup()
+        {
+            Document doc = Host.NewProject();
+            var element = new CloudElement(new Duct(doc, ConnectorProfileType.Round, XYZ.Zero, new XYZ(10, 0, 0)));
+
+            Assert.False(element.TryGetParameter(CloudParameters.HCP_EQUIPMENT_PRESSURE_LOSS, out _));
+            Assert.False(element.TryGetParameter(CloudParameters.HCP_EQUIPMENT_PRESSURE_LOSS, out _));
+            Assert.Throws<Library.Exceptions.ParameterNotFoundException>(() => element.GetParameter(CloudParameters.HCP_EQUIPMENT_PRESSURE_LOSS));
+        }
+
+        [Fact]
+        public void TypeFormulaParameterAddedToFamilyGetsItsValueWithAPoint()
+        {
+            Document family = new Document(Host.UIApp.Application, true, "Damper");
+            DictCloudParameter parameter = CloudParametersDictionary.Instance[CloudParameters.HCP_EQUIPMENT_SPECIFIC_SMOKEPROOF_RESISTANCE];
+            parameter.Set(0.35);
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            var comma = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            try
+            {
+                System.Globalization.CultureInfo.CurrentCulture = comma;
+                parameter.AttachParameterIfNotExist(family.FamilyManager);
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+
+            Assert.Equal("0.35", family.FamilyManager.get_Parameter(parameter.Definition).Formula);
+        }
     }
 }

@@ -147,10 +147,11 @@ namespace PrivoNo.DB
         /// <param name="parameterCode">Код облачного параметра</param>
         public DictCloudParameter AddParameter(CloudParameters parameterCode)
         {
-            // Stores the dictionary entry as returned by the shared dictionary and then connects
-            // it to this element, so the connect call acts on the stored object.
-            _Parameters[parameterCode] = CloudParametersDictionary.Instance[parameterCode];
-            _Parameters[parameterCode].ConnectToElement(_Element);
+            // Connects the entry returned by the shared dictionary to this element first and
+            // stores it only then, so a failed connect leaves no entry for the code.
+            DictCloudParameter parameter = CloudParametersDictionary.Instance[parameterCode];
+            parameter.ConnectToElement(_Element);
+            _Parameters[parameterCode] = parameter;
             return _Parameters[parameterCode];
         }
 

@@ -98,10 +98,13 @@ namespace PrivoNo.Parameters
 		#region Методы
 			public virtual object Clone ()
 			{
-				// The clone carries only name, type and formula flag; value, definition, code,
-				// group and attachments are not copied, and the instance flag is always reset to
-				// true.
-				return new CloudParameter(_Name, _ParameterType, _IsFormula, true);
+				// The clone carries name, type, formula and instance flags, definition, group and a
+				// copy of the value; code and attachments are not copied.
+				CloudParameter clone = new CloudParameter(_Name, _ParameterType, _IsFormula, _IsInstanceParam);
+				clone._Definition = _Definition;
+				clone._Group = _Group;
+				clone._Value.Set(_Value);
+				return clone;
 			}
 
 			public override string ToString ()
@@ -197,9 +200,9 @@ namespace PrivoNo.Parameters
 								break;
 
 							case CloudParameterValueTypes.DOUBLE:
-								// Uses the current culture, so with a comma decimal separator the
-								// formula text contains a comma.
-								formula = _Value.AsDouble.ToString();
+								// Formula text takes a point as the decimal separator whatever the
+								// current culture.
+								formula = _Value.AsDouble.ToString(System.Globalization.CultureInfo.InvariantCulture);
 								break;
 
 							case CloudParameterValueTypes.TEXT:
@@ -293,12 +296,14 @@ namespace PrivoNo.Parameters
 					} else {
 						// AddParameter reads from the active shared parameter file, so the cloud
 						// file is switched in for the call and the user's file restored
-						// afterwards; if AddParameter throws, the user file is not restored.
+						// afterwards, also when AddParameter throws.
 						CloudSharedParameters.Instance.SetCloudSPFFile();
 
-						familyParameter = familyManager.AddParameter(_Definition, _Group, _IsInstanceParam);
-
-						CloudSharedParameters.Instance.SetUserSPFFile();
+						try {
+							familyParameter = familyManager.AddParameter(_Definition, _Group, _IsInstanceParam);
+						} finally {
+							CloudSharedParameters.Instance.SetUserSPFFile();
+						}
 					}
 				}
 
@@ -307,8 +312,8 @@ namespace PrivoNo.Parameters
 
 			/// <summary>
 			/// Same lookup as AttachToFamilyManager but a missing definition throws. A newly added
-			/// parameter is not captured in familyParameter, so for a type parameter created here
-			/// the attach receives null and the value is not written.
+			/// parameter is captured in familyParameter, so a type parameter created here gets its
+			/// value written.
 			/// </summary>
 			public void AttachParameterIfNotExist(Autodesk.Revit.DB.FamilyManager familyManager)
 			{
@@ -328,9 +333,11 @@ namespace PrivoNo.Parameters
 					} else {
 						CloudSharedParameters.Instance.SetCloudSPFFile();
 
-						familyManager.AddParameter(_Definition, _Group, _IsInstanceParam);
-
-						CloudSharedParameters.Instance.SetUserSPFFile();
+						try {
+							familyParameter = familyManager.AddParameter(_Definition, _Group, _IsInstanceParam);
+						} finally {
+							CloudSharedParameters.Instance.SetUserSPFFile();
+						}
 					}
 				}
 
@@ -351,13 +358,13 @@ namespace PrivoNo.Parameters
 
 			public void AttachToParameter(Autodesk.Revit.DB.Parameter parameter)
 			{
-				// The parameter is stored before the formula check, so a failed attach still
-				// leaves _Parameter set and later Set calls write to it.
-				_Parameter = parameter;
-
+				// The parameter is stored after the formula check, so a failed attach leaves
+				// _Parameter unset and later Set calls do not write to it.
 				if(_IsFormula) {
 					throw new System.Exception("Can not attach formula parameter to element.");
 				}
+
+				_Parameter = parameter;
 
 				UpdateRevitParameter();
 			}
@@ -367,7 +374,8 @@ namespace PrivoNo.Parameters
 				Autodesk.Revit.DB.Parameter parameter = null;
 
 				// Instance parameters are read from the element itself, type parameters from its
-				// element type; an element with no type gives a null elementType here.
+				// element type; an element with no type gives a null elementType here, which ends
+				// in the not-found exception below.
 				if(_IsInstanceParam) {
 					if(_Definition != null) {
 						parameter = element.get_Parameter(_Definition);
@@ -382,11 +390,11 @@ namespace PrivoNo.Parameters
 						Autodesk.Revit.DB.ElementType elementType = element.Document.GetElement(typeId) as Autodesk.Revit.DB.ElementType;
 
 					if(_Definition != null) {
-						parameter = elementType.get_Parameter(_Definition);
+						parameter = elementType?.get_Parameter(_Definition);
 					}
 
 					if(parameter == null) {
-						parameter = elementType.LookupParameter(_Name);
+						parameter = elementType?.LookupParameter(_Name);
 					}
 				}
 

@@ -136,6 +136,8 @@ namespace PrivoNo.Parameters
 				CloudParametersDictionary.Instance[CloudParameters.HCP_EQUIPMENT_HEATING_POWER]);
 
 			//.....СИСТЕМЫ VRF.....//
+			ProgressBar.Instance.SetText(Messages.AttachingParametersVRFSystems);
+
 			//Заправка фреоном систем VRF
 			ParameterUtils.BindSharedParameterToCategory(RuntimeSettings.Current.UIApp, new List<BuiltInCategory>() { BuiltInCategory.OST_PipingSystem },
 				CloudParametersDictionary.Instance[CloudParameters.HCP_VRF_SYSTEM_FREON_CHARGE]);
@@ -146,9 +148,6 @@ namespace PrivoNo.Parameters
 				ParameterUtils.BindSharedParameterToCategory(RuntimeSettings.Current.UIApp, new List<BuiltInCategory>() { BuiltInCategory.OST_ProjectInformation },
 					CloudParametersDictionary.Instance[code]);
 			}
-
-			// This progress text is shown after the VRF binding above has already run.
-			ProgressBar.Instance.SetText(Messages.AttachingParametersVRFSystems);
 
 			//.....ГИДРАВЛИЧЕСКИЕ ГРАФЫ.....//
 			ParameterUtils.BindSharedParameterToCategory(RuntimeSettings.Current.UIApp, new List<BuiltInCategory>() { BuiltInCategory.OST_ProjectInformation },

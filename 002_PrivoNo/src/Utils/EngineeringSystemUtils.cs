@@ -102,9 +102,8 @@ namespace PrivoNo.Utils
 				{
 					throw new KnownErrorException("No material found.", "");
 				}
-				// The asset is resolved in the active document of the running application, not in
-				// the material's own document.
-				PropertySetElement obj = RuntimeSettings.Current.UIApp.ActiveUIDocument.Document.GetElement(material.ThermalAssetId) as PropertySetElement;
+				// The asset is resolved in the material's own document.
+				PropertySetElement obj = material.Document.GetElement(material.ThermalAssetId) as PropertySetElement;
 				if (obj == null)
 				{
 					throw new KnownErrorException("No thermal asset given for material.", "");

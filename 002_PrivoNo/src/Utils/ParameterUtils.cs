@@ -239,11 +239,10 @@ namespace PrivoNo.Utils
 			{
 				return false;
 			}
-			AssociateFamilyParameter(familyManager, familyParamName, parameter);
-			return true;
+			return AssociateFamilyParameter(familyManager, familyParamName, parameter);
 		}
 
-		public static void AssociateFamilyParameter(FamilyManager familyManager, string familyParamName, Parameter elementParam)
+		public static bool AssociateFamilyParameter(FamilyManager familyManager, string familyParamName, Parameter elementParam)
 		{
 			FamilyParameter familyParameter = null;
 			try
@@ -261,8 +260,11 @@ namespace PrivoNo.Utils
 				}
 				catch
 				{
+					return false;
 				}
+				return true;
 			}
+			return false;
 		}
 
 		/// <summary>
@@ -302,9 +304,9 @@ namespace PrivoNo.Utils
 				{
 					if (skipIfExist)
 					{
-						// break rather than continue: the first name that is already bound stops
-						// the loop, so any names after it are left unbound.
-						break;
+						// continue rather than break: a name that is already bound is skipped,
+						// and the names after it are still bound.
+						continue;
 					}
 					// ReInsert updates the binding of a definition that is already bound,
 					// replacing its categories with the given set.
