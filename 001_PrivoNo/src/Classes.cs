@@ -56,6 +56,7 @@ namespace PrivoNo
             catch (Exception ex)
             {
                 Log.Debug("Couldn't create connection. " + ex.Message + " , "+ex.StackTrace);
+                throw;
             }
         }
 

@@ -48,6 +48,33 @@ namespace PrivoNo.Tests
         }
 
         [Fact]
+        public void MessageArrivingWhileAHandlerRunsIsHandledOnTheNextIdling()
+        {
+            _ = Host.UIApp;
+            IClient connected = Service.ServiceImplementation.Callback;
+            Service.ServiceImplementation.Callback = new PageClosingOnNavigation();
+            try
+            {
+                OpenBrowser("http://localhost/portal?type=pump");
+                CloudService.EventHandler.Instance.Handle(BrowserIsReady);
+                Host.UIApp.RaiseIdling();
+                OpenBrowser("http://localhost/portal?type=fan");
+                Host.UIApp.RaiseIdling();
+                Assert.Equal("URL is wrong.", Assert.Throws<Exception>(() => Browser.Instance.NavigateBrowser()).Message);
+            }
+            finally
+            {
+                Service.ServiceImplementation.Callback = connected;
+            }
+        }
+
+        /// <summary>A page that posts its close message as the navigation reaches it, before the ready handler returns.</summary>
+        sealed class PageClosingOnNavigation : IClient
+        {
+            public void SendCallbackMessage(string message) => CloudService.EventHandler.Instance.Handle(CloseBrowser);
+        }
+
+        [Fact]
         public void UnknownEventNameFailsFromEnumParseOrTheHandlerLookup()
         {
             using var browser = new BrowserSide();

@@ -170,6 +170,15 @@ namespace PrivoNo.Tests
         }
 
         [Fact]
+        public void FormPostSendsValuesWithAmpersandsIntact()
+        {
+            var url = RuntimeSettings.Current.ServiceURL;
+            url.Path = "esc/calculator/create";
+            dynamic result = JObject.Parse(HTTPUtils.POST(url.Uri, new Dictionary<string, string> { { "system_data", "{\"name\":\"Supply & exhaust\"}" } }));
+            Assert.True((bool)result.success);
+        }
+
+        [Fact]
         public void ReportListsEachCalculatedSystemOnceAndRefusesAProjectWithNone()
         {
             Document project = Host.NewProject();

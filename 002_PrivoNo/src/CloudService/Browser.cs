@@ -105,12 +105,13 @@ namespace PrivoNo.CloudService
 
         private void CloseProcess()
         {
-            // Shutdown is only requested while the process is still running; the reference and
-            // pending URL are cleared either way.
+            // Shutdown is only requested while the process is still running; the process handle is
+            // released and the reference and pending URL are cleared either way.
             if (_Process != null && !_Process.HasExited)
             {
                 Service.Instance.SendMessage(CreateEventData("EVT_SHUTDOWN", null).ToString());
             }
+            _Process?.Dispose();
             _Process = null;
             _CurrentURLToOpen = null;
         }

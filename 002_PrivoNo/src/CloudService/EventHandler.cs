@@ -45,19 +45,27 @@ namespace PrivoNo.CloudService
         private bool _EventOccured;
         private Type _EventHandlerType;
         private dynamic _EventData;
+        private readonly object _Lock = new object();
         /// <summary>
         /// Runs the pending handler on the idling callback. A new instance is created for each
-        /// event, and the pending state is cleared after Handle returns.
+        /// event, and the pending state is cleared before Handle runs, so an event that arrives
+        /// meanwhile waits for the next idling.
         /// </summary>
         public void Application_OnIdling()
         {
             if (_EventOccured)
             {
-                _EventOccured = false;
-                IEvent eventHandler = (IEvent)Activator.CreateInstance(_EventHandlerType);
-                eventHandler.Handle(_EventData);
-                _EventHandlerType = null;
-                _EventData = null;
+                IEvent eventHandler;
+                dynamic eventData;
+                lock (_Lock)
+                {
+                    _EventOccured = false;
+                    eventHandler = (IEvent)Activator.CreateInstance(_EventHandlerType);
+                    eventData = _EventData;
+                    _EventHandlerType = null;
+                    _EventData = null;
+                }
+                eventHandler.Handle(eventData);
             }
         }
 
@@ -68,9 +76,12 @@ namespace PrivoNo.CloudService
         public void Handle(string JSON)
         {
             dynamic eventData = JObject.Parse(JSON);
-            _EventHandlerType = _Events[(Events)Enum.Parse(typeof(Events), (string)eventData["event"])];
-            _EventData = eventData.data;
-            _EventOccured = true;
+            lock (_Lock)
+            {
+                _EventHandlerType = _Events[(Events)Enum.Parse(typeof(Events), (string)eventData["event"])];
+                _EventData = eventData.data;
+                _EventOccured = true;
+            }
         }
     }
 }

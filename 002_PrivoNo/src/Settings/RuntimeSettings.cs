@@ -87,8 +87,10 @@ public static class RuntimeSettings
     /// </summary>
     public static void Initialize(UIApplication application)
     {
-        // Hooks assembly resolution before culture setup, which may load the resource assembly.
-        ResolveAssemblyResources();
+        // Hooks assembly resolution before culture setup, which may load the resource assembly;
+        // only once, as the handler is never removed.
+        if (!IsInitialized)
+            ResolveAssemblyResources();
 
         InitializeCore(
             application,
@@ -204,6 +206,7 @@ public static class RuntimeSettings
         {
             Log.Logger = new LoggerConfiguration()
                 .MinimumLevel.Is(level)
+                .WriteTo.File(_current.LogFilePath)
                 .CreateLogger();
         }
         catch

@@ -34,13 +34,13 @@ namespace PrivoNo.Utils
 			}
 			// GetResponse throws WebException on a non-success status, so an error response body
 			// never reaches the caller.
-			HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
+			using HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
 			return new StreamReader(httpWebResponse.GetResponseStream()).ReadToEnd();
 		}
 
 		/// <summary>
-		/// Unlike DictionaryToQueryString, values here are sent without encoding and the body ends
-		/// with a trailing "&amp;".
+		/// As in DictionaryToQueryString, only values are URL-encoded; the body ends with a
+		/// trailing "&amp;".
 		/// </summary>
 		public static string POST(System.Uri URL, Dictionary<string, string> dataToSend)
 		{
@@ -48,7 +48,7 @@ namespace PrivoNo.Utils
 			string text = "";
 			foreach (KeyValuePair<string, string> item in dataToSend)
 			{
-				text = text + item.Key + "=" + item.Value;
+				text = text + item.Key + "=" + HttpUtility.UrlEncode(item.Value);
 				text += "&";
 			}
 			byte[] bytes = Encoding.UTF8.GetBytes(text);
@@ -59,14 +59,14 @@ namespace PrivoNo.Utils
 			{
 				stream.Write(bytes, 0, bytes.Length);
 			}
-			HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
+			using HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
 			return new StreamReader(httpWebResponse.GetResponseStream()).ReadToEnd();
 		}
 
 		public static string GET(System.Uri URL)
 		{
 			HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(URL);
-			HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
+			using HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
 			return new StreamReader(httpWebResponse.GetResponseStream()).ReadToEnd();
 		}
 	}

@@ -44,11 +44,13 @@ namespace PrivoNo.Interface.Forms
         }
 
         /// <summary>
-        /// The progress bar is hidden first so it does not cover this modal window.
+        /// The progress bar is hidden first so it does not cover this modal window, and shown again
+        /// when the user continues.
         /// </summary>
         private void Init(string warningTitle, string description, Exception ex, WarningMode warningMode)
         {
-            if (ProgressBar.Instance.Visible)
+            bool progressHidden = ProgressBar.Instance.Visible;
+            if (progressHidden)
                 ProgressBar.Instance.Hide();
             
             _Exception = ex;
@@ -62,6 +64,8 @@ namespace PrivoNo.Interface.Forms
             WindowStartupLocation = WindowStartupLocation.CenterOwner;
             new WindowInteropHelper(this).Owner = RuntimeSettings.Current.WindowHandle.Handle;
             ShowDialog();
+            if (progressHidden)
+                ProgressBar.Instance.Show();
         }
 
         /// <summary>
