@@ -39,7 +39,8 @@ namespace PrivoNo.Tests
         /// <summary>
         /// Stands in for SaveCalculationResult: its transactions in order, with the steps of
         /// SaveCalculationResultInternal for the kinds this result holds (unions, pipes, valves,
-        /// collector valves per collector, terminals) and of RestoreUnionTypes.
+        /// terminals, unknown simple accessories, collector valves per collector) and of
+        /// RestoreUnionTypes.
         /// </summary>
         public void SaveCalculationResultSteps(JObject result, string calcId)
         {
@@ -73,6 +74,11 @@ namespace PrivoNo.Tests
                 }
                 foreach (dynamic item in result["Terminals"])
                     new Terminal(RevitDocument.GetElement(new ElementId((int)item.ID)), this).SetCalculationResult(item, true);
+                foreach (dynamic item in result["UnknownSimpleAccessory"])
+                {
+                    var element = new UnknownSimpleAccessory(RevitDocument.GetElement(new ElementId(GetOriginalID(item))), this);
+                    element.SetCalculationResult(item, CheckElementSizeIsFixed(element));
+                }
                 foreach (var g in collectorValves.GroupBy(v => v.OriginalID))
                     new HeatingCollector(RevitDocument.GetElement(new ElementId(g.Key)), this).SetCalculationResult(g.ToArray());
                 t.Commit();
@@ -144,11 +150,29 @@ namespace PrivoNo.Tests
         }
 
         [Fact]
+        public void ValveWithAnUnassignedPortOnAReturnPipeIsSentAsSimpleAccessory()
+        {
+            var m = Hydronic();
+            // A three-way valve before unit 1: its through ports in the supply, its third port
+            // (in no system) on a return pipe.
+            var unitIn = End(m.P3).AllRefs.Single(c => c.Owner == m.Unit1);
+            End(m.P3).DisconnectFrom(unitIn);
+            var valve = m.Place(BuiltInCategory.OST_PipeAccessory, P(20, 8));
+            m.Port(valve, m.Supply, P(20, 8), -XYZ.BasisY).ConnectTo(End(m.P3));
+            m.Pipe(m.Supply, m.Port(valve, m.Supply, P(20, 8), XYZ.BasisY), unitIn);
+            m.Pipe(m.Return, valve.MEPModel.ConnectorManager.Add(new Connector(valve, Domain.DomainPiping, ConnectorProfileType.Round, P(20, 8), XYZ.BasisX) { Radius = Mm(10) }), P(22, 8));
+
+            var json = new HydronicSystemData(Host.UIApp, HydronicSystemType.HEATING).GetSystemJSONDataSteps();
+            Assert.Equal(Id(valve), (string)json["UnknownSimpleAccessory"].Single()["OriginalID"]);
+        }
+
+        [Fact]
         public void CalculationResultIsWrittenBackAndRadiatorsRecalculated()
         {
             var m = Hydronic();
             var system = new HydronicSystemData(Host.UIApp, HydronicSystemType.HEATING);
             system.GetSystemJSONDataSteps();
+            var accessory = m.Place(BuiltInCategory.OST_PipeAccessory, P(30, 0), typeNames: new[] { "Valve DN_15", "Valve DN_250", "Valve DN_25" });
             string dims(string m) => $"{{ 'DimensionsType': 1, 'DiameterNominal': {m}, 'DiameterInternal': {m} }}";
             var result = JObject.Parse($@"{{
                 'UnionFittings': [ {{ 'ID': {Id(m.Union)}, 'PressureDrop': 10, 'PressureEnd': 10, 'Temp': 80, 'InputDimensions': {dims("0.02")} }} ],
@@ -156,10 +180,13 @@ namespace PrivoNo.Tests
                              'HeatingPower': 3000, 'CoolingPower': 0, 'Temp': 79.8, 'Dimensions': {dims("0.025")} }} ],
                 'Valves': [ {{ 'ID': {Id(m.Valve)}, 'VolumeFlow': 0.0001, 'PressureDrop': 3000, 'PressureEnd': 3200, 'PressureDropToPairedValve': 0,
                               'SettingLabel': '3.5', 'SeriaName': 'DN15', 'Dimensions': {dims("0.015")} }},
+                            {{ 'ID': -2, 'IsCollectorPart': true, 'OriginalID': {Id(m.Collector)}, 'SystemId': {Id(m.Return)}, 'OutputNumber': 13,
+                              'SettingLabel': '4', 'SeriaName': 'MVR 15', 'Dimensions': {dims("0.015")} }},
                             {{ 'ID': -1, 'IsCollectorPart': true, 'OriginalID': {Id(m.Collector)}, 'SystemId': {Id(m.Return)}, 'OutputNumber': -1,
                               'SettingLabel': '2', 'SeriaName': 'MVR 25', 'ValveType': 'MVR', 'Dimensions': {dims("0.025")} }} ],
                 'Terminals': [ {{ 'ID': {Id(m.Unit1)}, 'InputTemp': 79.5, 'OutputTemp': 60.5, 'VolumeFlow': 0.0001 }},
-                               {{ 'ID': {Id(m.Unit2)}, 'InputTemp': 79, 'OutputTemp': 61, 'VolumeFlow': 0.0001 }} ] }}");
+                               {{ 'ID': {Id(m.Unit2)}, 'InputTemp': 79, 'OutputTemp': 61, 'VolumeFlow': 0.0001 }} ],
+                'UnknownSimpleAccessory': [ {{ 'ID': -3, 'OriginalID': {Id(accessory)}, 'Dimensions': {dims("0.025")} }} ] }}");
 
             system.SaveCalculationResultSteps(result, "calc-42");
 
@@ -168,7 +195,9 @@ namespace PrivoNo.Tests
             Assert.Equal(0.4, new CloudElement(m.P1).GetParameter(HCP_EQUIPMENT_VELOCITY).Value.AsDouble, 9);
             Assert.Equal(new[] { "3.5", "DN15", "DN15" }, new[] { new CloudElement(m.Valve).GetParameter(HCP_EQUIPMENT_FLOW_REGULATOR_SETTING).Value.AsText,
                 new CloudElement(m.Valve).GetParameter(HCP_EQUIPMENT_MODEL).Value.AsText, m.Valve.Symbol.Name });
+            // A branch number with no branch valve parameters (13) is passed over.
             Assert.Equal("2", new CloudElement(m.Collector).GetParameter(HCP_RETURN_VALVE_SETTING).Value.AsText);
+            Assert.Equal("Valve DN_25", accessory.Symbol.Name);
             // The union, taken out while the results were written, is joined again on both ends.
             Assert.All(m.Union.MEPModel.ConnectorManager.Connectors, c => Assert.True(c.IsConnected));
             Assert.True(Start(m.P1).IsConnectedTo(m.Union.MEPModel.ConnectorManager.Connectors.Last()));

@@ -147,7 +147,7 @@ namespace PrivoNo.Tests
         /// Two-pipe system: boiler (or chiller) → union → P1 → tee; run P2 → elbow → P3 → unit 1;
         /// branch P4 → regulating valve → P5 → unit 2; returns P6, P7 (a flex pipe) → collector
         /// branches 1, 2 → P8 → boiler. Units are radiators (80/60 °C) or fan coils (7/12 °C). The
-        /// user's pick (P1) is queued.
+        /// boiler also has its power connector, in no system. The user's pick (P1) is queued.
         /// </summary>
         public static PipingModel Hydronic(bool fanCoils = false)
         {
@@ -158,6 +158,7 @@ namespace PrivoNo.Tests
             PipingSystem s = m.Supply, r = m.Return;
             var boilerOut = m.Port(m.Boiler, s, P(0, 0), XYZ.BasisX);
             var boilerIn = m.Port(m.Boiler, r, P(0, -2), XYZ.BasisX);
+            m.Boiler.MEPModel.ConnectorManager.Add(new Connector(m.Boiler, Domain.DomainElectrical, ConnectorProfileType.Invalid, P(0, -1), XYZ.BasisZ));
 
             m.Union = m.Place(BuiltInCategory.OST_PipeFitting, P(0.5, 0), PartType.Union);
             m.Port(m.Union, s, P(0, 0), -XYZ.BasisX).ConnectTo(boilerOut);

@@ -589,9 +589,8 @@ namespace PrivoNo.DB
                     }
                     else
                     {
-                        // A free connector is joined to the nearest collected connector. A
-                        // distance of exactly zero is treated as "not yet set", so the search
-                        // keeps going past a connector at the same point.
+                        // A free connector is joined to the nearest collected connector; the
+                        // first one seen sets the distance to beat, so one at the same point wins.
                         double minDistance = 0;
                         if (originConnectors.Count != 0)
                         {
@@ -600,7 +599,7 @@ namespace PrivoNo.DB
                                 subTransaction.Start();
                                 foreach (Connector originConnector in originConnectors)
                                 {
-                                    if (minDistance == 0)
+                                    if (originConnectorToInstanceConnector == null)
                                     {
                                         minDistance = originConnector.Origin.DistanceTo(connector.Origin);
                                         originConnectorToInstanceConnector = originConnector;

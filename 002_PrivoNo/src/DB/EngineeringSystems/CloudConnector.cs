@@ -144,9 +144,9 @@ namespace PrivoNo.DB.EngineeringSystems
                 GetAssociateFamilyParameterId(new ElementId(connectorParameter));
             if (id == ElementId.InvalidElementId)
                 return null;
-            // Reads the document through the connector's MEP system, so the connector must belong
-            // to a system.
-            ParameterElement pElement = _Connector.MEPSystem.Document.GetElement(id) as ParameterElement;
+            // Reads the document through the connector's owner, so a connector outside any system
+            // works too.
+            ParameterElement pElement = _Connector.Owner.Document.GetElement(id) as ParameterElement;
             if (pElement == null)
                 return null;
             var def = pElement.GetDefinition() as InternalDefinition;

@@ -40,12 +40,8 @@ namespace PrivoNo.EngineeringSystems.ElementHandlers
         /// </summary>
         protected static bool IsHeatingSystemConnector(Autodesk.Revit.DB.Connector connector, HydronicSystem hydronicSystem)
         {
-            if (connector.MEPSystem == null)
-            {
-                return false;
-            }
-
-            var result = connector.MEPSystem.Id.IntegerValue == hydronicSystem.SupplySystemTree.MEPSystem.Id.IntegerValue || connector.MEPSystem.Id.IntegerValue == hydronicSystem.ReturnSystemTree.MEPSystem.Id.IntegerValue;
+            // A connector with no system is classed by its neighbour alone.
+            var result = connector.MEPSystem != null && (connector.MEPSystem.Id.IntegerValue == hydronicSystem.SupplySystemTree.MEPSystem.Id.IntegerValue || connector.MEPSystem.Id.IntegerValue == hydronicSystem.ReturnSystemTree.MEPSystem.Id.IntegerValue);
 
             // The owner check skips references back to the same element, so an unassigned
             // connector can still be classed by its neighbour.

@@ -32,16 +32,13 @@ namespace PrivoNo.EngineeringSystems.ElementHandlers
 
             if (context.CloudElement.FamilyInstance != null)
             {
-                // Keeps connectors that are piping or belong to another system. A connector with a
-                // null MEPSystem would throw here, unless IsPipingConnector is true first and
-                // short-circuits the check.
+                // Keeps the piping connectors only, whatever system they belong to; other
+                // connectors (with or without a system) are no open piping ends.
                 var opennedPipingConnectors = context.CloudElement.FamilyInstance.MEPModel.ConnectorManager.Connectors
                     .Cast<Connector>()
-                    .Where(c => ( IsPipingConnector(c) || c.MEPSystem.Id != context.System.Id ))
+                    .Where(IsPipingConnector)
                     .ToArray();
 
-                // This count includes non-piping connectors from other systems, so the difference
-                // from the connected count can exceed the true number of open piping ends.
                 pipingConnectorsCount = opennedPipingConnectors.Length;
 
                 var connectedPipingConnectors = opennedPipingConnectors

@@ -131,7 +131,7 @@ namespace PrivoNo.EngineeringSystems.Helpers
 
         private static ConnectorsData ProcessConnectors( ConnectorSet connectors, FamilyInstance fitting, int previousEquipmentId, int baseEquipmentId, ElementHandlerContext context )
         {
-            var data = new ConnectorsData( connectors.Size );
+            var data = new ConnectorsData( Math.Max( connectors.Size, 2 ) );
             int index = 0;
 
             // The slot order follows the enumeration order of the ConnectorSet. Normals, origins,

@@ -55,6 +55,7 @@ namespace PrivoNo.DB.EngineeringSystems.Hydronic
                 // A missing size parameter becomes a warning instead of stopping the whole system
                 // write-back.
                 this._EngineeringSystem.Warnings.Add(string.Format("Параметр размера у отвода ID = {0} не найден.", _Element.Id.IntegerValue));
+                return;
             }
 
             try

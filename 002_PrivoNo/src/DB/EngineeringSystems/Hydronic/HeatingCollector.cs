@@ -49,6 +49,12 @@ public class HeatingCollector : EngineeringSystemElement
             var (modelValveParam, settingValveParam) = valveIndex >= 0
                 ? GetBranchValveSettingParameters(valveIndex)
                 : GetMainValveSettingsParameter(isSupplySystem);
+
+            // A branch index with no matching parameter pair has nothing to write.
+            if (modelValveParam == null || settingValveParam == null)
+            {
+                continue;
+            }
             
             var valveSettingRevitParam = settingValveParam.FindParameterInElement(Element);
             var valveModelRevitParam = modelValveParam.FindParameterInElement(Element);

@@ -3,6 +3,7 @@ using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using PrivoNo.EngineeringSystems;
 using PrivoNo.EngineeringSystems.Calculation;
 using PrivoNo.Parameters;
@@ -48,10 +49,10 @@ namespace PrivoNo.DB.EngineeringSystems.Hydronic
             }
             FamilySymbol symbol = FamilyInstance.Symbol;
 
-            // Contains match takes the first hit, so "DN_25" would also match a name holding
+            // The DN must not run on into further digits, so "DN_25" does not match a name holding
             // "DN_250".
             FamilySymbol suitableSymbol = (from id in (FamilyInstance.Symbol.Family.GetFamilySymbolIds()).Select(i => Document.GetElement(i)).Cast<FamilySymbol>()
-                                           where id.Name.Contains($"DN_{resultDiameterMillimeters.ToString("G")}")
+                                           where Regex.IsMatch(id.Name, $@"DN_{resultDiameterMillimeters.ToString("G")}(?!\d)")
                                            select id).ToArray().FirstOrDefault();
 
             // Changes the type only when it differs from the current one; a match with the same

@@ -79,7 +79,7 @@ namespace PrivoNo.Interface.Commands.Heating.Equipment
                 nextNumber++;
             }
 
-            return nextNumber + 1;
+            return nextNumber;
         }
 
         /// <summary>
