@@ -250,6 +250,28 @@ namespace PrivoNo.Tests
             Assert.NotNull(other.FamilyManager.get_Parameter(Resources.Parameters.HCP_EQUIPMENT_PRESSURE_LOSS));
         }
 
+        /// <summary>
+        /// FamiliesExporter.ExportFamilies asks for the folder in a WinForms dialog and ends in WPF windows;
+        /// its curtain pass runs here with the folder the dialog would give.
+        /// </summary>
+        [Fact]
+        public void FamiliesExportWritesEachCurtainWallTypeOnce()
+        {
+            Document doc = Host.NewProject();
+            doc.ActiveView = new View3D(doc, "{3D}");
+            var type = new ElementType(doc) { Name = "Curtain Wall" };
+            foreach (var x in new[] { 0, 20 })
+                new Wall(doc) { CurtainGrid = new CurtainGrid(), Location = new LocationCurve(Line.CreateBound(new XYZ(x, 0, 0), new XYZ(x + 10, 0, 0))) }.ChangeTypeId(type.Id);
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "families-export-" + Guid.NewGuid())).FullName;
+            var exporter = Activator.CreateInstance(typeof(FamiliesExporter), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { doc, ExportType.IFC }, null);
+            typeof(FamiliesExporter).GetField("_SavePath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(exporter, folder);
+
+            ((Task)typeof(FamiliesExporter).GetMethod("ExportCurtains", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(exporter, null)).GetAwaiter().GetResult();
+
+            Assert.Equal(new[] { type.UniqueId + ".ifc" }, Directory.GetFiles(folder).Select(Path.GetFileName));
+            Assert.Equal(1, typeof(FamiliesExporter).GetField("_ElementsCounter", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(exporter));
+        }
+
         [Fact]
         public void JoinOpenEndsWithNoPipesOrMoreThanTwoSelectedChangesNothing()
         {

@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.Reflection;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.DB.Mechanical;
@@ -5,6 +7,7 @@ using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
 using Newtonsoft.Json.Linq;
 using PrivoNo.Equipment;
+using PrivoNo.Equipment.SystemsLinkerEquipment;
 using PrivoNo.Interface.Commands.Heating.Equipment;
 
 namespace PrivoNo.Tests
@@ -74,6 +77,21 @@ namespace PrivoNo.Tests
             Assert.Equal(("space", 2, (XYZ)null), (byCount.SpaceUniqueId, byCount.Count, byCount.Location));
             Assert.Equal(("Unit", "A", "7", false), (common.Type, common.Subtype, common.Companyid, common.FamilyWithTypes));
             Assert.Equal("S1", common.FamilyParameters.Single().Value.AsText);
+
+            // The package writes decimals with a dot, as numbers or as text, whatever culture Revit runs under.
+            var culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                var fractional = importer.ParseEquipmentInstanceData(JObject.Parse(
+                    "{ 'model': 'M-3', 'spaceId': 'room', 'rotation': '1.5', 'location': { 'x': 0.25, 'y': '2.5', 'z': 0 }, 'parameters': [] }"));
+                Assert.Equal(1.5, fractional.Rotation);
+                Assert.True(fractional.Location.IsAlmostEqualTo(new XYZ(UnitUtils.ConvertToInternalUnits(0.25, UnitTypeId.Meters), UnitUtils.ConvertToInternalUnits(2.5, UnitTypeId.Meters), 0)));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
@@ -151,6 +169,13 @@ namespace PrivoNo.Tests
             var otherSupply2 = OpenEndedPipe(doc, 3, MEPSystemClassification.SupplyHydronic);
             Assert.Equal(Result.Cancelled, JoinOpenEnds(otherSupply, otherSupply2));
             Assert.Single(Instances(doc));
+
+            // A pipe in no piping system fails the geometry; the opened template is closed all the same.
+            var bare = new Pipe(doc, new XYZ(0, 4, 0), new XYZ(10, 4, 0)) { Diameter = 0.1 };
+            bare.ConnectorManager.Connectors.First().ConnectTo(new Pipe(doc, new XYZ(-1, 4, 0), new XYZ(0, 4, 0)).ConnectorManager.Connectors.Last());
+            var creator = new LinkerFamilyCreator(otherSupply, bare, Host.UIApp);
+            Assert.ThrowsAny<Exception>(() => creator.CreateLinkerFamily(2));
+            Assert.True(((Document)typeof(LinkerFamilyCreator).GetField("_familyDoc", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(creator)).IsClosed);
         }
     }
 }

@@ -109,16 +109,16 @@ namespace PrivoNo.Equipment
             // placed around a room and must carry "count".
             if (equipmentInstance["rotation"] != null && equipmentInstance["location"] != null)
             {
-                eqData.Rotation = double.Parse(equipmentInstance["rotation"].ToString());
+                eqData.Rotation = (double)equipmentInstance["rotation"];
 
-                // Coordinates arrive in metres and are converted to internal units. Parsing uses
-                // the current culture.
+                // Coordinates arrive in metres and are converted to internal units. Values are
+                // read as JSON writes them, whatever the current culture.
                 var x = UnitUtils.ConvertToInternalUnits(
-                    double.Parse(equipmentInstance["location"]["x"].ToString()), UnitTypeId.Meters);
+                    (double)equipmentInstance["location"]["x"], UnitTypeId.Meters);
                 var y = UnitUtils.ConvertToInternalUnits(
-                    double.Parse(equipmentInstance["location"]["y"].ToString()), UnitTypeId.Meters);
+                    (double)equipmentInstance["location"]["y"], UnitTypeId.Meters);
                 var z = UnitUtils.ConvertToInternalUnits(
-                    double.Parse(equipmentInstance["location"]["z"].ToString()), UnitTypeId.Meters);
+                    (double)equipmentInstance["location"]["z"], UnitTypeId.Meters);
 
                 eqData.Location = new XYZ(x, y, z);
             }
@@ -612,9 +612,10 @@ namespace PrivoNo.Equipment
 
 
                 // An empty instances array stops the whole package. Any blocks before it have
-                // already been placed, and the opened family document is left open.
+                // already been placed; the opened family document is closed.
                 if (((IEnumerable<JToken>)equipment["instances"]).Count() == 0)
                 {
+                    eqDoc.Close();
                     throw new KnownErrorException("Нет оборудования для выгрузки.","");
                 }
 
@@ -656,6 +657,7 @@ namespace PrivoNo.Equipment
                     catch (Exception ex)
                     {
                         t.RollBack();
+                        messages.Add($"Не удалось прикрепить параметры экземпляра к семейству оборудования {eqType}. Причина: {ex.Message}");
                     }
                 }
 
@@ -863,17 +865,16 @@ namespace PrivoNo.Equipment
                             if (eqDataInstance.SpaceUniqueId != null)
                             {
                                 // The placement shift is reset for the first instance of each room
-                                // and otherwise grows by gap. It is a single running value, not
-                                // kept per room, so it depends on instances of one room coming one
-                                // after another in the list. Example: three instances of one room
-                                // give shifts of 0.5, 0.75 and 1.0 m from the room point.
+                                // and otherwise grows by gap for each earlier instance of that
+                                // room, wherever they stand in the list. Example: three instances
+                                // of one room give shifts of 0.5, 0.75 and 1.0 m from the room point.
                                 if (dictEquipment[eqDataInstance.SpaceUniqueId].IndexOf(eqDataInstance) == 0)
                                 {
                                     placementShift = zeroVal;
                                 }
                                 else
                                 {
-                                    placementShift += gap;
+                                    placementShift = zeroVal + gap * dictEquipment[eqDataInstance.SpaceUniqueId].IndexOf(eqDataInstance);
                                 }
                             }
 
@@ -972,12 +973,11 @@ namespace PrivoNo.Equipment
                                             }
                                         }
 
-                                        // This is integer division, because Count is an int. With
-                                        // Count = 3 the step is 120 degrees. With Count = 7 the
-                                        // step is 51 rather than 51.43, so the units do not close
-                                        // the full circle evenly. A Count of zero never reaches
-                                        // this line, because the loop does not run.
-                                        angle += 360 / eqDataInstance.Count;
+                                        // With Count = 3 the step is 120 degrees; with Count = 7 it
+                                        // is 51.43, so the units close the full circle evenly. A
+                                        // Count of zero never reaches this line, because the loop
+                                        // does not run.
+                                        angle += 360.0 / eqDataInstance.Count;
                                         countEquipmentInFile++;
                                     }
                                 }

@@ -45,8 +45,12 @@ namespace PrivoNo.Utils
             }
 
             FamiliesExporter exporter = new(document, exportType);
-            // If the dialog is cancelled, the save path stays null.
+            // If the dialog is cancelled, the save path stays null and nothing is exported.
             exporter.OpenFolderSelectionDialogAndSavePath();
+            if (exporter._SavePath is null)
+            {
+                return;
+            }
             await exporter.ExportFamilies();
             await exporter.ExportCurtains();
             
@@ -180,23 +184,25 @@ namespace PrivoNo.Utils
                     rotation = Autodesk.Revit.DB.XYZ.BasisX.Negate().AngleOnPlaneTo(elementTransform.BasisX, Autodesk.Revit.DB.XYZ.BasisZ);
                     locationPoint = elementTransform.Origin;
                 }
-                if (!_ExportedFamilies.ContainsKey(wallElement.FamilyInstance.Symbol.UniqueId))
+                // A wall is no family instance; it is keyed by its wall type.
+                Autodesk.Revit.DB.Element wallType = wall.Document.GetElement(wall.GetTypeId());
+                if (!_ExportedFamilies.ContainsKey(wallType.UniqueId))
                 {
                     bool result = await CreateDocumentAndPlaceInstance(wallElement);
                     if (!result)
                     {
                         continue;
                     }
-                    _ExportedFamilies.Add(wallElement.FamilyInstance.Symbol.UniqueId, new List<PointData>());
-                    _InstanceRotations.Add(wallElement.FamilyInstance.Symbol.UniqueId, rotation);
-                    Log.Debug("Семейство: " + wallElement.FamilyInstance.Symbol.Name);
+                    _ExportedFamilies.Add(wallType.UniqueId, new List<PointData>());
+                    _InstanceRotations.Add(wallType.UniqueId, rotation);
+                    Log.Debug("Семейство: " + wallType.Name);
                     ++_ElementsCounter;
                 }
 
-                _ExportedFamilies[wallElement.FamilyInstance.Symbol.UniqueId].Add(new PointData
+                _ExportedFamilies[wallType.UniqueId].Add(new PointData
                 {
                     Location = new Vector(locationPoint),
-                    Rotation =  _InstanceRotations[wallElement.FamilyInstance.Symbol.UniqueId] - (rotation)
+                    Rotation =  _InstanceRotations[wallType.UniqueId] - (rotation)
                 });
             }
         }
@@ -297,7 +303,7 @@ namespace PrivoNo.Utils
                     // Any earlier temporary isolation is cleared first so that only this element
                     // stays visible. Making the isolation permanent lets the exporter, filtering
                     // on this view's visible elements, see it.
-                    view.DisableTemporaryViewMode(Autodesk.Revit.DB.TemporaryViewMode.TemporaryCategoryVisibility);
+                    view.DisableTemporaryViewMode(Autodesk.Revit.DB.TemporaryViewMode.TemporaryHideIsolate);
                     view.IsolateElementTemporary(instanceElement.ElementId);
                     view.ConvertTemporaryHideIsolateToPermanent();
 
@@ -313,7 +319,7 @@ namespace PrivoNo.Utils
 
                     // The file name is the type's UniqueId, so each type produces exactly one file
                     // in the chosen folder.
-                    if (!_Document.RevitDocument.Export(_SavePath, instanceElement.FamilyInstance.Symbol.UniqueId, ifcOptions))
+                    if (!_Document.RevitDocument.Export(_SavePath, instanceElement.Document.GetElement(instanceElement.Element.GetTypeId()).UniqueId, ifcOptions))
                     {
                         throw new Exception("Ошибка экспорта элемента в IFC.");
                     }

@@ -45,7 +45,7 @@ namespace PrivoNo.Equipment.SystemsLinkerEquipment
 
         /// <summary>
         /// Opens the template, edits it, saves it and loads it into the pipes' document. The family
-        /// document is closed without saving even when saving or loading throws.
+        /// document is closed without saving even when editing, saving or loading throws.
         /// </summary>
         public Family CreateLinkerFamily(int currentFamilyNumber)
         {
@@ -63,20 +63,20 @@ namespace PrivoNo.Equipment.SystemsLinkerEquipment
 
             _familyDoc = _uiApplication.Application.OpenDocumentFile(templateFilePath);
             
-            CreateGeometry();
-            AddParameters();
-
-            string resultFileName = string.Format(ResultFileNameTemplate, currentFamilyNumber);
-
-            // Skips any joiner file of this number still locked, such as one held open from an
-            // earlier run.
-            string resultSavingPath = GenerateAvailableResultPath(resultingSaveRootPath, currentFamilyNumber);
             Family placedFamily = null;
-            SaveAsOptions saveAsOptions = new SaveAsOptions { OverwriteExistingFile = true, MaximumBackups = 1 };
-
-            var resultLoadingPath = resultSavingPath;
             try
             {
+                CreateGeometry();
+                AddParameters();
+
+                string resultFileName = string.Format(ResultFileNameTemplate, currentFamilyNumber);
+
+                // Skips any joiner file of this number still locked, such as one held open from an
+                // earlier run.
+                string resultSavingPath = GenerateAvailableResultPath(resultingSaveRootPath, currentFamilyNumber);
+                SaveAsOptions saveAsOptions = new SaveAsOptions { OverwriteExistingFile = true, MaximumBackups = 1 };
+
+                var resultLoadingPath = resultSavingPath;
                 try
                 {
                     // A file can still be locked between the check and the save, so one retry is
