@@ -197,6 +197,13 @@ namespace PrivoNo.Tests
         }
 
         [Fact]
+        public void SignedAngleBetweenOppositeDirectionsIsPi()
+        {
+            var x = new PrivoNo.Library.Vector(1, 0, 0);
+            Assert.Equal(Math.PI, x.AngleTo(-x, PrivoNo.Library.Vector.BasisZ), 9);
+        }
+
+        [Fact]
         public void ElbowWithAThirdConnectorIsReportedWithItsKnownError()
         {
             var m = new VentilationModel();

@@ -26,10 +26,10 @@ namespace PrivoNo.DataModels
 			// A row without a pipe segment name applies to all pipe types.
 			PipeType = rowSettings.PipeSegmentName ?? Labels.AllTypes;
 			MaxDiameter = rowSettings.Diameter.ToString();
-			// "F" writes two decimals in the current culture, e.g. 1.5 gives "1.50", or "1,50"
-			// where the comma is the decimal mark.
-			MaxVelocity = rowSettings.Velocity.ToString("F");
-			MaxDp = rowSettings.DP.ToString("F");
+			// Written in the invariant culture without rounding, e.g. 1.5 gives "1.5" on every
+			// locale.
+			MaxVelocity = rowSettings.Velocity.ToString(CultureInfo.InvariantCulture);
+			MaxDp = rowSettings.DP.ToString(CultureInfo.InvariantCulture);
 		}
 		/// <summary>
 		/// Converts the text back to numbers, trying the current culture and then the invariant
@@ -49,8 +49,8 @@ namespace PrivoNo.DataModels
 				!int.TryParse(maxDiaStr, NumberStyles.Integer, invariant, out maxDia))
 			{
 				// Si no entero, intentar decimal y redondear
-				if (double.TryParse(maxDiaStr, NumberStyles.Number, culture, out double maxDiaDouble) ||
-					double.TryParse(maxDiaStr, NumberStyles.Number, invariant, out maxDiaDouble))
+				if (double.TryParse(maxDiaStr, NumberStyles.Float, culture, out double maxDiaDouble) ||
+					double.TryParse(maxDiaStr, NumberStyles.Float, invariant, out maxDiaDouble))
 				{
 					// A decimal diameter is rounded, e.g. "20.6" becomes 21; exact halves round to
 					// even, so 20.5 gives 20.
@@ -63,15 +63,15 @@ namespace PrivoNo.DataModels
 			}
 
 			string velStr = (MaxVelocity ?? string.Empty).Trim();
-			if (!double.TryParse(velStr, NumberStyles.Number, culture, out double maxVel) &&
-				!double.TryParse(velStr, NumberStyles.Number, invariant, out maxVel))
+			if (!double.TryParse(velStr, NumberStyles.Float, culture, out double maxVel) &&
+				!double.TryParse(velStr, NumberStyles.Float, invariant, out maxVel))
 			{
 				throw new FormatException($"Invalid format for {nameof(MaxVelocity)}: '{MaxVelocity}'");
 			}
 
 			string dpStr = (MaxDp ?? string.Empty).Trim();
-			if (!double.TryParse(dpStr, NumberStyles.Number, culture, out double maxDp) &&
-				!double.TryParse(dpStr, NumberStyles.Number, invariant, out maxDp))
+			if (!double.TryParse(dpStr, NumberStyles.Float, culture, out double maxDp) &&
+				!double.TryParse(dpStr, NumberStyles.Float, invariant, out maxDp))
 			{
 				throw new FormatException($"Invalid format for {nameof(MaxDp)}: '{MaxDp}'");
 			}

@@ -60,12 +60,13 @@ namespace PrivoNo.EngineeringSystems
         public void SelectExhaustSystem()
         {
             // Exhaust accepts ExhaustAir first and falls back to ReturnAir; the fallback asks the
-            // user to pick again.
+            // user to pick again. A cancelled pick or a failure other than a known error is
+            // passed on.
             try
             {
                 GetSystemId(DuctSystemType.ExhaustAir, out SelectedExhaustSystemId);
             }
-            catch
+            catch (KnownErrorException)
             {
                 GetSystemId(DuctSystemType.ReturnAir, out SelectedExhaustSystemId);
             }

@@ -37,6 +37,7 @@ namespace PrivoNo.EngineeringSystems
 
         private Dictionary<int, TraverseData> _RefnetsData = new Dictionary<int, TraverseData>();
         private Dictionary<int, int> _IndexRefnet = new Dictionary<int, int>();    //Номера рефнетов в дереве, начиная с первого
+        private Dictionary<int, int> _ReturnRefnets = new Dictionary<int, int>();  //Рефнет обратки : соответствующий ему рефнет подачи
 
         private Dictionary<int, int> _PipeChild = new Dictionary<int, int>();       //Конкретная труба : рефнет, из которого она идет
         private Dictionary<int, List<int>> _RefnetChildren = new Dictionary<int, List<int>>();
@@ -343,6 +344,7 @@ namespace PrivoNo.EngineeringSystems
                     {
                         isFirstRefnetFound = true;
                         _FirstGasRefnetId = elementId;  //первый рефнет (Return)                     
+                        _ReturnRefnets[elementId] = _FirstFreonRefnetId;
                         _RefsCounter++;
                     }
 
@@ -570,6 +572,7 @@ namespace PrivoNo.EngineeringSystems
                                 // not from this element. The trees must reach their refnets in the
                                 // same order, or the wrong id is used or the index is missing.
                                 childNodeId = _IndexRefnet[_RefsCounter];
+                                _ReturnRefnets[elementId] = childNodeId;
                                 _RefsCounter++;
                             } 
                         }
@@ -713,10 +716,6 @@ namespace PrivoNo.EngineeringSystems
             var freonParRet = thisRetSys.GetParameter(CloudParameters.HCP_VRF_SYSTEM_FREON_CHARGE);
             freonParRet.Set((double)calculationResult.freonCharge, UnitTypeId.Kilograms);
 
-
-            // Must be reset before the return walk, which reads refnet ids from _IndexRefnet by
-            // counter in supply order.
-            _RefsCounter = 0;
 
             //Пишем размеры труб
             TraverseNode_WriteData(SupplySystemTree.StartingTreeNode, 1, 0, false, calculationResult, false);
@@ -893,10 +892,9 @@ namespace PrivoNo.EngineeringSystems
                 }
                 else
                 {
-                    // Return refnets are looked up by supply-pass order, so the gas-side refnet
-                    // gets the model computed for its matching liquid refnet.
-                    int refnetId = _IndexRefnet[_RefsCounter];
-                    _RefsCounter++;
+                    // Each return refnet gets the model computed for the liquid refnet it was
+                    // matched with on the gathering pass.
+                    int refnetId = _ReturnRefnets[elementId];
 
                     if (!FamilyUtils.ChangeFamilyType(RevitDocument, element, Convert.ToString(calculationResult.structure[refnetId.ToString()]["result-data"].model), false))
                     {

@@ -170,8 +170,8 @@ namespace PrivoNo.Library
 
             // Берем две самые удаленные друг от друга точки в массиве
             Vector p1 = null, p2 = null;
-            // If all points coincide, no distance exceeds 0 and both results stay null.
-            double maxDistance = 0;
+            // Starting below 0, the first pair is taken even if all points coincide.
+            double maxDistance = -1;
 
             for (int i = 0; i < points.Count - 1; i++)
             {
@@ -211,8 +211,9 @@ namespace PrivoNo.Library
             if (refVector != null)
             {
                 // The sign depends on which side of refVector the cross product points; for 2D
-                // pass BasisZ. Without refVector the result stays in 0..pi.
-                angle = -Math.Sign(cross.DotProduct(refVector)) * angle;
+                // pass BasisZ. Without refVector the result stays in 0..pi. Parallel and opposite
+                // vectors have a zero cross product and keep 0 or pi.
+                angle = (cross.DotProduct(refVector) > 0 ? -1 : 1) * angle;
             }
             return angle;
         }

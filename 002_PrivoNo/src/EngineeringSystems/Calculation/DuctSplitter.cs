@@ -172,15 +172,17 @@ namespace PrivoNo.EngineeringSystems.Calculation
 			var createdDucts = new List<ElementId>();
 			foreach (var tapData in tapsData)
 			{
-				// A failure on one tap skips that tap only; the transaction still commits earlier
-				// splits.
+				// A failure on one tap before its curve is broken skips that tap only; the
+				// transaction still commits earlier splits. A failure after the break is passed on,
+				// so the transaction is rolled back and the error reported.
+				int createdCount = createdDucts.Count;
 				try
 				{
 					var splitPoint = GetSplitPoint(tapData);
 					if (splitPoint == null) continue;
 					SplitDuct(tapData, splitPoint, createdDucts);
 				}
-				catch
+				catch when (createdDucts.Count == createdCount)
 				{
 					//ignored
 				}

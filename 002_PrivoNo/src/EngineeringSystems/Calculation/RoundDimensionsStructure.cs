@@ -103,9 +103,7 @@ namespace PrivoNo.EngineeringSystems.Calculation
 
         public override DimensionsStructure Clone()
         {
-            // The copy is built from the nominal and internal diameters only, so its
-            // DiameterExternal takes the constructor default of 0.
-            return new RoundDimensionsStructure(_diameterNominal, _diameterInternal);
+            return new RoundDimensionsStructure(_diameterNominal, _diameterInternal, _diameterExternal);
         }
 
         public override DimensionsStructure AddExternalDimensions(double Thickness)

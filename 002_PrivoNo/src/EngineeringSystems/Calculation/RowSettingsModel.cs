@@ -54,12 +54,16 @@ namespace PrivoNo.EngineeringSystems.Calculation
 			return new RowSettingsKeyModel(PipeSegmentName, Diameter);
 		}
 
+		[JsonProperty]
 		public readonly int Diameter;
 
+		[JsonProperty]
 		public readonly double Velocity;
 
+		[JsonProperty]
 		public readonly double DP;
 
+		[JsonProperty]
 		public readonly string PipeSegmentName;
 
 	}

@@ -83,22 +83,30 @@ namespace PrivoNo.Interface.Forms
         }
 
         /// <summary>
-        /// Parsing happens for all eight boxes before Save, so the first unparsable value throws
-        /// and nothing is saved.
+        /// Parsing happens for all eight boxes before Save, so the first unparsable value is
+        /// reported and nothing is saved; the dialog stays open.
         /// </summary>
         private void Button_Click(object sender, RoutedEventArgs e)
         {
             // Keystroke filtering allows text such as "", "-", "1.2.3" or "5-", which double.Parse
-            // rejects with a FormatException.
-            _SavedSettings.CoolingDryBulbIn = double.Parse(coolingDryBulbInBox.Text, CultureInfo.InvariantCulture);
-            _SavedSettings.CoolingWetBulbIn = double.Parse(coolingWetBulbInBox.Text, CultureInfo.InvariantCulture);
-            _SavedSettings.CoolingDryBulbOut = double.Parse(coolingDryBulbOutBox.Text, CultureInfo.InvariantCulture);
-            _SavedSettings.CoolingHumidity = double.Parse(coolingHumidityBox.Text, CultureInfo.InvariantCulture);
+            // rejects with a FormatException, which is shown as a warning with only an OK button.
+            try
+            {
+                _SavedSettings.CoolingDryBulbIn = double.Parse(coolingDryBulbInBox.Text, CultureInfo.InvariantCulture);
+                _SavedSettings.CoolingWetBulbIn = double.Parse(coolingWetBulbInBox.Text, CultureInfo.InvariantCulture);
+                _SavedSettings.CoolingDryBulbOut = double.Parse(coolingDryBulbOutBox.Text, CultureInfo.InvariantCulture);
+                _SavedSettings.CoolingHumidity = double.Parse(coolingHumidityBox.Text, CultureInfo.InvariantCulture);
 
-            _SavedSettings.HeatingDryBulbIn = double.Parse(heatingDryBulbInBox.Text, CultureInfo.InvariantCulture);
-            _SavedSettings.HeatingDryBulbOut = double.Parse(heatingDryBulbOutBox.Text, CultureInfo.InvariantCulture);
-            _SavedSettings.HeatingWetBulbOut = double.Parse(heatingWetBulbOutBox.Text, CultureInfo.InvariantCulture);
-            _SavedSettings.HeatingHumidity = double.Parse(heatingHumidityBox.Text, CultureInfo.InvariantCulture);
+                _SavedSettings.HeatingDryBulbIn = double.Parse(heatingDryBulbInBox.Text, CultureInfo.InvariantCulture);
+                _SavedSettings.HeatingDryBulbOut = double.Parse(heatingDryBulbOutBox.Text, CultureInfo.InvariantCulture);
+                _SavedSettings.HeatingWetBulbOut = double.Parse(heatingWetBulbOutBox.Text, CultureInfo.InvariantCulture);
+                _SavedSettings.HeatingHumidity = double.Parse(heatingHumidityBox.Text, CultureInfo.InvariantCulture);
+            }
+            catch (FormatException fe)
+            {
+                WarningWindow.OpenWarningWindow("Неверные данные", fe.Message, fe, WarningMode.NO_CANCEL_WARNING);
+                return;
+            }
 
             // Close runs only after Save returns, so a failed save leaves the dialog open.
             _SavedSettings.Save();
