@@ -864,18 +864,11 @@ namespace PrivoNo.Equipment
                         {
                             if (eqDataInstance.SpaceUniqueId != null)
                             {
-                                // The placement shift is reset for the first instance of each room
-                                // and otherwise grows by gap for each earlier instance of that
+                                // The placement shift starts at zeroVal for the first instance of
+                                // each room and grows by gap for each earlier instance of that
                                 // room, wherever they stand in the list. Example: three instances
                                 // of one room give shifts of 0.5, 0.75 and 1.0 m from the room point.
-                                if (dictEquipment[eqDataInstance.SpaceUniqueId].IndexOf(eqDataInstance) == 0)
-                                {
-                                    placementShift = zeroVal;
-                                }
-                                else
-                                {
-                                    placementShift = zeroVal + gap * dictEquipment[eqDataInstance.SpaceUniqueId].IndexOf(eqDataInstance);
-                                }
+                                placementShift = zeroVal + gap * dictEquipment[eqDataInstance.SpaceUniqueId].IndexOf(eqDataInstance);
                             }
 
                             FamilySymbol symbol = FamilyUtils.GetSymbol(doc, eqType, eqDataInstance.Name);
