@@ -76,7 +76,7 @@ namespace PrivoNo
                         string script = null;
                         if ((json["data"] as JObject).ContainsKey("jsEvent"))
                         {
-                            JToken eventData = (JToken)json["data"]["jsEvent"]["data"];
+                            JToken eventData = json["data"]["jsEvent"]["data"];
                             script = string.Format("window.cloudEvents.fire({0}, {1});",
                                 JsonConvert.ToString((string)json["data"]["jsEvent"]["event"] ?? string.Empty),
                                 eventData == null ? string.Empty : eventData.ToString(Newtonsoft.Json.Formatting.None));
