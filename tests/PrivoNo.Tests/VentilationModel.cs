@@ -148,11 +148,11 @@ namespace PrivoNo.Tests
             GetSystemsByPicking();
             InitCalculator();
             AddSystemCommonParameters();
-            hh.SetSystemName(GetSystemName());
+            _calculator.SetSystemName(GetSystemName());
             FillHydronicSettings();
             CollectInsulations();
             AddElementsRecursively();
-            return JObject.Parse(hh.GetSystemData());
+            return JObject.Parse(_calculator.GetSystemData());
         }
 
         /// <summary>Stands in for SaveCalculationResult with SaveCalculationResultInternal's

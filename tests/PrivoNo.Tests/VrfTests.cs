@@ -27,11 +27,11 @@ namespace PrivoNo.Tests
             GetSystemsByPicking();
             InitCalculator();
             AddSystemCommonParameters();
-            hh.SetSystemName(GetSystemName());
+            _calculator.SetSystemName(GetSystemName());
             FillHydronicSettings();
             CollectInsulations();
             AddElementsRecursively();
-            return JObject.Parse(hh.GetSystemData());
+            return JObject.Parse(_calculator.GetSystemData());
         }
 
         public void SaveCalculationResultSteps(dynamic configuration, string calcId)

@@ -16,7 +16,7 @@ using PrivoNo.DB.EngineeringSystems;
 namespace PrivoNo.EngineeringSystems
 {
     /// <summary>
-    /// Base for piping systems whose calculation model is built in hh; LineTypesIds and
+    /// Base for piping systems whose calculation model is built in _calculator; LineTypesIds and
     /// LineSegmentsIds keep each Revit type from being added twice.
     /// </summary>
     public abstract class CloudPipingSystem : EngineeringSystem
@@ -26,7 +26,7 @@ namespace PrivoNo.EngineeringSystems
         }
 
         /// <summary>
-        /// Добавляет новый тип трубы в расчетную модель системы hh, если такого не существовало.
+        /// Добавляет новый тип трубы в расчетную модель системы _calculator, если такого не существовало.
         /// </summary>
         /// <param name="lineType">Тип линии, который ставится в MEPSystem.</param>
         protected internal void AddPipeType(MEPCurveType lineType)
@@ -41,7 +41,7 @@ namespace PrivoNo.EngineeringSystems
 
             // Every curve type gets a round segment type first; only PipeType adds segment series,
             // other types stop here.
-            hh.AddDuctSegmentType(id, lineType.Name, DimensionsType.ROUND);
+            _calculator.AddDuctSegmentType(id, lineType.Name, DimensionsType.ROUND);
             if (!(lineType is PipeType pipeType))
             {
                 return; // если линия, все готово для создания расчетной модели, выходим.
@@ -61,7 +61,7 @@ namespace PrivoNo.EngineeringSystems
                 // roughness; they are passed in that order to AddDuctSegmentSeries.
                 var roughness = GetThermalConductivity(pipeType, segment);
                 var roughnessValue = GetRoughness(segment);
-                hh.AddDuctSegmentSeries(segment.Name, id, segmentDimensions, roughnessValue, roughness);
+                _calculator.AddDuctSegmentSeries(segment.Name, id, segmentDimensions, roughnessValue, roughness);
             }
         }
 
@@ -107,7 +107,7 @@ namespace PrivoNo.EngineeringSystems
         }
 
         /// <summary>
-        /// Добавляет новый тип гибкой трубы в расчетную модель системы hh, если такого не существовало.
+        /// Добавляет новый тип гибкой трубы в расчетную модель системы _calculator, если такого не существовало.
         /// </summary>
         /// <param name="pipe">Гибкая труба.</param>
         public void AddFlexPipeSegment(FlexPipe pipe)
@@ -168,7 +168,7 @@ namespace PrivoNo.EngineeringSystems
                 }
             }
             // Thermal conductivity is fixed at the plastic default of 0.38 W/(m·K) for flex pipes.
-            hh.AddDuctSegmentSeries(pipe.FlexPipeType.Name, pipe.FlexPipeType.Id.IntegerValue, segmentDimensions, roughness, 0.38);
+            _calculator.AddDuctSegmentSeries(pipe.FlexPipeType.Name, pipe.FlexPipeType.Id.IntegerValue, segmentDimensions, roughness, 0.38);
         }
 
         /// <summary>

@@ -24,9 +24,8 @@ namespace PrivoNo.EngineeringSystems
         protected readonly CloudDocument _CloudDocument;
 
         // Calculator
-        protected EngineeringSystemCalculator hh;
-        protected EngineeringSystemCalculator _calculator { get => hh; set => hh = value; }
-        public EngineeringSystemCalculator Calculator { get => hh; protected set => hh = value; }
+        protected EngineeringSystemCalculator _calculator;
+        public EngineeringSystemCalculator Calculator { get => _calculator; protected set => _calculator = value; }
 
         // Type of input of engineering system
         protected CalculationType _CalculationType;
@@ -191,7 +190,7 @@ namespace PrivoNo.EngineeringSystems
         protected internal bool CheckElementSizeIsFixed(CloudElement cloudElement)
         {
             // When the calculation type needs no sizing, every element is treated as fixed size.
-            if (!hh.CalculatingDimensionsRequired(_CalculationType))
+            if (!_calculator.CalculatingDimensionsRequired(_CalculationType))
                 return true;
 
             bool useFixedSeria = true;
@@ -230,12 +229,12 @@ namespace PrivoNo.EngineeringSystems
             ProgressBar.Instance.Start(Messages.DataCollection);
             InitCalculator();
             AddSystemCommonParameters();
-            hh.SetSystemName(GetSystemName());
+            _calculator.SetSystemName(GetSystemName());
             FillHydronicSettings();
             CollectInsulations();
             AddElementsRecursively();
             ProgressBar.Instance.Stop();
-            return hh.GetSystemData();
+            return _calculator.GetSystemData();
         }
 
         protected Element PickElement()
@@ -255,7 +254,7 @@ namespace PrivoNo.EngineeringSystems
 
         protected virtual void InitCalculator()
         {
-            hh.Init();
+            _calculator.Init();
         }
 
         protected virtual void FillHydronicSettings()
@@ -340,7 +339,7 @@ namespace PrivoNo.EngineeringSystems
                 );
             }
 
-            hh.AddDuct(element.Id.IntegerValue, ductTypeID, newIds[0], newIds[1], length, useFixedSeria, dimensions, element is FlexPipe, mepCurve.MEPSystem.Id.IntegerValue);
+            _calculator.AddDuct(element.Id.IntegerValue, ductTypeID, newIds[0], newIds[1], length, useFixedSeria, dimensions, element is FlexPipe, mepCurve.MEPSystem.Id.IntegerValue);
         }
 
         protected void AddDuctVent(Element element, int ductTypeID, double length, double hydraulicDiameter,  double topElevation, double bottomElevation, bool useFixedSeria, DimensionsStructure dimensions)
@@ -385,7 +384,7 @@ namespace PrivoNo.EngineeringSystems
                 );
             }
 
-            hh.AddDuctVent(element.Id.IntegerValue, ductTypeID, newIds[0], newIds[1], length, hydraulicDiameter, topElevation, bottomElevation, useFixedSeria, dimensions, 0);
+            _calculator.AddDuctVent(element.Id.IntegerValue, ductTypeID, newIds[0], newIds[1], length, hydraulicDiameter, topElevation, bottomElevation, useFixedSeria, dimensions, 0);
         }
 
         protected void AddInsulation(Element element)
@@ -413,7 +412,7 @@ namespace PrivoNo.EngineeringSystems
             {
                 InsulationTypes.Add(insulationType.Id.IntegerValue);
                 double thermalConductivity = EngineeringSystemUtils.GetMaterialThermalConductivity(RevitDocument.GetElement(insulationType.get_Parameter(BuiltInParameter.MATERIAL_ID_PARAM).AsElementId()) as Material);
-                hh.AddInsulation(insulationType.Id.IntegerValue, insulationType.Name, thermalConductivity);
+                _calculator.AddInsulation(insulationType.Id.IntegerValue, insulationType.Name, thermalConductivity);
             }
 
             // An element reached more than once gets its insulation set only once.
@@ -422,7 +421,7 @@ namespace PrivoNo.EngineeringSystems
 
             ElementsWithAddedInsulations.Add(element.Id.IntegerValue);
 
-            hh.SetInsulation(element.Id.IntegerValue, insulationType.Id.IntegerValue, thickness);
+            _calculator.SetInsulation(element.Id.IntegerValue, insulationType.Id.IntegerValue, thickness);
         }
 
         protected internal void Add_T_Branch(Element fitting, bool inverse, int parentElementID, bool useFixedSeria, int baseEquipmentId)
@@ -563,7 +562,7 @@ namespace PrivoNo.EngineeringSystems
             }
 
             int systemId = GetSystemId((FamilyInstance)fitting);
-            hh.Add_T_Branch(fitting.Id.IntegerValue, Xdirs, Ydirs, Zdirs, ids, flowDirections, allDimensions, false, useFixedSeria, systemId);
+            _calculator.Add_T_Branch(fitting.Id.IntegerValue, Xdirs, Ydirs, Zdirs, ids, flowDirections, allDimensions, false, useFixedSeria, systemId);
             SetFittingLocalResistanceCoefficient(fitting);
 
         }
@@ -700,7 +699,7 @@ namespace PrivoNo.EngineeringSystems
                 Zdirs[j] = bases[j].Z;
             }
             int systemId = GetSystemId((FamilyInstance)fitting);
-            hh.Add_X_Branch(fitting.Id.IntegerValue, Xdirs, Ydirs, Zdirs, ids, flowDirections, allDimensions, false, useFixedSeria, systemId);
+            _calculator.Add_X_Branch(fitting.Id.IntegerValue, Xdirs, Ydirs, Zdirs, ids, flowDirections, allDimensions, false, useFixedSeria, systemId);
             SetFittingLocalResistanceCoefficient(fitting);
         }
 
@@ -789,7 +788,7 @@ namespace PrivoNo.EngineeringSystems
             //если подсоединен расчетный элемент, то парент ид - отрицательный, нужно выяснить через original id
             if (parentElementID < 0)
             {
-                (hh as HydronicSystemCalculator).TryGetElementById(parentElementID, out var additionalElementData);
+                (_calculator as HydronicSystemCalculator).TryGetElementById(parentElementID, out var additionalElementData);
                 var originalElementIDObject = additionalElementData["OriginalID"];
                 if(originalElementIDObject != null)
                 {
@@ -846,7 +845,7 @@ namespace PrivoNo.EngineeringSystems
             // internal units to metres.
             double length = ScalarValueUtils.ConvertFromInternalUnits(origins[0].DistanceTo(origins[1]), UnitTypeId.Meters);
 
-            hh.AddReduction(fitting.Id.IntegerValue, length, fromDimensions, toDimensions, useFixedSeria, 0);
+            _calculator.AddReduction(fitting.Id.IntegerValue, length, fromDimensions, toDimensions, useFixedSeria, 0);
 
             SetFittingLocalResistanceCoefficient(fitting);
         }
@@ -878,14 +877,14 @@ namespace PrivoNo.EngineeringSystems
             // in as origId so results can be mapped back. Without it, origId stays 0.
             if (useNegativeId)
             {
-                HydronicSystemCalculator hydro = this.hh as HydronicSystemCalculator;
+                HydronicSystemCalculator hydro = this._calculator as HydronicSystemCalculator;
                 if (hydro != null)
                 {
                     origId = fitting.Id.IntegerValue;
                     useId = hydro.GetNextNegativeId();
                 }
             }
-            hh.AddCap(useId, fromDims, useFixedSeria, systemId, origId);
+            _calculator.AddCap(useId, fromDims, useFixedSeria, systemId, origId);
             SetFittingLocalResistanceCoefficient(fitting);
         }
 
@@ -946,7 +945,7 @@ namespace PrivoNo.EngineeringSystems
                 );
             }
 
-            hh.AddTap(fitting.Id.IntegerValue, endDims, endID, supplementaryID, useFixedSeria);
+            _calculator.AddTap(fitting.Id.IntegerValue, endDims, endID, supplementaryID, useFixedSeria);
             SetFittingLocalResistanceCoefficient(fitting);
         }
 
@@ -969,7 +968,7 @@ namespace PrivoNo.EngineeringSystems
 
             int systemId = GetSystemId((FamilyInstance)cloudElement.Element);
 
-            hh.AddTemporaryElement(currentElementID, pressureLoss, systemId);
+            _calculator.AddTemporaryElement(currentElementID, pressureLoss, systemId);
         }
 
         protected static int GetSystemId(FamilyInstance fitting)

@@ -71,11 +71,11 @@ namespace PrivoNo.EngineeringSystems
         {
             get
             {
-                return (VentilationSystemCalculator)hh;
+                return (VentilationSystemCalculator)_calculator;
             }
             set
             {
-                hh = value;
+                _calculator = value;
             }
         }
 
