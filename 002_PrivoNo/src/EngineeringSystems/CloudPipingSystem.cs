@@ -57,11 +57,9 @@ namespace PrivoNo.EngineeringSystems
                 var segment = (PipeSegment)RevitDocument.GetElement(rule.MEPPartId);
                 var criterion = (PrimarySizeCriterion)rule.GetCriterion(0);
                 var segmentDimensions = GetSegmentDimensionsForType(pipeType, segment, criterion);
-                // The variable named roughness holds thermal conductivity and roughnessValue holds
-                // roughness; they are passed in that order to AddDuctSegmentSeries.
-                var roughness = GetThermalConductivity(pipeType, segment);
-                var roughnessValue = GetRoughness(segment);
-                _calculator.AddDuctSegmentSeries(segment.Name, id, segmentDimensions, roughnessValue, roughness);
+                var thermalConductivity = GetThermalConductivity(pipeType, segment);
+                var roughness = GetRoughness(segment);
+                _calculator.AddDuctSegmentSeries(segment.Name, id, segmentDimensions, roughness, thermalConductivity);
             }
         }
 
