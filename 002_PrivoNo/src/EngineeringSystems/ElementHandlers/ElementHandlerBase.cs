@@ -54,8 +54,7 @@ namespace PrivoNo.EngineeringSystems.ElementHandlers
         
         protected static bool IsPipeAccessory(CloudElement cloudElement)
         {
-            // Category check by raw integer id; -2008055 is compared as it stands.
-            return cloudElement.IsFamilyInstance && cloudElement.CategoryId == -2008055;
+            return cloudElement.IsFamilyInstance && cloudElement.CategoryId == (int)Autodesk.Revit.DB.BuiltInCategory.OST_PipeAccessory;
         }
 
         /// <summary>
