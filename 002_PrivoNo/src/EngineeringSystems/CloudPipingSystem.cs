@@ -166,7 +166,7 @@ namespace PrivoNo.EngineeringSystems
                 }
             }
             // Thermal conductivity is fixed at the plastic default of 0.38 W/(m·K) for flex pipes.
-            _calculator.AddDuctSegmentSeries(pipe.FlexPipeType.Name, pipe.FlexPipeType.Id.IntegerValue, segmentDimensions, roughness, 0.38);
+            _calculator.AddDuctSegmentSeries(pipe.FlexPipeType.Name, pipe.FlexPipeType.Id.IntegerValue, segmentDimensions, roughness, Constants.ES_DEFAULT_PIPE_THERMNAL_CONDUCTIVITY);
         }
 
         /// <summary>
@@ -175,7 +175,7 @@ namespace PrivoNo.EngineeringSystems
         /// </summary>
         private double GetThermalConductivity(MEPCurveType lineType, Segment segment)
         {
-            var thermalConductivity = 0.38; //по умолчанию для пластика
+            var thermalConductivity = Constants.ES_DEFAULT_PIPE_THERMNAL_CONDUCTIVITY; //по умолчанию для пластика
             var material = _RevitUIDocument.Document.GetElement(segment.MaterialId) as Material
                 ?? RevitDocument.GetElement(lineType.get_Parameter(BuiltInParameter.PIPE_MATERIAL_PARAM).AsElementId()) as Material;
             if (material != null)
