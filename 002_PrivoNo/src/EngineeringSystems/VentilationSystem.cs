@@ -19,6 +19,8 @@ using PrivoNo.Library.Exceptions;
 
 using PrivoNo.Parameters;
 
+using PrivoNo.Settings;
+
 using PrivoNo.Interface.Forms;
 
 using PrivoNo.EngineeringSystems.MEPSystemsWrappers;
@@ -480,10 +482,7 @@ namespace PrivoNo.EngineeringSystems
 
             double roughness = ScalarValueUtils.ConvertFromInternalUnits(lineType.Roughness, UnitTypeId.Meters, false);
 
-            double maximumArea = 48;
-
-
-            Calculator.AddDuctSegmentType(lineType.Id.IntegerValue, lineType.Name, dimensionsType, roughness, maximumArea);
+            Calculator.AddDuctSegmentType(lineType.Id.IntegerValue, lineType.Name, dimensionsType, roughness, Constants.ES_DEFAULT_DUCT_THERMNAL_CONDUCTIVITY);
             foreach (var ductSizes in Autodesk.Revit.DB.Mechanical.DuctSizeSettings.GetDuctSizeSettings(RevitDocument))
             {
                 if (dimensionsType == DimensionsType.RECTANGULAR)
