@@ -15,6 +15,7 @@ using System.Globalization;
 using System.Linq;
 using PrivoNo.DB.EngineeringSystems.Hydronic;
 using PrivoNo.DataModels;
+using PrivoNo.Settings;
 using Pipe = PrivoNo.DB.EngineeringSystems.Hydronic.Pipe;
 
 namespace PrivoNo.EngineeringSystems
@@ -89,7 +90,7 @@ namespace PrivoNo.EngineeringSystems
             Calculator.SetTotalDPCorrectionCoefficients(1, 0);
             // The source is registered with id 1. Both tree traversals start with
             // previousElementId 1, so the first elements connect to this source.
-            Calculator.AddSource(1);
+            Calculator.AddSource(Constants.ES_SOURCE_INDEX);
             Calculator.SetRadiatorMode(RadiatorMode.CALC_BY_VOLUME_FLOW);
 
             Calculator.SetBalancingDelta();
@@ -258,8 +259,8 @@ namespace PrivoNo.EngineeringSystems
             LineTypesIds = new HashSet<int>();
             LineSegmentsIds = new HashSet<int>();
 
-            TraverseNode_FillData(SupplySystemTree.StartingTreeNode, 1, false, SupplySystemTree.MEPSystem);
-            TraverseNode_FillData(ReturnSystemTree.StartingTreeNode, 1, true, ReturnSystemTree.MEPSystem);
+            TraverseNode_FillData(SupplySystemTree.StartingTreeNode, Constants.ES_SOURCE_INDEX, false, SupplySystemTree.MEPSystem);
+            TraverseNode_FillData(ReturnSystemTree.StartingTreeNode, Constants.ES_SOURCE_INDEX, true, ReturnSystemTree.MEPSystem);
 
             // This must run after both trees are traversed, because it needs every element the
             // calculator created.

@@ -285,7 +285,7 @@ namespace PrivoNo.EngineeringSystems
 
             // Exactly one source is registered. The mass flow below is read without a fallback, so
             // a missing parameter surfaces as an error here.
-            Calculator.AddSource(1);
+            Calculator.AddSource(Constants.ES_SOURCE_INDEX);
 
             double flowMass = HVACSystem.GetParameter(CloudParameters.HCP_SYSTEM_SMOKE_REMOVAL_PARAMETERS_AIR_MASS_FLOW).Value.AsDouble;
             Calculator.AddMassFlow(flowMass);
@@ -298,7 +298,7 @@ namespace PrivoNo.EngineeringSystems
             LineTypesIds = new HashSet<int>();
             // The root gets 1 as its previous element. The elbow code relies on this value to
             // recognise the source side.
-            TraverseNode_FillData(SystemTree.StartingTreeNode, 1);
+            TraverseNode_FillData(SystemTree.StartingTreeNode, Constants.ES_SOURCE_INDEX);
         }
 
 
