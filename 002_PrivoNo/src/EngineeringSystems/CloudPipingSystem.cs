@@ -72,8 +72,8 @@ namespace PrivoNo.EngineeringSystems
             Dictionary<DimensionsStructure, Dictionary<string, DoubleConstraint>> segmentDimensions =
                 new Dictionary<DimensionsStructure, Dictionary<string, DoubleConstraint>>();
             var validSizes = segment.GetSizes()
-                .Where(s => s.NominalDiameter.IsGreaterOrEqual(criterion.MinimumSize, 1e-8)
-                            && s.NominalDiameter.IsLessOrEqual(criterion.MaximumSize, 1e-8)
+                .Where(s => s.NominalDiameter.IsGreaterOrEqual(criterion.MinimumSize, Constants.EPS)
+                            && s.NominalDiameter.IsLessOrEqual(criterion.MaximumSize, Constants.EPS)
                             && s.UsedInSizing);
             foreach (MEPSize size in validSizes)
             {
@@ -158,7 +158,7 @@ namespace PrivoNo.EngineeringSystems
                 foreach (var setting in HydronicSettings
                     .Where(s => s.Key.PipeSegmentName == Labels.AllTypes || s.Key.PipeSegmentName == string.Empty))
                 {
-                    if (setting.Key.Diameter.IsGreaterOrEqual(diameter * 1000, 1e-8))
+                    if (setting.Key.Diameter.IsGreaterOrEqual(diameter * 1000, Constants.EPS))
                     {
                         segmentDimensions[dimension] = setting.Value;
                         break;
@@ -184,7 +184,7 @@ namespace PrivoNo.EngineeringSystems
                 {
                     ThermalAsset ta = pse.GetThermalAsset();
                     if (ta.ThermalMaterialType == ThermalMaterialType.Solid
-                        && ta.ThermalConductivity.IsGreaterThan(0, 1e-8))
+                        && ta.ThermalConductivity.IsGreaterThan(0, Constants.EPS))
                     {
                         thermalConductivity = UnitUtils.ConvertFromInternalUnits(ta.ThermalConductivity, UnitTypeId.WattsPerMeterKelvin);
                     }
@@ -203,7 +203,7 @@ namespace PrivoNo.EngineeringSystems
         {
             var roughness = segment.Roughness.ConvertFromInternalUnits(UnitTypeId.Meters, false);
             // Zero or negative roughness stops the whole model build with a known error.
-            if (roughness.IsLessOrEqual(0, 1e-8))
+            if (roughness.IsLessOrEqual(0, Constants.EPS))
             {
                 throw new KnownErrorException(KnownErrors.RoughnessMustBeMoreThanZero, "");
             }
@@ -222,12 +222,12 @@ namespace PrivoNo.EngineeringSystems
             setting = new KeyValuePair<RowSettingsKeyModel, Dictionary<string, DoubleConstraint>>();
             var applicableSettings = HydronicSettings
                   .Where(s => s.Key.PipeSegmentName == pipeType.Name &&
-                   s.Key.Diameter.IsGreaterOrEqual(diameterInMillimeters, 1E-8)).ToArray();
+                   s.Key.Diameter.IsGreaterOrEqual(diameterInMillimeters, Constants.EPS)).ToArray();
             if (applicableSettings.Length == 0)
             {
                 applicableSettings = HydronicSettings
                    .Where(s => (s.Key.PipeSegmentName == Labels.AllTypes || s.Key.PipeSegmentName == string.Empty) &&
-                   s.Key.Diameter.IsGreaterOrEqual(diameterInMillimeters, 1E-8)).ToArray();
+                   s.Key.Diameter.IsGreaterOrEqual(diameterInMillimeters, Constants.EPS)).ToArray();
             }
             if (applicableSettings.Length == 0)
             {

@@ -14,6 +14,7 @@ using PrivoNo.Interface.Forms;
 using PrivoNo.Library.Exceptions;
 using PrivoNo.EngineeringSystems.Calculation;
 using PrivoNo.Parameters;
+using PrivoNo.Settings;
 using PrivoNo.Resources;
 using PrivoNo.Utils;
 using PrivoNo.Equipment;
@@ -774,7 +775,7 @@ namespace PrivoNo.EngineeringSystems
                                 // The diameter is set only when it matches a size in the pipe's
                                 // segment. Otherwise a warning is added and the current diameter
                                 // is kept.
-                                if (Math.Abs(resPipeDiam - size.NominalDiameter) <= 0.00000001)
+                                if (Math.Abs(resPipeDiam - size.NominalDiameter) <= Constants.EPS)
                                 {
                                     ParameterUtils.SetParameterValue(element, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM, size.NominalDiameter);
                                     isSizeExist = true;
@@ -803,7 +804,7 @@ namespace PrivoNo.EngineeringSystems
                             bool isSizeExist = false;
                             foreach (MEPSize size in pipeSegments)
                             {
-                                if (Math.Abs(resPipeDiam - size.NominalDiameter) <= 0.00000001)
+                                if (Math.Abs(resPipeDiam - size.NominalDiameter) <= Constants.EPS)
                                 {
                                     ParameterUtils.SetParameterValue(element, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM, size.NominalDiameter);
                                     isSizeExist = true;
@@ -831,7 +832,7 @@ namespace PrivoNo.EngineeringSystems
                             bool isSizeExist = false;
                             foreach (MEPSize size in pipeSegments)
                             {
-                                if (Math.Abs(resPipeDiam - size.NominalDiameter) <= 0.00000001)
+                                if (Math.Abs(resPipeDiam - size.NominalDiameter) <= Constants.EPS)
                                 {
                                     ParameterUtils.SetParameterValue(element, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM, size.NominalDiameter);
                                     isSizeExist = true;
@@ -858,7 +859,7 @@ namespace PrivoNo.EngineeringSystems
                             bool isSizeExist = false;
                             foreach (MEPSize size in pipeSegments)
                             {
-                                if (Math.Abs(resPipeDiam - size.NominalDiameter) <= 0.00000001)
+                                if (Math.Abs(resPipeDiam - size.NominalDiameter) <= Constants.EPS)
                                 {
                                     ParameterUtils.SetParameterValue(element, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM, size.NominalDiameter);
                                     isSizeExist = true;

@@ -212,7 +212,7 @@ namespace PrivoNo.EngineeringSystems
                 airTemp = HVACSystem.GetParameter(CloudParameters.HCP_SYSTEM_INLET_TEMPERATURE).ConvertValueTo(Autodesk.Revit.DB.UnitTypeId.Celsius);
                 // A value below 1e-8 °C is treated as unset. This means 0 °C and negative inlet
                 // temperatures are also rejected.
-                if (airTemp < 1e-08) throw new KnownErrorException(string.Format(PrivoNo.Resources.KnownErrors.SystemDoesNotContainParameter, CloudParametersDictionary.Instance[CloudParameters.HCP_SYSTEM_INLET_TEMPERATURE]), "");
+                if (airTemp < Constants.EPS) throw new KnownErrorException(string.Format(PrivoNo.Resources.KnownErrors.SystemDoesNotContainParameter, CloudParametersDictionary.Instance[CloudParameters.HCP_SYSTEM_INLET_TEMPERATURE]), "");
             }
 
             Calculator.SetAirTemp(airTemp);
@@ -247,7 +247,7 @@ namespace PrivoNo.EngineeringSystems
                 double V = HVACSystem.GetParameter(CloudParameters.HCP_SYSTEM_SMOKE_REMOVAL_PARAMETERS_AIR_FLOW).ConvertValueTo(Autodesk.Revit.DB.UnitTypeId.CubicMetersPerSecond);
                 // The whole smoke-extraction flow is required, because terminal flows are derived
                 // from it proportionally.
-                if (V < 1e-08) throw new KnownErrorException(string.Format("Parameter \"{0}\" must be specified for system.", CloudParametersDictionary.Instance[CloudParameters.HCP_SYSTEM_SMOKE_REMOVAL_PARAMETERS_AIR_FLOW]), "");
+                if (V < Constants.EPS) throw new KnownErrorException(string.Format("Parameter \"{0}\" must be specified for system.", CloudParametersDictionary.Instance[CloudParameters.HCP_SYSTEM_SMOKE_REMOVAL_PARAMETERS_AIR_FLOW]), "");
                 Calculator.SetVolumeFlowGiven(V);
                 Calculator.SetFireVentilationSystemParametersCalculationId(HVACSystem.GetParameter(CloudParameters.HCP_SYSTEM_SMOKE_REMOVAL_PARAMETERS_CALCULATION_ID).Value.AsText);
             }
@@ -270,7 +270,7 @@ namespace PrivoNo.EngineeringSystems
             // A missing, zero or negative coefficient becomes 1.0, so the total is never scaled to
             // zero. For example, a coefficient of 0 with an addendum of 50 gives a factor of 1.0
             // plus 50.
-            if (pressureLossTotalCorrectionCoef < 1e-08) pressureLossTotalCorrectionCoef = 1.0;
+            if (pressureLossTotalCorrectionCoef < Constants.EPS) pressureLossTotalCorrectionCoef = 1.0;
 
             // If the addendum cannot be read, it stays at 0 and the total is left unchanged.
             double pressureLossTotalCorrectionAddendum = 0;
@@ -671,7 +671,7 @@ namespace PrivoNo.EngineeringSystems
             double volumeFlow = cloudElement.GetParameter(CloudParameters.HCP_EQUIPMENT_VOLUME_FLOW).ConvertValueTo(Autodesk.Revit.DB.UnitTypeId.CubicMetersPerSecond);
             // A zero flow is fatal only in DEFAULT mode. In proportional mode the calculator
             // assigns the flow itself.
-            if (volumeFlow <= 1e-08 && TerminalsVolumeFlowMode == TerminalsVolumeFlowMode.DEFAULT)
+            if (volumeFlow <= Constants.EPS && TerminalsVolumeFlowMode == TerminalsVolumeFlowMode.DEFAULT)
             {
                 throw new KnownErrorException(String.Format(PrivoNo.Resources.KnownErrors.AirTerminalDoesNotContainVolumeFlow, cloudElement.Id), "");
             }

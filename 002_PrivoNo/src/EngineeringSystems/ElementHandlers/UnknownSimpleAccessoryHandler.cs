@@ -6,6 +6,7 @@ using Newtonsoft.Json.Linq;
 using PrivoNo.DB;
 using PrivoNo.Parameters;
 using PrivoNo.Resources;
+using PrivoNo.Settings;
 using PrivoNo.Utils;
 
 namespace PrivoNo.EngineeringSystems.ElementHandlers
@@ -73,7 +74,7 @@ namespace PrivoNo.EngineeringSystems.ElementHandlers
                 context.CloudElement.TryGetParameter(
                     CloudParameters.HCP_EQUIPMENT_PRESSURE_LOSS,
                     out DictCloudParameter paramDP
-                ) && Comparers.IsGreaterThan(paramDP.Value.AsDouble, 0, 1e-08)
+                ) && Comparers.IsGreaterThan(paramDP.Value.AsDouble, 0, Constants.EPS)
             )
             {
                 pressureLoss = paramDP.Value.AsDouble;
