@@ -837,7 +837,7 @@ namespace PrivoNo.EngineeringSystems
             XYZ[] normal = new XYZ[2];
             DimensionsStructure[] dimensionStructure = new DimensionsStructure[2];
 
-            int i = 0, baseEquipmentLocation = 0;
+            int i = 0, freeConnectorsCount = 0;
             // connSet stays null when the fitting has no MEPModel or ConnectorManager, so this
             // loop then has nothing to iterate.
             foreach (Connector conn in connSet)
@@ -877,14 +877,14 @@ namespace PrivoNo.EngineeringSystems
                 else
                 {
                     SourceLocationPoint = conn.Origin;
-                    baseEquipmentLocation++;
+                    freeConnectorsCount++;
                 }
                 i++;
             }
 
             // More than one such end means the elbow would have two source sides, so it is
             // rejected.
-            if (baseEquipmentLocation > 1) throw new KnownErrorException(string.Format(PrivoNo.Resources.KnownErrors.ResourceManager.GetString("ElbowHasBeenWrongConnected"), fitting.Id.IntegerValue), "");
+            if (freeConnectorsCount > 1) throw new KnownErrorException(string.Format(PrivoNo.Resources.KnownErrors.ResourceManager.GetString("ElbowHasBeenWrongConnected"), fitting.Id.IntegerValue), "");
             // Fewer than two connectors would leave nulls in origin, normal and
             // dimensionStructure.
             if (i < 2) throw new KnownErrorException(string.Format(PrivoNo.Resources.KnownErrors.ResourceManager.GetString("ElbowHasLessThanTwoConnectors"), fitting.Id.IntegerValue), "");
