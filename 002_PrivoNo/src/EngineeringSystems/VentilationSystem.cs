@@ -352,9 +352,7 @@ namespace PrivoNo.EngineeringSystems
             {
                 Interface.Forms.ProgressBar.Instance.PerformStep();
 
-                Document doc = RevitDocument;
-
-                PrivoNo.DB.EngineeringSystems.Ventilation.Duct CloudDuct = new PrivoNo.DB.EngineeringSystems.Ventilation.Duct(doc.GetElement(new ElementId((int)duct.ID)), this);
+                PrivoNo.DB.EngineeringSystems.Ventilation.Duct CloudDuct = new PrivoNo.DB.EngineeringSystems.Ventilation.Duct(RevitDocument.GetElement(new ElementId((int)duct.ID)), this);
 
                 CloudDuct.SetCalculationResult(duct, CheckElementSizeIsFixed(CloudDuct));
             }
@@ -364,8 +362,7 @@ namespace PrivoNo.EngineeringSystems
             {
                 Interface.Forms.ProgressBar.Instance.PerformStep();
 
-                Document doc = RevitDocument;
-                Damper CloudValve = new Damper(doc.GetElement(new ElementId((int)valve.ID)), this);
+                Damper CloudValve = new Damper(RevitDocument.GetElement(new ElementId((int)valve.ID)), this);
 
                 CloudValve.SetCalculationResult(valve, CheckElementSizeIsFixed(CloudValve));
             }
@@ -375,8 +372,7 @@ namespace PrivoNo.EngineeringSystems
             {
                 Interface.Forms.ProgressBar.Instance.PerformStep();
 
-                Document doc = RevitDocument;
-                X_Branch CloudXBranch = new X_Branch(doc.GetElement(new ElementId((int)xBranch.ID)), this);
+                X_Branch CloudXBranch = new X_Branch(RevitDocument.GetElement(new ElementId((int)xBranch.ID)), this);
                 CloudXBranch.SetCalculationResult(xBranch, CheckElementSizeIsFixed(CloudXBranch));
             }
 
@@ -385,8 +381,7 @@ namespace PrivoNo.EngineeringSystems
             {
                 Interface.Forms.ProgressBar.Instance.PerformStep();
 
-                Document doc = RevitDocument;
-                T_Branch CloudTBranch = new T_Branch(doc.GetElement(new ElementId((int)tBranch.ID)), this);
+                T_Branch CloudTBranch = new T_Branch(RevitDocument.GetElement(new ElementId((int)tBranch.ID)), this);
                 CloudTBranch.SetCalculationResult(tBranch, CheckElementSizeIsFixed(CloudTBranch));
             }
 
@@ -395,8 +390,7 @@ namespace PrivoNo.EngineeringSystems
             {
                 Interface.Forms.ProgressBar.Instance.PerformStep();
 
-                Document doc = RevitDocument;
-                CircularBend CloudCircularBend = new CircularBend(doc.GetElement(new ElementId((int)circularBend.ID)), this);
+                CircularBend CloudCircularBend = new CircularBend(RevitDocument.GetElement(new ElementId((int)circularBend.ID)), this);
                 CloudCircularBend.SetCalculationResult(circularBend, CheckElementSizeIsFixed(CloudCircularBend));
             }
 
@@ -410,8 +404,7 @@ namespace PrivoNo.EngineeringSystems
                 // still written.
                 try
                 {
-                    Document doc = RevitDocument;
-                    Reduction CloudReduction = new Reduction(doc.GetElement(new ElementId((int)reduction.ID)), this);
+                    Reduction CloudReduction = new Reduction(RevitDocument.GetElement(new ElementId((int)reduction.ID)), this);
                     // Reductions, terminals and regulating terminals are always written with the
                     // fixed flag set to true. The other element kinds check whether their size is
                     // fixed.
@@ -426,8 +419,7 @@ namespace PrivoNo.EngineeringSystems
             {
                 Interface.Forms.ProgressBar.Instance.PerformStep();
 
-                Document doc = RevitDocument;
-                Terminal CloudTerminal = new Terminal(doc.GetElement(new ElementId((int)terminal.ID)), this);
+                Terminal CloudTerminal = new Terminal(RevitDocument.GetElement(new ElementId((int)terminal.ID)), this);
                 CloudTerminal.SetCalculationResult(terminal, true);
             }
 
@@ -437,8 +429,7 @@ namespace PrivoNo.EngineeringSystems
             {
                 Interface.Forms.ProgressBar.Instance.PerformStep();
 
-                Document doc = RevitDocument;
-                RegulatingTerminal CloudRegulatingTerminal = new RegulatingTerminal(doc.GetElement(new ElementId((int)regulatingTerminal.ID)), this);
+                RegulatingTerminal CloudRegulatingTerminal = new RegulatingTerminal(RevitDocument.GetElement(new ElementId((int)regulatingTerminal.ID)), this);
                 CloudRegulatingTerminal.SetCalculationResult(regulatingTerminal, true);
             }
 
@@ -448,8 +439,7 @@ namespace PrivoNo.EngineeringSystems
             {
                 Interface.Forms.ProgressBar.Instance.PerformStep();
 
-                Document doc = RevitDocument;
-                Tap CloudTap = new Tap(doc.GetElement(new ElementId((int)tap.ID)), this);
+                Tap CloudTap = new Tap(RevitDocument.GetElement(new ElementId((int)tap.ID)), this);
                 CloudTap.SetCalculationResult(tap, CheckElementSizeIsFixed(CloudTap));
             }
         }
