@@ -451,10 +451,10 @@ namespace PrivoNo.EngineeringSystems
         public override string GetCalcID()
         {
             CloudElement HVACSystem = new CloudElement(SystemTree.MEPSystem, null);
-            string str = HVACSystem.GetParameter(CloudParameters.HCP_SYSTEM_CALCULATION_ID).Value.AsText;
+            string calcID = HVACSystem.GetParameter(CloudParameters.HCP_SYSTEM_CALCULATION_ID).Value.AsText;
             // A missing calculation id is returned as an empty string, never null.
-            if (str == null) return "";
-            return str;
+            if (calcID == null) return "";
+            return calcID;
         }
 
 
