@@ -137,7 +137,7 @@ namespace PrivoNo.EngineeringSystems
 
             ProgressBar.Instance.SetText(Messages.CalculationResultValves);
 
-            var list = new List<CalculatedHydraulicValveDto>();
+            var collectorValves = new List<CalculatedHydraulicValveDto>();
 
             // Valves flagged IsCollectorPart are not written one by one. They are collected and
             // then applied per manifold at the end.
@@ -155,7 +155,7 @@ namespace PrivoNo.EngineeringSystems
                 }
                 else
                 {
-                    list.Add(new CalculatedHydraulicValveDto(valve));
+                    collectorValves.Add(new CalculatedHydraulicValveDto(valve));
                 }
             }
 
@@ -224,7 +224,7 @@ namespace PrivoNo.EngineeringSystems
             // Collector valves are grouped by the manifold they belong to, so each manifold gets
             // all its valves in one call. Progress still steps once per valve to keep the count
             // equal to ElementsCountInCalculationResult.
-            foreach (var g in list.GroupBy(v => v.OriginalID))
+            foreach (var g in collectorValves.GroupBy(v => v.OriginalID))
             {
                 var element = new HeatingCollector(RevitDocument.GetElement(new ElementId(g.Key)), this);
                 element.SetCalculationResult(g.ToArray());
