@@ -130,8 +130,7 @@ namespace PrivoNo.EngineeringSystems
             foreach (dynamic pipe in calculationResult.Ducts)
             {
                 ProgressBar.Instance.PerformStep();
-                int elementId = (int)pipe.ID;
-                var element = new Pipe(RevitDocument.GetElement(new ElementId(elementId)), this);
+                var element = new Pipe(RevitDocument.GetElement(new ElementId((int)pipe.ID)), this);
                 element.SetCalculationResult(pipe, CheckElementSizeIsFixed(element));
             }
 
