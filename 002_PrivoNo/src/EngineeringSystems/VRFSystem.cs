@@ -685,8 +685,8 @@ namespace PrivoNo.EngineeringSystems
         {
             int res = 0;
             var fec = new FilteredElementCollector(RevitDocument);
-            var ducts = fec.OfCategory(BuiltInCategory.OST_PipeCurves);
-            foreach (Element e in ducts)
+            var pipes = fec.OfCategory(BuiltInCategory.OST_PipeCurves);
+            foreach (Element e in pipes)
             {
                 if (e is MEPCurve mepcurve)
                 {
