@@ -767,10 +767,10 @@ namespace PrivoNo.EngineeringSystems
                             }
 
                             var pipeSegmentId = ((element as Pipe).PipeSegment as Element).Id.IntegerValue;
-                            var pipeSegments = (RevitDocument.GetElement(new ElementId(pipeSegmentId)) as PipeSegment).GetSizes();
+                            var segmentSizes = (RevitDocument.GetElement(new ElementId(pipeSegmentId)) as PipeSegment).GetSizes();
 
                             bool isSizeExist = false;
-                            foreach (MEPSize size in pipeSegments)
+                            foreach (MEPSize size in segmentSizes)
                             {
                                 // The diameter is set only when it matches a size in the pipe's
                                 // segment. Otherwise a warning is added and the current diameter
@@ -799,10 +799,10 @@ namespace PrivoNo.EngineeringSystems
                         if (element.get_Parameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM) != null)
                         {
                             var pipeSegmentId = ((element as Pipe).PipeSegment as Element).Id.IntegerValue;
-                            var pipeSegments = (RevitDocument.GetElement(new ElementId(pipeSegmentId)) as PipeSegment).GetSizes();
+                            var segmentSizes = (RevitDocument.GetElement(new ElementId(pipeSegmentId)) as PipeSegment).GetSizes();
 
                             bool isSizeExist = false;
-                            foreach (MEPSize size in pipeSegments)
+                            foreach (MEPSize size in segmentSizes)
                             {
                                 if (Math.Abs(resPipeDiam - size.NominalDiameter) <= Constants.EPS)
                                 {
@@ -827,10 +827,10 @@ namespace PrivoNo.EngineeringSystems
                         if (element.get_Parameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM) != null)
                         {
                             var pipeSegmentId = ((element as Pipe).PipeSegment as Element).Id.IntegerValue;
-                            var pipeSegments = (RevitDocument.GetElement(new ElementId(pipeSegmentId)) as PipeSegment).GetSizes();
+                            var segmentSizes = (RevitDocument.GetElement(new ElementId(pipeSegmentId)) as PipeSegment).GetSizes();
 
                             bool isSizeExist = false;
-                            foreach (MEPSize size in pipeSegments)
+                            foreach (MEPSize size in segmentSizes)
                             {
                                 if (Math.Abs(resPipeDiam - size.NominalDiameter) <= Constants.EPS)
                                 {
@@ -854,10 +854,10 @@ namespace PrivoNo.EngineeringSystems
                         if (element.get_Parameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM) != null)
                         {
                             var pipeSegmentId = ((element as Pipe).PipeSegment as Element).Id.IntegerValue;
-                            var pipeSegments = (RevitDocument.GetElement(new ElementId(pipeSegmentId)) as PipeSegment).GetSizes();
+                            var segmentSizes = (RevitDocument.GetElement(new ElementId(pipeSegmentId)) as PipeSegment).GetSizes();
 
                             bool isSizeExist = false;
-                            foreach (MEPSize size in pipeSegments)
+                            foreach (MEPSize size in segmentSizes)
                             {
                                 if (Math.Abs(resPipeDiam - size.NominalDiameter) <= Constants.EPS)
                                 {
