@@ -766,7 +766,7 @@ namespace PrivoNo.EngineeringSystems
                                                   node.Id.IntegerValue, connectorDiam.ToString(CultureInfo.InvariantCulture)));
                             }
 
-                            var pipeSegmentId = ((element as Pipe).PipeSegment as Element).Id.IntegerValue;
+                            var pipeSegmentId = (element as Pipe).PipeSegment.Id.IntegerValue;
                             var segmentSizes = (RevitDocument.GetElement(new ElementId(pipeSegmentId)) as PipeSegment).GetSizes();
 
                             bool isSizeExist = false;
@@ -798,7 +798,7 @@ namespace PrivoNo.EngineeringSystems
                         double resPipeDiam = ScalarValueUtils.ConvertToInternalUnits((double)calculationResult.structure[parentId.ToString()]["pipe-diam"].liquid_pipe.diameter, UnitTypeId.Meters);
                         if (element.get_Parameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM) != null)
                         {
-                            var pipeSegmentId = ((element as Pipe).PipeSegment as Element).Id.IntegerValue;
+                            var pipeSegmentId = (element as Pipe).PipeSegment.Id.IntegerValue;
                             var segmentSizes = (RevitDocument.GetElement(new ElementId(pipeSegmentId)) as PipeSegment).GetSizes();
 
                             bool isSizeExist = false;
@@ -826,7 +826,7 @@ namespace PrivoNo.EngineeringSystems
                         double resPipeDiam = ScalarValueUtils.ConvertToInternalUnits((double)calculationResult.structure[_FirstFreonRefnetId.ToString()]["pipe-diam"].gas_pipe.diameter, UnitTypeId.Meters);
                         if (element.get_Parameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM) != null)
                         {
-                            var pipeSegmentId = ((element as Pipe).PipeSegment as Element).Id.IntegerValue;
+                            var pipeSegmentId = (element as Pipe).PipeSegment.Id.IntegerValue;
                             var segmentSizes = (RevitDocument.GetElement(new ElementId(pipeSegmentId)) as PipeSegment).GetSizes();
 
                             bool isSizeExist = false;
@@ -853,7 +853,7 @@ namespace PrivoNo.EngineeringSystems
                         double resPipeDiam = ScalarValueUtils.ConvertToInternalUnits((double)calculationResult.structure[parentId.ToString()]["pipe-diam"].gas_pipe.diameter, UnitTypeId.Meters);
                         if (element.get_Parameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM) != null)
                         {
-                            var pipeSegmentId = ((element as Pipe).PipeSegment as Element).Id.IntegerValue;
+                            var pipeSegmentId = (element as Pipe).PipeSegment.Id.IntegerValue;
                             var segmentSizes = (RevitDocument.GetElement(new ElementId(pipeSegmentId)) as PipeSegment).GetSizes();
 
                             bool isSizeExist = false;
