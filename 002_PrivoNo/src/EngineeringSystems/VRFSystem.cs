@@ -129,7 +129,6 @@ namespace PrivoNo.EngineeringSystems
             int elementId = node.Id.IntegerValue;
             Element element = RevitDocument.GetElement(node.Id);
             var elem = new EngineeringSystemElement(element, this);
-            FamilyInstance famInst = element as FamilyInstance;
             string elementClassName = element.GetType().Name;
             int catId = element.Category == null ? -1: element.Category.Id.IntegerValue;            
 
@@ -166,7 +165,6 @@ namespace PrivoNo.EngineeringSystems
                 List<CloudConnector> Connectors = elem.GetConnectors();    //строит план, без этоо не видит коннекторы
                 ElementId thisPrevElem = new ElementId(previousElementID);
                 var fromElem = new CloudElement(RevitDocument.GetElement(thisPrevElem));
-                string preElemType = element.GetType().Name;
 
                 foreach (CloudConnector connector in Connectors)    // this can get the connector of family instance elements both from the panel
                 {                                                            // which represents the element and with the code above
@@ -490,7 +488,6 @@ namespace PrivoNo.EngineeringSystems
                 int elementId = element.Id.IntegerValue;
 
                 var elem = new CloudElement(element);
-                FamilyInstance famInst = element as FamilyInstance;
                 string elementClassName = element.GetType().Name;
                 int catId = element.Category == null ? -1 : element.Category.Id.IntegerValue;
 
