@@ -967,9 +967,7 @@ namespace PrivoNo.EngineeringSystems
             MEPSystem mepSystem = connector.MEPSystem;
             if (mepSystem != null && connector.IsConnected == true)
             {
-                ConnectorSet visiCon = connector.AllRefs;
-
-                ConnectorSetIterator iterator = visiCon.ForwardIterator();
+                ConnectorSetIterator iterator = connector.AllRefs.ForwardIterator();
                 while (iterator.MoveNext())
                 {
                     {
