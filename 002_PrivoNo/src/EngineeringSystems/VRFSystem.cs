@@ -171,7 +171,7 @@ namespace PrivoNo.EngineeringSystems
                     // A connector that is not connected, or that touches a starting node, marks a
                     // pipe end. In collecting mode with no outdoor unit found yet, this pipe
                     // stands in for the outdoor unit.
-                    if (!connector.Connector.IsConnected || IsFirstElementNotPipe(connector.Connector, SupplySystemTree.StartingTreeNode.Id) || IsFirstElementNotPipe(connector.Connector, ReturnSystemTree.StartingTreeNode.Id))
+                    if (!connector.Connector.IsConnected || IsConnectedToFirstElement(connector.Connector, SupplySystemTree.StartingTreeNode.Id) || IsConnectedToFirstElement(connector.Connector, ReturnSystemTree.StartingTreeNode.Id))
                     {
 
                         if (_IsJustCollecting && !_IsOuterBlockExist)
@@ -962,7 +962,7 @@ namespace PrivoNo.EngineeringSystems
         /// Returns true when one of this connector's connected references belongs to the given
         /// starting node. Only connectors of type End, Curve or Logical are checked.
         /// </summary>
-        public bool IsFirstElementNotPipe(Connector connector, ElementId firstNodeId)
+        public bool IsConnectedToFirstElement(Connector connector, ElementId firstNodeId)
         {
             MEPSystem mepSystem = connector.MEPSystem;
             if (mepSystem != null && connector.IsConnected == true)
