@@ -34,14 +34,14 @@ namespace PrivoNo.EngineeringSystems.ElementHandlers
             {
                 // Keeps the piping connectors only, whatever system they belong to; other
                 // connectors (with or without a system) are no open piping ends.
-                var opennedPipingConnectors = context.CloudElement.FamilyInstance.MEPModel.ConnectorManager.Connectors
+                var pipingConnectors = context.CloudElement.FamilyInstance.MEPModel.ConnectorManager.Connectors
                     .Cast<Connector>()
                     .Where(IsPipingConnector)
                     .ToArray();
 
-                pipingConnectorsCount = opennedPipingConnectors.Length;
+                pipingConnectorsCount = pipingConnectors.Length;
 
-                var connectedPipingConnectors = opennedPipingConnectors
+                var connectedPipingConnectors = pipingConnectors
                     .Where(IsPipingConnector)
                     .ToArray();
 
