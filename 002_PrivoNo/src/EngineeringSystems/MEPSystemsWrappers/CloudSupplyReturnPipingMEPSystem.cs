@@ -55,18 +55,18 @@ namespace PrivoNo.EngineeringSystems.MEPSystemsWrappers
 		protected override void FindSystemParts(Element element)
 		{
 			PipingSystem baseSystem = null;
-			HashSet<int> systemIds = new HashSet<int>();
+			HashSet<int> systemElementIds = new HashSet<int>();
 			FilteredElementCollector pipingSystems = new FilteredElementCollector(_RevitUIDocument.Document).OfClass(typeof(PipingSystem));
 			foreach (PipingSystem system in pipingSystems)
 			{
 				if (system.SystemType == PipeSystemType.SupplyHydronic ||
 					system.SystemType == PipeSystemType.ReturnHydronic)
 				{
-					// systemIds keeps the element set of the matching system after the break; the
+					// systemElementIds keeps the element set of the matching system after the break; the
 					// second pass intersects against it.
-					systemIds = GetSystemAllElements(system);
+					systemElementIds = GetSystemAllElements(system);
 
-					if (systemIds.Contains(element.Id.IntegerValue))
+					if (systemElementIds.Contains(element.Id.IntegerValue))
 					{
 						baseSystem = system;
 						SetSystem(system);
@@ -88,7 +88,7 @@ namespace PrivoNo.EngineeringSystems.MEPSystemsWrappers
 				if (system.Id.IntegerValue != baseSystem.Id.IntegerValue)
 				{
 					HashSet<int> systemAllElements = GetSystemAllElements(system);
-					systemAllElements.IntersectWith(systemIds);
+					systemAllElements.IntersectWith(systemElementIds);
 					if (systemAllElements.Count != 0)
 					{
 						SetSystem(system);
