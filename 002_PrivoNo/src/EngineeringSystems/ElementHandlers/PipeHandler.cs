@@ -38,9 +38,9 @@ namespace PrivoNo.EngineeringSystems.ElementHandlers
             context.HydronicSystem.AddPipeType(pipe.PipeType);
 
             var length = UnitConversionUtils.ToMetersScalar(pipe.get_Parameter(BuiltInParameter.CURVE_ELEM_LENGTH).AsDouble(), false);
-            double diameter2 = UnitConversionUtils.ToMetersScalar(pipe.get_Parameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM).AsDouble(), false);
+            double pipeDiameter = UnitConversionUtils.ToMetersScalar(pipe.get_Parameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM).AsDouble(), false);
             // Round section: the same diameter is passed for both dimensions.
-            DimensionsStructure ductParams = new RoundDimensionsStructure(diameter2, diameter2, 0);
+            DimensionsStructure ductParams = new RoundDimensionsStructure(pipeDiameter, pipeDiameter, 0);
             
             context.HydronicSystem.AddDuct(context.CloudElement.Element, pipe.PipeType.Id.IntegerValue, length, 
                 CheckElementSizeIsFixed(context.CloudElement, context.HydronicSystem), ductParams, context.System, GetBaseEquipmentId(context.System, context.HydronicSystem));
