@@ -25,8 +25,6 @@ namespace PrivoNo.EngineeringSystems.ElementHandlers
                 throw new KnownErrorException(string.Format(KnownErrors.WrongTerminalElement, context.CloudElement.Id), "");
             }
 
-            int valveId = context.CloudElement.Id;
-
             string valveSeries = context.CloudElement.GetParameter(CloudParameters.HCP_EQUIPMENT_SERIES).Value.AsText;
             string valveType = context.CloudElement.GetParameter(CloudParameters.HCP_EQUIPMENT_MODEL).Value.AsText;
             // An empty or null model falls back to the element name.
