@@ -28,7 +28,6 @@ namespace PrivoNo.EngineeringSystems
         /// </summary>
         protected void GetSystemId(DuctSystemType expectedSystemType, out ElementId selectedSystemId)
         {
-            selectedSystemId = new ElementId(0);
             selectedSystemId = ElementId.InvalidElementId;
 
             VentilationSystem selectedSystem = new VentilationSystem(RuntimeSettings.Current.UIApp,
