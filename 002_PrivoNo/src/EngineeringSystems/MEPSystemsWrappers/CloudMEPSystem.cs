@@ -25,9 +25,9 @@ namespace PrivoNo.EngineeringSystems.MEPSystemsWrappers
 			return ids;
 		}
 
-		public CloudMEPSystem(UIDocument revitDocument, Element element)
+		public CloudMEPSystem(UIDocument revitUIDocument, Element element)
 		{
-			_RevitUIDocument = revitDocument;
+			_RevitUIDocument = revitUIDocument;
 			// FindSystemParts runs here, before any derived constructor body, so derived field
 			// initializers have run but derived constructor code has not; overrides must rely only
 			// on _RevitUIDocument.

@@ -104,7 +104,7 @@ namespace PrivoNo.EngineeringSystems.MEPSystemsWrappers
 			}
 		}
 
-		public CloudSupplyReturnPipingMEPSystem(UIDocument revitDocument, Element element) : base(revitDocument, element)
+		public CloudSupplyReturnPipingMEPSystem(UIDocument revitUIDocument, Element element) : base(revitUIDocument, element)
 		{
 
 		}

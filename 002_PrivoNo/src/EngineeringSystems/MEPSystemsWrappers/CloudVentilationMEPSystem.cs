@@ -59,7 +59,7 @@ namespace PrivoNo.EngineeringSystems.MEPSystemsWrappers
 			}
 		}
 
-		public CloudVentilationMEPSystem(UIDocument revitDocument, Element element) : base(revitDocument, element)
+		public CloudVentilationMEPSystem(UIDocument revitUIDocument, Element element) : base(revitUIDocument, element)
 		{
 
 		}
