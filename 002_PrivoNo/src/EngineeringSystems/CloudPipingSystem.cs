@@ -117,7 +117,7 @@ namespace PrivoNo.EngineeringSystems
                 return;
             }
 
-            var roughness = ((MEPCurveType)pipe.FlexPipeType)
+            var roughness = pipe.FlexPipeType
                 .Roughness
                 .ConvertFromInternalUnits(UnitTypeId.Meters, false);
 
