@@ -16,7 +16,7 @@ using PrivoNo.DB.EngineeringSystems;
 namespace PrivoNo.EngineeringSystems
 {
     /// <summary>
-    /// Base for piping systems whose calculation model is built in hh; LineTypesIds and
+    /// Base for piping systems whose calculation model is built in _calculator; LineTypesIds and
     /// LineSegmentsIds keep each Revit type from being added twice.
     /// </summary>
     public abstract class CloudPipingSystem : EngineeringSystem
@@ -26,7 +26,7 @@ namespace PrivoNo.EngineeringSystems
         }
 
         /// <summary>
-        /// Добавляет новый тип трубы в расчетную модель системы hh, если такого не существовало.
+        /// Добавляет новый тип трубы в расчетную модель системы _calculator, если такого не существовало.
         /// </summary>
         /// <param name="lineType">Тип линии, который ставится в MEPSystem.</param>
         protected internal void AddPipeType(MEPCurveType lineType)
@@ -41,7 +41,7 @@ namespace PrivoNo.EngineeringSystems
 
             // Every curve type gets a round segment type first; only PipeType adds segment series,
             // other types stop here.
-            hh.AddDuctSegmentType(id, lineType.Name, DimensionsType.ROUND);
+            _calculator.AddDuctSegmentType(id, lineType.Name, DimensionsType.ROUND);
             if (!(lineType is PipeType pipeType))
             {
                 return; // если линия, все готово для создания расчетной модели, выходим.
@@ -57,11 +57,9 @@ namespace PrivoNo.EngineeringSystems
                 var segment = (PipeSegment)RevitDocument.GetElement(rule.MEPPartId);
                 var criterion = (PrimarySizeCriterion)rule.GetCriterion(0);
                 var segmentDimensions = GetSegmentDimensionsForType(pipeType, segment, criterion);
-                // The variable named roughness holds thermal conductivity and roughnessValue holds
-                // roughness; they are passed in that order to AddDuctSegmentSeries.
-                var roughness = GetThermalConductivity(pipeType, segment);
-                var roughnessValue = GetRoughness(segment);
-                hh.AddDuctSegmentSeries(segment.Name, id, segmentDimensions, roughnessValue, roughness);
+                var thermalConductivity = GetThermalConductivity(pipeType, segment);
+                var roughness = GetRoughness(segment);
+                _calculator.AddDuctSegmentSeries(segment.Name, id, segmentDimensions, roughness, thermalConductivity);
             }
         }
 
@@ -74,8 +72,8 @@ namespace PrivoNo.EngineeringSystems
             Dictionary<DimensionsStructure, Dictionary<string, DoubleConstraint>> segmentDimensions =
                 new Dictionary<DimensionsStructure, Dictionary<string, DoubleConstraint>>();
             var validSizes = segment.GetSizes()
-                .Where(s => s.NominalDiameter.IsGreaterOrEqual(criterion.MinimumSize, 1e-8)
-                            && s.NominalDiameter.IsLessOrEqual(criterion.MaximumSize, 1e-8)
+                .Where(s => s.NominalDiameter.IsGreaterOrEqual(criterion.MinimumSize, Constants.EPS)
+                            && s.NominalDiameter.IsLessOrEqual(criterion.MaximumSize, Constants.EPS)
                             && s.UsedInSizing);
             foreach (MEPSize size in validSizes)
             {
@@ -107,7 +105,7 @@ namespace PrivoNo.EngineeringSystems
         }
 
         /// <summary>
-        /// Добавляет новый тип гибкой трубы в расчетную модель системы hh, если такого не существовало.
+        /// Добавляет новый тип гибкой трубы в расчетную модель системы _calculator, если такого не существовало.
         /// </summary>
         /// <param name="pipe">Гибкая труба.</param>
         public void AddFlexPipeSegment(FlexPipe pipe)
@@ -119,7 +117,7 @@ namespace PrivoNo.EngineeringSystems
                 return;
             }
 
-            var roughness = ((MEPCurveType)pipe.FlexPipeType)
+            var roughness = pipe.FlexPipeType
                 .Roughness
                 .ConvertFromInternalUnits(UnitTypeId.Meters, false);
 
@@ -160,7 +158,7 @@ namespace PrivoNo.EngineeringSystems
                 foreach (var setting in HydronicSettings
                     .Where(s => s.Key.PipeSegmentName == Labels.AllTypes || s.Key.PipeSegmentName == string.Empty))
                 {
-                    if (setting.Key.Diameter.IsGreaterOrEqual(diameter * 1000, 1e-8))
+                    if (setting.Key.Diameter.IsGreaterOrEqual(diameter * 1000, Constants.EPS))
                     {
                         segmentDimensions[dimension] = setting.Value;
                         break;
@@ -168,7 +166,7 @@ namespace PrivoNo.EngineeringSystems
                 }
             }
             // Thermal conductivity is fixed at the plastic default of 0.38 W/(m·K) for flex pipes.
-            hh.AddDuctSegmentSeries(pipe.FlexPipeType.Name, pipe.FlexPipeType.Id.IntegerValue, segmentDimensions, roughness, 0.38);
+            _calculator.AddDuctSegmentSeries(pipe.FlexPipeType.Name, pipe.FlexPipeType.Id.IntegerValue, segmentDimensions, roughness, Constants.ES_DEFAULT_PIPE_THERMNAL_CONDUCTIVITY);
         }
 
         /// <summary>
@@ -177,7 +175,7 @@ namespace PrivoNo.EngineeringSystems
         /// </summary>
         private double GetThermalConductivity(MEPCurveType lineType, Segment segment)
         {
-            var thermalConductivity = 0.38; //по умолчанию для пластика
+            var thermalConductivity = Constants.ES_DEFAULT_PIPE_THERMNAL_CONDUCTIVITY; //по умолчанию для пластика
             var material = _RevitUIDocument.Document.GetElement(segment.MaterialId) as Material
                 ?? RevitDocument.GetElement(lineType.get_Parameter(BuiltInParameter.PIPE_MATERIAL_PARAM).AsElementId()) as Material;
             if (material != null)
@@ -186,7 +184,7 @@ namespace PrivoNo.EngineeringSystems
                 {
                     ThermalAsset ta = pse.GetThermalAsset();
                     if (ta.ThermalMaterialType == ThermalMaterialType.Solid
-                        && ta.ThermalConductivity.IsGreaterThan(0, 1e-8))
+                        && ta.ThermalConductivity.IsGreaterThan(0, Constants.EPS))
                     {
                         thermalConductivity = UnitUtils.ConvertFromInternalUnits(ta.ThermalConductivity, UnitTypeId.WattsPerMeterKelvin);
                     }
@@ -205,7 +203,7 @@ namespace PrivoNo.EngineeringSystems
         {
             var roughness = segment.Roughness.ConvertFromInternalUnits(UnitTypeId.Meters, false);
             // Zero or negative roughness stops the whole model build with a known error.
-            if (roughness.IsLessOrEqual(0, 1e-8))
+            if (roughness.IsLessOrEqual(0, Constants.EPS))
             {
                 throw new KnownErrorException(KnownErrors.RoughnessMustBeMoreThanZero, "");
             }
@@ -224,12 +222,12 @@ namespace PrivoNo.EngineeringSystems
             setting = new KeyValuePair<RowSettingsKeyModel, Dictionary<string, DoubleConstraint>>();
             var applicableSettings = HydronicSettings
                   .Where(s => s.Key.PipeSegmentName == pipeType.Name &&
-                   s.Key.Diameter.IsGreaterOrEqual(diameterInMillimeters, 1E-8)).ToArray();
+                   s.Key.Diameter.IsGreaterOrEqual(diameterInMillimeters, Constants.EPS)).ToArray();
             if (applicableSettings.Length == 0)
             {
                 applicableSettings = HydronicSettings
                    .Where(s => (s.Key.PipeSegmentName == Labels.AllTypes || s.Key.PipeSegmentName == string.Empty) &&
-                   s.Key.Diameter.IsGreaterOrEqual(diameterInMillimeters, 1E-8)).ToArray();
+                   s.Key.Diameter.IsGreaterOrEqual(diameterInMillimeters, Constants.EPS)).ToArray();
             }
             if (applicableSettings.Length == 0)
             {

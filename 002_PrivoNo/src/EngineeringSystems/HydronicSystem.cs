@@ -15,6 +15,7 @@ using System.Globalization;
 using System.Linq;
 using PrivoNo.DB.EngineeringSystems.Hydronic;
 using PrivoNo.DataModels;
+using PrivoNo.Settings;
 using Pipe = PrivoNo.DB.EngineeringSystems.Hydronic.Pipe;
 
 namespace PrivoNo.EngineeringSystems
@@ -89,7 +90,7 @@ namespace PrivoNo.EngineeringSystems
             Calculator.SetTotalDPCorrectionCoefficients(1, 0);
             // The source is registered with id 1. Both tree traversals start with
             // previousElementId 1, so the first elements connect to this source.
-            Calculator.AddSource(1);
+            Calculator.AddSource(Constants.ES_SOURCE_INDEX);
             Calculator.SetRadiatorMode(RadiatorMode.CALC_BY_VOLUME_FLOW);
 
             Calculator.SetBalancingDelta();
@@ -129,14 +130,13 @@ namespace PrivoNo.EngineeringSystems
             foreach (dynamic pipe in calculationResult.Ducts)
             {
                 ProgressBar.Instance.PerformStep();
-                int elementId = (int)pipe.ID;
-                var element = new Pipe(RevitDocument.GetElement(new ElementId(elementId)), this);
+                var element = new Pipe(RevitDocument.GetElement(new ElementId((int)pipe.ID)), this);
                 element.SetCalculationResult(pipe, CheckElementSizeIsFixed(element));
             }
 
             ProgressBar.Instance.SetText(Messages.CalculationResultValves);
 
-            var list = new List<CalculatedHydraulicValveDto>();
+            var collectorValves = new List<CalculatedHydraulicValveDto>();
 
             // Valves flagged IsCollectorPart are not written one by one. They are collected and
             // then applied per manifold at the end.
@@ -154,7 +154,7 @@ namespace PrivoNo.EngineeringSystems
                 }
                 else
                 {
-                    list.Add(new CalculatedHydraulicValveDto(valve));
+                    collectorValves.Add(new CalculatedHydraulicValveDto(valve));
                 }
             }
 
@@ -223,7 +223,7 @@ namespace PrivoNo.EngineeringSystems
             // Collector valves are grouped by the manifold they belong to, so each manifold gets
             // all its valves in one call. Progress still steps once per valve to keep the count
             // equal to ElementsCountInCalculationResult.
-            foreach (var g in list.GroupBy(v => v.OriginalID))
+            foreach (var g in collectorValves.GroupBy(v => v.OriginalID))
             {
                 var element = new HeatingCollector(RevitDocument.GetElement(new ElementId(g.Key)), this);
                 element.SetCalculationResult(g.ToArray());
@@ -258,8 +258,8 @@ namespace PrivoNo.EngineeringSystems
             LineTypesIds = new HashSet<int>();
             LineSegmentsIds = new HashSet<int>();
 
-            TraverseNode_FillData(SupplySystemTree.StartingTreeNode, 1, false, SupplySystemTree.MEPSystem);
-            TraverseNode_FillData(ReturnSystemTree.StartingTreeNode, 1, true, ReturnSystemTree.MEPSystem);
+            TraverseNode_FillData(SupplySystemTree.StartingTreeNode, Constants.ES_SOURCE_INDEX, false, SupplySystemTree.MEPSystem);
+            TraverseNode_FillData(ReturnSystemTree.StartingTreeNode, Constants.ES_SOURCE_INDEX, true, ReturnSystemTree.MEPSystem);
 
             // This must run after both trees are traversed, because it needs every element the
             // calculator created.

@@ -14,6 +14,7 @@ using PrivoNo.Interface.Forms;
 using PrivoNo.Library.Exceptions;
 using PrivoNo.EngineeringSystems.Calculation;
 using PrivoNo.Parameters;
+using PrivoNo.Settings;
 using PrivoNo.Resources;
 using PrivoNo.Utils;
 using PrivoNo.Equipment;
@@ -128,7 +129,6 @@ namespace PrivoNo.EngineeringSystems
             int elementId = node.Id.IntegerValue;
             Element element = RevitDocument.GetElement(node.Id);
             var elem = new EngineeringSystemElement(element, this);
-            FamilyInstance famInst = element as FamilyInstance;
             string elementClassName = element.GetType().Name;
             int catId = element.Category == null ? -1: element.Category.Id.IntegerValue;            
 
@@ -165,14 +165,13 @@ namespace PrivoNo.EngineeringSystems
                 List<CloudConnector> Connectors = elem.GetConnectors();    //строит план, без этоо не видит коннекторы
                 ElementId thisPrevElem = new ElementId(previousElementID);
                 var fromElem = new CloudElement(RevitDocument.GetElement(thisPrevElem));
-                string preElemType = element.GetType().Name;
 
                 foreach (CloudConnector connector in Connectors)    // this can get the connector of family instance elements both from the panel
                 {                                                            // which represents the element and with the code above
                     // A connector that is not connected, or that touches a starting node, marks a
                     // pipe end. In collecting mode with no outdoor unit found yet, this pipe
                     // stands in for the outdoor unit.
-                    if (!connector.Connector.IsConnected || IsFirstElementNotPipe(connector.Connector, SupplySystemTree.StartingTreeNode.Id) || IsFirstElementNotPipe(connector.Connector, ReturnSystemTree.StartingTreeNode.Id))
+                    if (!connector.Connector.IsConnected || IsConnectedToFirstElement(connector.Connector, SupplySystemTree.StartingTreeNode.Id) || IsConnectedToFirstElement(connector.Connector, ReturnSystemTree.StartingTreeNode.Id))
                     {
 
                         if (_IsJustCollecting && !_IsOuterBlockExist)
@@ -489,7 +488,6 @@ namespace PrivoNo.EngineeringSystems
                 int elementId = element.Id.IntegerValue;
 
                 var elem = new CloudElement(element);
-                FamilyInstance famInst = element as FamilyInstance;
                 string elementClassName = element.GetType().Name;
                 int catId = element.Category == null ? -1 : element.Category.Id.IntegerValue;
 
@@ -684,8 +682,8 @@ namespace PrivoNo.EngineeringSystems
         {
             int res = 0;
             var fec = new FilteredElementCollector(RevitDocument);
-            var ducts = fec.OfCategory(BuiltInCategory.OST_PipeCurves);
-            foreach (Element e in ducts)
+            var pipes = fec.OfCategory(BuiltInCategory.OST_PipeCurves);
+            foreach (Element e in pipes)
             {
                 if (e is MEPCurve mepcurve)
                 {
@@ -765,16 +763,16 @@ namespace PrivoNo.EngineeringSystems
                                                   node.Id.IntegerValue, connectorDiam.ToString(CultureInfo.InvariantCulture)));
                             }
 
-                            var pipeSegmentId = ((element as Pipe).PipeSegment as Element).Id.IntegerValue;
-                            var pipeSegments = (RevitDocument.GetElement(new ElementId(pipeSegmentId)) as PipeSegment).GetSizes();
+                            var pipeSegmentId = (element as Pipe).PipeSegment.Id.IntegerValue;
+                            var segmentSizes = (RevitDocument.GetElement(new ElementId(pipeSegmentId)) as PipeSegment).GetSizes();
 
                             bool isSizeExist = false;
-                            foreach (MEPSize size in pipeSegments)
+                            foreach (MEPSize size in segmentSizes)
                             {
                                 // The diameter is set only when it matches a size in the pipe's
                                 // segment. Otherwise a warning is added and the current diameter
                                 // is kept.
-                                if (Math.Abs(resPipeDiam - size.NominalDiameter) <= 0.00000001)
+                                if (Math.Abs(resPipeDiam - size.NominalDiameter) <= Constants.EPS)
                                 {
                                     ParameterUtils.SetParameterValue(element, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM, size.NominalDiameter);
                                     isSizeExist = true;
@@ -797,13 +795,13 @@ namespace PrivoNo.EngineeringSystems
                         double resPipeDiam = ScalarValueUtils.ConvertToInternalUnits((double)calculationResult.structure[parentId.ToString()]["pipe-diam"].liquid_pipe.diameter, UnitTypeId.Meters);
                         if (element.get_Parameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM) != null)
                         {
-                            var pipeSegmentId = ((element as Pipe).PipeSegment as Element).Id.IntegerValue;
-                            var pipeSegments = (RevitDocument.GetElement(new ElementId(pipeSegmentId)) as PipeSegment).GetSizes();
+                            var pipeSegmentId = (element as Pipe).PipeSegment.Id.IntegerValue;
+                            var segmentSizes = (RevitDocument.GetElement(new ElementId(pipeSegmentId)) as PipeSegment).GetSizes();
 
                             bool isSizeExist = false;
-                            foreach (MEPSize size in pipeSegments)
+                            foreach (MEPSize size in segmentSizes)
                             {
-                                if (Math.Abs(resPipeDiam - size.NominalDiameter) <= 0.00000001)
+                                if (Math.Abs(resPipeDiam - size.NominalDiameter) <= Constants.EPS)
                                 {
                                     ParameterUtils.SetParameterValue(element, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM, size.NominalDiameter);
                                     isSizeExist = true;
@@ -825,13 +823,13 @@ namespace PrivoNo.EngineeringSystems
                         double resPipeDiam = ScalarValueUtils.ConvertToInternalUnits((double)calculationResult.structure[_FirstFreonRefnetId.ToString()]["pipe-diam"].gas_pipe.diameter, UnitTypeId.Meters);
                         if (element.get_Parameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM) != null)
                         {
-                            var pipeSegmentId = ((element as Pipe).PipeSegment as Element).Id.IntegerValue;
-                            var pipeSegments = (RevitDocument.GetElement(new ElementId(pipeSegmentId)) as PipeSegment).GetSizes();
+                            var pipeSegmentId = (element as Pipe).PipeSegment.Id.IntegerValue;
+                            var segmentSizes = (RevitDocument.GetElement(new ElementId(pipeSegmentId)) as PipeSegment).GetSizes();
 
                             bool isSizeExist = false;
-                            foreach (MEPSize size in pipeSegments)
+                            foreach (MEPSize size in segmentSizes)
                             {
-                                if (Math.Abs(resPipeDiam - size.NominalDiameter) <= 0.00000001)
+                                if (Math.Abs(resPipeDiam - size.NominalDiameter) <= Constants.EPS)
                                 {
                                     ParameterUtils.SetParameterValue(element, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM, size.NominalDiameter);
                                     isSizeExist = true;
@@ -852,13 +850,13 @@ namespace PrivoNo.EngineeringSystems
                         double resPipeDiam = ScalarValueUtils.ConvertToInternalUnits((double)calculationResult.structure[parentId.ToString()]["pipe-diam"].gas_pipe.diameter, UnitTypeId.Meters);
                         if (element.get_Parameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM) != null)
                         {
-                            var pipeSegmentId = ((element as Pipe).PipeSegment as Element).Id.IntegerValue;
-                            var pipeSegments = (RevitDocument.GetElement(new ElementId(pipeSegmentId)) as PipeSegment).GetSizes();
+                            var pipeSegmentId = (element as Pipe).PipeSegment.Id.IntegerValue;
+                            var segmentSizes = (RevitDocument.GetElement(new ElementId(pipeSegmentId)) as PipeSegment).GetSizes();
 
                             bool isSizeExist = false;
-                            foreach (MEPSize size in pipeSegments)
+                            foreach (MEPSize size in segmentSizes)
                             {
-                                if (Math.Abs(resPipeDiam - size.NominalDiameter) <= 0.00000001)
+                                if (Math.Abs(resPipeDiam - size.NominalDiameter) <= Constants.EPS)
                                 {
                                     ParameterUtils.SetParameterValue(element, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM, size.NominalDiameter);
                                     isSizeExist = true;
@@ -964,14 +962,12 @@ namespace PrivoNo.EngineeringSystems
         /// Returns true when one of this connector's connected references belongs to the given
         /// starting node. Only connectors of type End, Curve or Logical are checked.
         /// </summary>
-        public bool IsFirstElementNotPipe(Connector connector, ElementId firstNodeId)
+        public bool IsConnectedToFirstElement(Connector connector, ElementId firstNodeId)
         {
             MEPSystem mepSystem = connector.MEPSystem;
             if (mepSystem != null && connector.IsConnected == true)
             {
-                ConnectorSet visiCon = connector.AllRefs;
-
-                ConnectorSetIterator iterator = visiCon.ForwardIterator();
+                ConnectorSetIterator iterator = connector.AllRefs.ForwardIterator();
                 while (iterator.MoveNext())
                 {
                     {

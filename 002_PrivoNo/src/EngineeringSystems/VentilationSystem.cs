@@ -19,6 +19,8 @@ using PrivoNo.Library.Exceptions;
 
 using PrivoNo.Parameters;
 
+using PrivoNo.Settings;
+
 using PrivoNo.Interface.Forms;
 
 using PrivoNo.EngineeringSystems.MEPSystemsWrappers;
@@ -71,11 +73,11 @@ namespace PrivoNo.EngineeringSystems
         {
             get
             {
-                return (VentilationSystemCalculator)hh;
+                return (VentilationSystemCalculator)_calculator;
             }
             set
             {
-                hh = value;
+                _calculator = value;
             }
         }
 
@@ -210,7 +212,7 @@ namespace PrivoNo.EngineeringSystems
                 airTemp = HVACSystem.GetParameter(CloudParameters.HCP_SYSTEM_INLET_TEMPERATURE).ConvertValueTo(Autodesk.Revit.DB.UnitTypeId.Celsius);
                 // A value below 1e-8 °C is treated as unset. This means 0 °C and negative inlet
                 // temperatures are also rejected.
-                if (airTemp < 1e-08) throw new KnownErrorException(string.Format(PrivoNo.Resources.KnownErrors.SystemDoesNotContainParameter, CloudParametersDictionary.Instance[CloudParameters.HCP_SYSTEM_INLET_TEMPERATURE]), "");
+                if (airTemp < Constants.EPS) throw new KnownErrorException(string.Format(PrivoNo.Resources.KnownErrors.SystemDoesNotContainParameter, CloudParametersDictionary.Instance[CloudParameters.HCP_SYSTEM_INLET_TEMPERATURE]), "");
             }
 
             Calculator.SetAirTemp(airTemp);
@@ -245,7 +247,7 @@ namespace PrivoNo.EngineeringSystems
                 double V = HVACSystem.GetParameter(CloudParameters.HCP_SYSTEM_SMOKE_REMOVAL_PARAMETERS_AIR_FLOW).ConvertValueTo(Autodesk.Revit.DB.UnitTypeId.CubicMetersPerSecond);
                 // The whole smoke-extraction flow is required, because terminal flows are derived
                 // from it proportionally.
-                if (V < 1e-08) throw new KnownErrorException(string.Format("Parameter \"{0}\" must be specified for system.", CloudParametersDictionary.Instance[CloudParameters.HCP_SYSTEM_SMOKE_REMOVAL_PARAMETERS_AIR_FLOW]), "");
+                if (V < Constants.EPS) throw new KnownErrorException(string.Format("Parameter \"{0}\" must be specified for system.", CloudParametersDictionary.Instance[CloudParameters.HCP_SYSTEM_SMOKE_REMOVAL_PARAMETERS_AIR_FLOW]), "");
                 Calculator.SetVolumeFlowGiven(V);
                 Calculator.SetFireVentilationSystemParametersCalculationId(HVACSystem.GetParameter(CloudParameters.HCP_SYSTEM_SMOKE_REMOVAL_PARAMETERS_CALCULATION_ID).Value.AsText);
             }
@@ -268,7 +270,7 @@ namespace PrivoNo.EngineeringSystems
             // A missing, zero or negative coefficient becomes 1.0, so the total is never scaled to
             // zero. For example, a coefficient of 0 with an addendum of 50 gives a factor of 1.0
             // plus 50.
-            if (pressureLossTotalCorrectionCoef < 1e-08) pressureLossTotalCorrectionCoef = 1.0;
+            if (pressureLossTotalCorrectionCoef < Constants.EPS) pressureLossTotalCorrectionCoef = 1.0;
 
             // If the addendum cannot be read, it stays at 0 and the total is left unchanged.
             double pressureLossTotalCorrectionAddendum = 0;
@@ -283,7 +285,7 @@ namespace PrivoNo.EngineeringSystems
 
             // Exactly one source is registered. The mass flow below is read without a fallback, so
             // a missing parameter surfaces as an error here.
-            Calculator.AddSource(1);
+            Calculator.AddSource(Constants.ES_SOURCE_INDEX);
 
             double flowMass = HVACSystem.GetParameter(CloudParameters.HCP_SYSTEM_SMOKE_REMOVAL_PARAMETERS_AIR_MASS_FLOW).Value.AsDouble;
             Calculator.AddMassFlow(flowMass);
@@ -296,7 +298,7 @@ namespace PrivoNo.EngineeringSystems
             LineTypesIds = new HashSet<int>();
             // The root gets 1 as its previous element. The elbow code relies on this value to
             // recognise the source side.
-            TraverseNode_FillData(SystemTree.StartingTreeNode, 1);
+            TraverseNode_FillData(SystemTree.StartingTreeNode, Constants.ES_SOURCE_INDEX);
         }
 
 
@@ -350,9 +352,7 @@ namespace PrivoNo.EngineeringSystems
             {
                 Interface.Forms.ProgressBar.Instance.PerformStep();
 
-                Document doc = RevitDocument;
-
-                PrivoNo.DB.EngineeringSystems.Ventilation.Duct CloudDuct = new PrivoNo.DB.EngineeringSystems.Ventilation.Duct(doc.GetElement(new ElementId((int)duct.ID)), this);
+                PrivoNo.DB.EngineeringSystems.Ventilation.Duct CloudDuct = new PrivoNo.DB.EngineeringSystems.Ventilation.Duct(RevitDocument.GetElement(new ElementId((int)duct.ID)), this);
 
                 CloudDuct.SetCalculationResult(duct, CheckElementSizeIsFixed(CloudDuct));
             }
@@ -362,8 +362,7 @@ namespace PrivoNo.EngineeringSystems
             {
                 Interface.Forms.ProgressBar.Instance.PerformStep();
 
-                Document doc = RevitDocument;
-                Damper CloudValve = new Damper(doc.GetElement(new ElementId((int)valve.ID)), this);
+                Damper CloudValve = new Damper(RevitDocument.GetElement(new ElementId((int)valve.ID)), this);
 
                 CloudValve.SetCalculationResult(valve, CheckElementSizeIsFixed(CloudValve));
             }
@@ -373,8 +372,7 @@ namespace PrivoNo.EngineeringSystems
             {
                 Interface.Forms.ProgressBar.Instance.PerformStep();
 
-                Document doc = RevitDocument;
-                X_Branch CloudXBranch = new X_Branch(doc.GetElement(new ElementId((int)xBranch.ID)), this);
+                X_Branch CloudXBranch = new X_Branch(RevitDocument.GetElement(new ElementId((int)xBranch.ID)), this);
                 CloudXBranch.SetCalculationResult(xBranch, CheckElementSizeIsFixed(CloudXBranch));
             }
 
@@ -383,8 +381,7 @@ namespace PrivoNo.EngineeringSystems
             {
                 Interface.Forms.ProgressBar.Instance.PerformStep();
 
-                Document doc = RevitDocument;
-                T_Branch CloudTBranch = new T_Branch(doc.GetElement(new ElementId((int)tBranch.ID)), this);
+                T_Branch CloudTBranch = new T_Branch(RevitDocument.GetElement(new ElementId((int)tBranch.ID)), this);
                 CloudTBranch.SetCalculationResult(tBranch, CheckElementSizeIsFixed(CloudTBranch));
             }
 
@@ -393,8 +390,7 @@ namespace PrivoNo.EngineeringSystems
             {
                 Interface.Forms.ProgressBar.Instance.PerformStep();
 
-                Document doc = RevitDocument;
-                CircularBend CloudCircularBend = new CircularBend(doc.GetElement(new ElementId((int)circularBend.ID)), this);
+                CircularBend CloudCircularBend = new CircularBend(RevitDocument.GetElement(new ElementId((int)circularBend.ID)), this);
                 CloudCircularBend.SetCalculationResult(circularBend, CheckElementSizeIsFixed(CloudCircularBend));
             }
 
@@ -408,8 +404,7 @@ namespace PrivoNo.EngineeringSystems
                 // still written.
                 try
                 {
-                    Document doc = RevitDocument;
-                    Reduction CloudReduction = new Reduction(doc.GetElement(new ElementId((int)reduction.ID)), this);
+                    Reduction CloudReduction = new Reduction(RevitDocument.GetElement(new ElementId((int)reduction.ID)), this);
                     // Reductions, terminals and regulating terminals are always written with the
                     // fixed flag set to true. The other element kinds check whether their size is
                     // fixed.
@@ -424,8 +419,7 @@ namespace PrivoNo.EngineeringSystems
             {
                 Interface.Forms.ProgressBar.Instance.PerformStep();
 
-                Document doc = RevitDocument;
-                Terminal CloudTerminal = new Terminal(doc.GetElement(new ElementId((int)terminal.ID)), this);
+                Terminal CloudTerminal = new Terminal(RevitDocument.GetElement(new ElementId((int)terminal.ID)), this);
                 CloudTerminal.SetCalculationResult(terminal, true);
             }
 
@@ -435,8 +429,7 @@ namespace PrivoNo.EngineeringSystems
             {
                 Interface.Forms.ProgressBar.Instance.PerformStep();
 
-                Document doc = RevitDocument;
-                RegulatingTerminal CloudRegulatingTerminal = new RegulatingTerminal(doc.GetElement(new ElementId((int)regulatingTerminal.ID)), this);
+                RegulatingTerminal CloudRegulatingTerminal = new RegulatingTerminal(RevitDocument.GetElement(new ElementId((int)regulatingTerminal.ID)), this);
                 CloudRegulatingTerminal.SetCalculationResult(regulatingTerminal, true);
             }
 
@@ -446,8 +439,7 @@ namespace PrivoNo.EngineeringSystems
             {
                 Interface.Forms.ProgressBar.Instance.PerformStep();
 
-                Document doc = RevitDocument;
-                Tap CloudTap = new Tap(doc.GetElement(new ElementId((int)tap.ID)), this);
+                Tap CloudTap = new Tap(RevitDocument.GetElement(new ElementId((int)tap.ID)), this);
                 CloudTap.SetCalculationResult(tap, CheckElementSizeIsFixed(CloudTap));
             }
         }
@@ -459,10 +451,10 @@ namespace PrivoNo.EngineeringSystems
         public override string GetCalcID()
         {
             CloudElement HVACSystem = new CloudElement(SystemTree.MEPSystem, null);
-            string str = HVACSystem.GetParameter(CloudParameters.HCP_SYSTEM_CALCULATION_ID).Value.AsText;
+            string calcID = HVACSystem.GetParameter(CloudParameters.HCP_SYSTEM_CALCULATION_ID).Value.AsText;
             // A missing calculation id is returned as an empty string, never null.
-            if (str == null) return "";
-            return str;
+            if (calcID == null) return "";
+            return calcID;
         }
 
 
@@ -480,10 +472,7 @@ namespace PrivoNo.EngineeringSystems
 
             double roughness = ScalarValueUtils.ConvertFromInternalUnits(lineType.Roughness, UnitTypeId.Meters, false);
 
-            double maximumArea = 48;
-
-
-            Calculator.AddDuctSegmentType(lineType.Id.IntegerValue, lineType.Name, dimensionsType, roughness, maximumArea);
+            Calculator.AddDuctSegmentType(lineType.Id.IntegerValue, lineType.Name, dimensionsType, roughness, Constants.ES_DEFAULT_DUCT_THERMNAL_CONDUCTIVITY);
             foreach (var ductSizes in Autodesk.Revit.DB.Mechanical.DuctSizeSettings.GetDuctSizeSettings(RevitDocument))
             {
                 if (dimensionsType == DimensionsType.RECTANGULAR)
@@ -672,7 +661,7 @@ namespace PrivoNo.EngineeringSystems
             double volumeFlow = cloudElement.GetParameter(CloudParameters.HCP_EQUIPMENT_VOLUME_FLOW).ConvertValueTo(Autodesk.Revit.DB.UnitTypeId.CubicMetersPerSecond);
             // A zero flow is fatal only in DEFAULT mode. In proportional mode the calculator
             // assigns the flow itself.
-            if (volumeFlow <= 1e-08 && TerminalsVolumeFlowMode == TerminalsVolumeFlowMode.DEFAULT)
+            if (volumeFlow <= Constants.EPS && TerminalsVolumeFlowMode == TerminalsVolumeFlowMode.DEFAULT)
             {
                 throw new KnownErrorException(String.Format(PrivoNo.Resources.KnownErrors.AirTerminalDoesNotContainVolumeFlow, cloudElement.Id), "");
             }
@@ -838,7 +827,7 @@ namespace PrivoNo.EngineeringSystems
             XYZ[] normal = new XYZ[2];
             DimensionsStructure[] dimensionStructure = new DimensionsStructure[2];
 
-            int i = 0, baseEquipmentLocation = 0;
+            int i = 0, freeConnectorsCount = 0;
             // connSet stays null when the fitting has no MEPModel or ConnectorManager, so this
             // loop then has nothing to iterate.
             foreach (Connector conn in connSet)
@@ -878,14 +867,14 @@ namespace PrivoNo.EngineeringSystems
                 else
                 {
                     SourceLocationPoint = conn.Origin;
-                    baseEquipmentLocation++;
+                    freeConnectorsCount++;
                 }
                 i++;
             }
 
             // More than one such end means the elbow would have two source sides, so it is
             // rejected.
-            if (baseEquipmentLocation > 1) throw new KnownErrorException(string.Format(PrivoNo.Resources.KnownErrors.ResourceManager.GetString("ElbowHasBeenWrongConnected"), fitting.Id.IntegerValue), "");
+            if (freeConnectorsCount > 1) throw new KnownErrorException(string.Format(PrivoNo.Resources.KnownErrors.ResourceManager.GetString("ElbowHasBeenWrongConnected"), fitting.Id.IntegerValue), "");
             // Fewer than two connectors would leave nulls in origin, normal and
             // dimensionStructure.
             if (i < 2) throw new KnownErrorException(string.Format(PrivoNo.Resources.KnownErrors.ResourceManager.GetString("ElbowHasLessThanTwoConnectors"), fitting.Id.IntegerValue), "");
