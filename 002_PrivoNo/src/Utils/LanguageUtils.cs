@@ -52,15 +52,15 @@ namespace PrivoNo.Utils
 		/// </summary>
 		private static string EnsureCultureInitialized(LanguageType language)
 		{
-			string text = GetLanguageCode(language);
+			string languageCode = GetLanguageCode(language);
 			try
 			{
-				CultureInfo cultureInfo = new CultureInfo(text);
+				CultureInfo cultureInfo = new CultureInfo(languageCode);
 				AreResourcesAvailable(cultureInfo);
 				if (!AreResourcesAvailable(cultureInfo))
 				{
-					text = RuntimeSettings.Current.DefaultLanguage;
-					cultureInfo = new CultureInfo(text);
+					languageCode = RuntimeSettings.Current.DefaultLanguage;
+					cultureInfo = new CultureInfo(languageCode);
 				}
 				Resources.Parameters.Culture = cultureInfo;
 				Labels.Culture = cultureInfo;
@@ -69,11 +69,11 @@ namespace PrivoNo.Utils
 				KnownErrors.Culture = cultureInfo;
 				UnknownErrors.Culture = cultureInfo;
 				Warnings.Culture = cultureInfo;
-				return text;
+				return languageCode;
 			}
 			catch
 			{
-				return text;
+				return languageCode;
 			}
 		}
 
@@ -81,14 +81,14 @@ namespace PrivoNo.Utils
 		{
 			// tryParents is false, so a culture counts only when it has its own resources, not a
 			// neutral or invariant parent.
-			bool flag = Resources.Parameters.ResourceManager.GetResourceSet(cultureInfo, createIfNotExists: true, tryParents: false) != null;
-			bool flag2 = Labels.ResourceManager.GetResourceSet(cultureInfo, createIfNotExists: true, tryParents: false) != null;
-			bool flag3 = MainMenu.ResourceManager.GetResourceSet(cultureInfo, createIfNotExists: true, tryParents: false) != null;
-			bool flag4 = Messages.ResourceManager.GetResourceSet(cultureInfo, createIfNotExists: true, tryParents: false) != null;
-			bool flag5 = KnownErrors.ResourceManager.GetResourceSet(cultureInfo, createIfNotExists: true, tryParents: false) != null;
-			bool flag6 = UnknownErrors.ResourceManager.GetResourceSet(cultureInfo, createIfNotExists: true, tryParents: false) != null;
-			bool flag7 = Warnings.ResourceManager.GetResourceSet(cultureInfo, createIfNotExists: true, tryParents: false) != null;
-			return flag && flag2 && flag3 && flag4 && flag5 && flag6 && flag7;
+			bool parametersAvailable = Resources.Parameters.ResourceManager.GetResourceSet(cultureInfo, createIfNotExists: true, tryParents: false) != null;
+			bool labelsAvailable = Labels.ResourceManager.GetResourceSet(cultureInfo, createIfNotExists: true, tryParents: false) != null;
+			bool mainMenuAvailable = MainMenu.ResourceManager.GetResourceSet(cultureInfo, createIfNotExists: true, tryParents: false) != null;
+			bool messagesAvailable = Messages.ResourceManager.GetResourceSet(cultureInfo, createIfNotExists: true, tryParents: false) != null;
+			bool knownErrorsAvailable = KnownErrors.ResourceManager.GetResourceSet(cultureInfo, createIfNotExists: true, tryParents: false) != null;
+			bool unknownErrorsAvailable = UnknownErrors.ResourceManager.GetResourceSet(cultureInfo, createIfNotExists: true, tryParents: false) != null;
+			bool warningsAvailable = Warnings.ResourceManager.GetResourceSet(cultureInfo, createIfNotExists: true, tryParents: false) != null;
+			return parametersAvailable && labelsAvailable && mainMenuAvailable && messagesAvailable && knownErrorsAvailable && unknownErrorsAvailable && warningsAvailable;
 		}
 	}
 }
