@@ -62,11 +62,11 @@ namespace PrivoNo.Utils
 		/// </summary>
 		public static DimensionsType GetDimensionsType(Element element)
 		{
-			if (element.get_Parameter((BuiltInParameter)(-1114103L)) != null)
+			if (element.get_Parameter(BuiltInParameter.RBS_CURVE_DIAMETER_PARAM) != null)
 			{
 				return DimensionsType.ROUND;
 			}
-			if (element.get_Parameter((BuiltInParameter)(-1114101L)) != null)
+			if (element.get_Parameter(BuiltInParameter.RBS_CURVE_WIDTH_PARAM) != null)
 			{
 				return DimensionsType.RECTANGULAR;
 			}
