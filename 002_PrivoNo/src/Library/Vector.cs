@@ -112,7 +112,7 @@ namespace PrivoNo.Library
             // Both sides are rounded to two places: pi becomes 3.14, so an antiparallel vector
             // matches exactly.
             var angle = Math.Round(Math.Abs(AngleTo(v)), 2);
-            return angle < 1e-8 || (Math.Abs(angle - Math.Round(Math.PI, 2)) < 1e-8);
+            return angle < Constants.EPS || (Math.Abs(angle - Math.Round(Math.PI, 2)) < Constants.EPS);
         }
 
         // Центральная точка между двумя точками

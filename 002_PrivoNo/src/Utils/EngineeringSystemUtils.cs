@@ -109,7 +109,7 @@ namespace PrivoNo.Utils
 					throw new KnownErrorException("No thermal asset given for material.", "");
 				}
 				result = UnitUtils.ConvertFromInternalUnits(obj.GetThermalAsset().ThermalConductivity, UnitTypeId.WattsPerMeterKelvin);
-				if (result < 1E-08)
+				if (result < Constants.EPS)
 				{
 					throw new KnownErrorException("Insulation thermal counductivity is not set.", "");
 				}

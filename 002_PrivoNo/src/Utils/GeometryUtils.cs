@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using PrivoNo.Settings;
 
 namespace PrivoNo.Utils
 {
@@ -74,7 +75,7 @@ namespace PrivoNo.Utils
 			foreach (Element item in list)
 			{
 				Level level = (Level)item;
-				if (Math.Abs(level.Elevation - height) < num + 1E-08)
+				if (Math.Abs(level.Elevation - height) < num + Constants.EPS)
 				{
 					num = Math.Abs(level.Elevation - height);
 					result = level;
