@@ -116,7 +116,7 @@ namespace PrivoNo.Utils
 			}
 			catch
 			{
-				result = 0.046;
+				result = Constants.ES_DEFAULT_INSULATION_THERMAL_CONDUCTIVITY;
 			}
 			return result;
 		}
