@@ -4,6 +4,7 @@ using Autodesk.Revit.DB;
 using PrivoNo.Parameters;
 using PrivoNo.Utils;
 using PrivoNo.EngineeringSystems;
+using PrivoNo.Settings;
 
 namespace PrivoNo.DB.EngineeringSystems.Hydronic
 {
@@ -52,13 +53,13 @@ namespace PrivoNo.DB.EngineeringSystems.Hydronic
 
             // Connectors within 7 degrees of straight count as the run, e.g. an angle of 175 gives
             // |175 - 180| = 5, below 7, so it qualifies.
-            if (Math.Abs(_Connectors[0].AngleTo(_Connectors[1]) - 180.0) < 7.0)
+            if (Math.Abs(_Connectors[0].AngleTo(_Connectors[1]) - 180.0) < Constants.ENGINEERING_SYSTEM_T_BRANCH_MAX_ANGLE_DIFFERENCE_DEGREES)
             {
                 mainConnector1 = _Connectors[0];
                 mainConnector2 = _Connectors[1];
                 sideConnector = _Connectors[2];
             }
-            else if (Math.Abs(_Connectors[0].AngleTo(_Connectors[2]) - 180.0) < 7.0)
+            else if (Math.Abs(_Connectors[0].AngleTo(_Connectors[2]) - 180.0) < Constants.ENGINEERING_SYSTEM_T_BRANCH_MAX_ANGLE_DIFFERENCE_DEGREES)
             {
                 mainConnector1 = _Connectors[0];
                 mainConnector2 = _Connectors[2];
