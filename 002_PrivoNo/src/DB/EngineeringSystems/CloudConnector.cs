@@ -30,7 +30,7 @@ namespace PrivoNo.DB.EngineeringSystems
             // NaN; the result is clamped to pi or 0 instead.
             if (Skal <= -1)
             {
-                Angel = 3.1415926535897931;
+                Angel = Math.PI;
             }
             else if (Skal >= 1)
             {
@@ -41,7 +41,7 @@ namespace PrivoNo.DB.EngineeringSystems
                 Angel = Math.Acos(Skal);
             }
             // Converts radians to degrees: a dot product of 0 gives 90, of -1 gives 180.
-            return (180.0 / 3.1415926535897931) * Angel;
+            return (180.0 / Math.PI) * Angel;
         }
         public double X
         {
