@@ -24,24 +24,24 @@ namespace PrivoNo.DB.EngineeringSystems
         }
         public static double Angle(CloudConnector A, CloudConnector B)
         {
-            double Skal = Dot(A, B);
-            double Angel = 0;
+            double dot = Dot(A, B);
+            double angle = 0;
             // Rounding can push the dot product slightly past -1 or 1, where Math.Acos returns
             // NaN; the result is clamped to pi or 0 instead.
-            if (Skal <= -1)
+            if (dot <= -1)
             {
-                Angel = Math.PI;
+                angle = Math.PI;
             }
-            else if (Skal >= 1)
+            else if (dot >= 1)
             {
-                Angel = 0;
+                angle = 0;
             }
             else
             {
-                Angel = Math.Acos(Skal);
+                angle = Math.Acos(dot);
             }
             // Converts radians to degrees: a dot product of 0 gives 90, of -1 gives 180.
-            return (180.0 / Math.PI) * Angel;
+            return (180.0 / Math.PI) * angle;
         }
         public double X
         {
