@@ -53,8 +53,8 @@ public class Pipe : EngineeringSystemElement
                 as RoundDimensionsStructure;
             // The nominal diameter is taken as meters and converted to Revit internal units before
             // the diameter is set.
-            var sizeInMeters = ScalarValueUtils.ConvertToInternalUnits(dimensions.DiameterNominal, UnitTypeId.Meters);
-            ParameterUtils.SetParameterValue(_Element, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM, sizeInMeters);
+            var diameter = ScalarValueUtils.ConvertToInternalUnits(dimensions.DiameterNominal, UnitTypeId.Meters);
+            ParameterUtils.SetParameterValue(_Element, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM, diameter);
         }
 
         return this;
