@@ -51,9 +51,9 @@ namespace PrivoNo.DB.EngineeringSystems.Hydronic
 
             // The DN must not run on into further digits, so "DN_25" does not match a name holding
             // "DN_250".
-            FamilySymbol suitableSymbol = (from id in (FamilyInstance.Symbol.Family.GetFamilySymbolIds()).Select(i => Document.GetElement(i)).Cast<FamilySymbol>()
-                                           where Regex.IsMatch(id.Name, $@"DN_{resultDiameterMillimeters.ToString("G")}(?!\d)")
-                                           select id).ToArray().FirstOrDefault();
+            FamilySymbol suitableSymbol = (from candidate in (FamilyInstance.Symbol.Family.GetFamilySymbolIds()).Select(i => Document.GetElement(i)).Cast<FamilySymbol>()
+                                           where Regex.IsMatch(candidate.Name, $@"DN_{resultDiameterMillimeters.ToString("G")}(?!\d)")
+                                           select candidate).ToArray().FirstOrDefault();
 
             // Changes the type only when it differs from the current one; a match with the same
             // name adds no warning.
