@@ -14,7 +14,6 @@ namespace PrivoNo.Utils
 		/// </summary>
 		public static GeometryElement GetGeometryElement(Element element, Options geometryOptions = null, bool computeReferences = true, bool includeNotVisible = false, ViewDetailLevel viewDetailLevel = ViewDetailLevel.Medium)
 		{
-			GeometryElement result = null;
 			try
 			{
 				if (geometryOptions == null)
@@ -24,13 +23,11 @@ namespace PrivoNo.Utils
 					geometryOptions.DetailLevel = viewDetailLevel;
 					geometryOptions.IncludeNonVisibleObjects = includeNotVisible;
 				}
-				result = element.get_Geometry(geometryOptions);
-				return result;
+				return element.get_Geometry(geometryOptions);
 			}
 			catch
 			{
-				result = null;
-				return result;
+				return null;
 			}
 		}
 
