@@ -21,12 +21,9 @@ namespace PrivoNo.Utils
 				{
 					continue;
 				}
-				ElementId id = allRef.Owner.Id;
-				int integerValue = id.IntegerValue;
-				ElementId id2 = connector.Owner.Id;
 				// AllRefs can list a connector of the same owner, so matching by owner id keeps
 				// the element from being reported as its own neighbour.
-				if (!integerValue.Equals(id2.IntegerValue))
+				if (!allRef.Owner.Id.IntegerValue.Equals(connector.Owner.Id.IntegerValue))
 				{
 					result = allRef;
 					break;
@@ -46,8 +43,7 @@ namespace PrivoNo.Utils
 				Connector connectedConnector = GetConnectedConnector(connector);
 				if (connectedConnector != null && connectedConnector.Owner != null)
 				{
-					ElementId id = connectedConnector.Owner.Id;
-					if (id.IntegerValue == elementToFindID)
+					if (connectedConnector.Owner.Id.IntegerValue == elementToFindID)
 					{
 						return connector;
 					}
@@ -70,8 +66,7 @@ namespace PrivoNo.Utils
 			{
 				return DimensionsType.RECTANGULAR;
 			}
-			ElementId id = element.Id;
-			throw new KnownErrorException(string.Format(KnownErrors.CannotSpecifyShapeOfSectionOfElement, id.IntegerValue));
+			throw new KnownErrorException(string.Format(KnownErrors.CannotSpecifyShapeOfSectionOfElement, element.Id.IntegerValue));
 		}
 
 		public static DimensionsStructure GetDimensionsOfConnector(Connector con, int elementID)
