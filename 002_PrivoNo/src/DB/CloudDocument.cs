@@ -356,12 +356,10 @@ namespace PrivoNo.DB
 
         private List<ElementId> GetDesignOptionsIds(Document document)
         {
-            List<ElementId> lstDesignOptionIds = new FilteredElementCollector(document)
+            return new FilteredElementCollector(document)
                 .WherePasses(new ElementCategoryFilter(BuiltInCategory.OST_DesignOptions))
                 .WhereElementIsNotElementType()
                 .ToElementIds().Where(x => (document.GetElement(x) as DesignOption).IsPrimary == true).ToList();
-
-            return lstDesignOptionIds;
         }
 
         /// <summary>
