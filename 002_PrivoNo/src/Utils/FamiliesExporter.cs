@@ -298,8 +298,7 @@ namespace PrivoNo.Utils
 
                     FailureHandler.CatchFailures(transaction);
 
-                    Autodesk.Revit.DB.View3D view = null;
-                    view = _Document.RevitDocument.ActiveView as Autodesk.Revit.DB.View3D;
+                    Autodesk.Revit.DB.View3D view = _Document.RevitDocument.ActiveView as Autodesk.Revit.DB.View3D;
                     // Any earlier temporary isolation is cleared first so that only this element
                     // stays visible. Making the isolation permanent lets the exporter, filtering
                     // on this view's visible elements, see it.
