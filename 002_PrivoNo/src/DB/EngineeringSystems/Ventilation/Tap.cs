@@ -48,15 +48,12 @@ namespace PrivoNo.DB.EngineeringSystems.Ventilation
                 tap = new Tap(customTap, this._EngineeringSystem);
             }
             DictCloudParameter temperatureParameter = tap.GetParameter(CloudParameters.HCP_EQUIPMENT_TEMPERATURE);
-            double byTemperature = (double)result.Temp;
             // The dynamic result values are cast to double and written in Celsius and pascals.
-            temperatureParameter.Set(byTemperature, UnitTypeId.Celsius);
+            temperatureParameter.Set((double)result.Temp, UnitTypeId.Celsius);
             DictCloudParameter calculatedPressureParameter = tap.GetParameter(CloudParameters.HCP_EQUIPMENT_PRESSURE_LOSS);
-            double byCalculatedPressure = (double)result.PressureDrop;
-            calculatedPressureParameter.Set(byCalculatedPressure, UnitTypeId.Pascals);
+            calculatedPressureParameter.Set((double)result.PressureDrop, UnitTypeId.Pascals);
             DictCloudParameter pressureEndParameter = tap.GetParameter(CloudParameters.HCP_SYSTEM_PRESSURE_LOSS_IN_EQUIPMENT);
-            double byPressureEnd = (double)result.PressureEnd;
-            pressureEndParameter.Set(byPressureEnd, UnitTypeId.Pascals);
+            pressureEndParameter.Set((double)result.PressureEnd, UnitTypeId.Pascals);
             return tap;
         }
     }
