@@ -440,9 +440,7 @@ namespace PrivoNo.Parameters
 
 			public void ConnectToElement(Autodesk.Revit.DB.Element element)
 			{
-				Autodesk.Revit.DB.Parameter parameter = FindParameterInElement(element);
-
-				ConnectToParameter(parameter);
+				ConnectToParameter(FindParameterInElement(element));
 			}
 
 			/// <summary>
