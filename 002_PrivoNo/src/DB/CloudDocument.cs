@@ -517,12 +517,12 @@ namespace PrivoNo.DB
             // field fails at run time through dynamic binding.
             int ID_T_Branch = (int)T_Branch.ID;
             int ID_1_Duct = (int)T_Branch.ID_1_Duct;
-            var ID_1_Middle = (List<int>)DynamicTypeUtils.ReadArray((dynamic)T_Branch.ID_1_Middle);
+            var ID_1_Middle = (List<int>)DynamicTypeUtils.ReadArray(T_Branch.ID_1_Middle);
 
             int ID_2_Duct = (int)T_Branch.ID_2_Duct;
-            var ID_2_Middle = (List<int>)DynamicTypeUtils.ReadArray((dynamic)T_Branch.ID_2_Middle);
+            var ID_2_Middle = (List<int>)DynamicTypeUtils.ReadArray(T_Branch.ID_2_Middle);
             int ID_T_1_Duct = (int)T_Branch.ID_T_Duct;
-            var ID_T_1_Middle = (List<int>)DynamicTypeUtils.ReadArray((dynamic)T_Branch.ID_T_Middle);
+            var ID_T_1_Middle = (List<int>)DynamicTypeUtils.ReadArray(T_Branch.ID_T_Middle);
 
             Connector connector_1 = GetConnectorFromDuctToFitting(ID_T_Branch, ID_1_Duct, ID_1_Middle);
             Connector connector_2 = GetConnectorFromDuctToFitting(ID_T_Branch, ID_2_Duct, ID_2_Middle);

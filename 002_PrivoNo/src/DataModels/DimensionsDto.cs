@@ -56,23 +56,23 @@ namespace PrivoNo.DataModels
 			dynamic data = new Newtonsoft.Json.Linq.JObject();
 			if (this.DiameterNominal.HasValue)
 			{
-				((dynamic)data).d_nominal = this.DiameterNominal.Value;
+				data.d_nominal = this.DiameterNominal.Value;
 			}
 			if (this.DiameterExternal.HasValue)
 			{
-				((dynamic)data).d_external = this.DiameterExternal.Value;
+				data.d_external = this.DiameterExternal.Value;
 			}
 			if (this.DiameterInternal.HasValue)
 			{
-				((dynamic)data).d_internal = this.DiameterInternal.Value;
+				data.d_internal = this.DiameterInternal.Value;
 			}
 			if (this.Width.HasValue)
 			{
-				((dynamic)data).width = this.Width.Value;
+				data.width = this.Width.Value;
 			}
 			if (this.Height.HasValue)
 			{
-				((dynamic)data).height = this.Height.Value;
+				data.height = this.Height.Value;
 			}
 			// With no values set the result is an empty JObject, not null.
 			return data;
