@@ -32,8 +32,8 @@ namespace PrivoNo.Utils
 		/// </summary>
 		public static bool ChangeFamilyType(Document document, Element element, string requiredTypeName, bool useTransaction)
 		{
-			FamilyInstance obj = element as FamilyInstance;
-			FamilySymbol symbol = GetSymbol(document, ((ElementType)obj.Symbol).FamilyName, requiredTypeName);
+			FamilyInstance familyInstance = element as FamilyInstance;
+			FamilySymbol symbol = GetSymbol(document, ((ElementType)familyInstance.Symbol).FamilyName, requiredTypeName);
 			if (symbol != null)
 			{
 				// Pass false only when the caller already has an open transaction, because
@@ -42,12 +42,12 @@ namespace PrivoNo.Utils
 				{
 					using Transaction transaction = new Transaction(document, "Changing family type (model).");
 					transaction.Start();
-					obj.Symbol = symbol;
+					familyInstance.Symbol = symbol;
 					transaction.Commit();
 				}
 				else
 				{
-					obj.Symbol = symbol;
+					familyInstance.Symbol = symbol;
 				}
 				return true;
 			}
@@ -61,11 +61,11 @@ namespace PrivoNo.Utils
 		public static Family LoadFamilyToDoc(Document doc, string pathTofamilyDoc, Document docToLoad, bool appendTypes = true)
 		{
 			Family familyFound = null;
-			SaveAsOptions val = new SaveAsOptions();
+			SaveAsOptions saveAsOptions = new SaveAsOptions();
 			FamilyLoadOption loadOptions = new FamilyLoadOption();
-			val.OverwriteExistingFile = true;
-			val.MaximumBackups = 1;
-			doc.SaveAs(pathTofamilyDoc, val);
+			saveAsOptions.OverwriteExistingFile = true;
+			saveAsOptions.MaximumBackups = 1;
+			doc.SaveAs(pathTofamilyDoc, saveAsOptions);
 			doc.Close();
 			if (!System.IO.File.Exists(pathTofamilyDoc))
 			{
