@@ -98,12 +98,12 @@ namespace PrivoNo.Utils
 					throw new KnownErrorException("No material found.", "");
 				}
 				// The asset is resolved in the material's own document.
-				PropertySetElement obj = material.Document.GetElement(material.ThermalAssetId) as PropertySetElement;
-				if (obj == null)
+				PropertySetElement propertySetElement = material.Document.GetElement(material.ThermalAssetId) as PropertySetElement;
+				if (propertySetElement == null)
 				{
 					throw new KnownErrorException("No thermal asset given for material.", "");
 				}
-				result = UnitUtils.ConvertFromInternalUnits(obj.GetThermalAsset().ThermalConductivity, UnitTypeId.WattsPerMeterKelvin);
+				result = UnitUtils.ConvertFromInternalUnits(propertySetElement.GetThermalAsset().ThermalConductivity, UnitTypeId.WattsPerMeterKelvin);
 				if (result < Constants.EPS)
 				{
 					throw new KnownErrorException("Insulation thermal counductivity is not set.", "");
