@@ -30,11 +30,11 @@ namespace PrivoNo.Utils
 		/// </summary>
 		public static bool SetElementParameter(Element element, string parameter, double value)
 		{
-			foreach (Parameter parameter2 in element.Parameters)
+			foreach (Parameter elementParameter in element.Parameters)
 			{
-				if (parameter2.Definition.Name.Equals(parameter))
+				if (elementParameter.Definition.Name.Equals(parameter))
 				{
-					parameter2.Set(value);
+					elementParameter.Set(value);
 					return true;
 				}
 			}
@@ -43,11 +43,11 @@ namespace PrivoNo.Utils
 
 		public static bool SetElementParameter(Element element, string parameter, string value)
 		{
-			foreach (Parameter parameter2 in element.Parameters)
+			foreach (Parameter elementParameter in element.Parameters)
 			{
-				if (parameter2.Definition.Name.Equals(parameter))
+				if (elementParameter.Definition.Name.Equals(parameter))
 				{
-					parameter2.Set(value);
+					elementParameter.Set(value);
 					return true;
 				}
 			}
@@ -59,11 +59,11 @@ namespace PrivoNo.Utils
 		/// </summary>
 		public static double GetElementParameterDouble(Element element, string parameter)
 		{
-			foreach (Parameter parameter2 in element.Parameters)
+			foreach (Parameter elementParameter in element.Parameters)
 			{
-				if (parameter2.Definition.Name.Equals(parameter))
+				if (elementParameter.Definition.Name.Equals(parameter))
 				{
-					return parameter2.AsDouble();
+					return elementParameter.AsDouble();
 				}
 			}
 			return 0.0;
@@ -71,22 +71,22 @@ namespace PrivoNo.Utils
 
 		public static double GetElementBuiltInParameterDouble(Element element, BuiltInParameter parameter)
 		{
-			Parameter parameter2 = element.get_Parameter(parameter);
-			if (parameter2 == null)
+			Parameter elementParameter = element.get_Parameter(parameter);
+			if (elementParameter == null)
 			{
 				return 0.0;
 			}
-			return parameter2.AsDouble();
+			return elementParameter.AsDouble();
 		}
 
 		public static string GetElementBuiltInParameterString(Element element, BuiltInParameter parameter)
 		{
-			Parameter parameter2 = element.get_Parameter(parameter);
-			if (parameter2 == null)
+			Parameter elementParameter = element.get_Parameter(parameter);
+			if (elementParameter == null)
 			{
 				return "";
 			}
-			return parameter2.AsString();
+			return elementParameter.AsString();
 		}
 
 		public static bool SetParameterValue(this Element element, BuiltInParameter builtInParameter, double value)
@@ -280,8 +280,8 @@ namespace PrivoNo.Utils
 				CategorySet categorySet = app.Application.Create.NewCategorySet();
 				foreach (BuiltInCategory elementCategory in elementCategories)
 				{
-					Category byId = app.ActiveUIDocument.Document.Settings.Categories[elementCategory];
-					categorySet.Insert(byId);
+					Category category = app.ActiveUIDocument.Document.Settings.Categories[elementCategory];
+					categorySet.Insert(category);
 				}
 				AttachSharedParameter(app, new List<string> { parameter.Name }, categorySet, parameter.Group, parameter.IsInstanceParam, skipIfExist);
 				transaction.Commit();
