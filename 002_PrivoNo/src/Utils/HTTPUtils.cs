@@ -13,12 +13,12 @@ namespace PrivoNo.Utils
 		/// </summary>
 		public static string DictionaryToQueryString(Dictionary<string, string> post)
 		{
-			List<string> list = new List<string>();
+			List<string> pairs = new List<string>();
 			foreach (KeyValuePair<string, string> item in post)
 			{
-				list.Add(item.Key + "=" + HttpUtility.UrlEncode(item.Value));
+				pairs.Add(item.Key + "=" + HttpUtility.UrlEncode(item.Value));
 			}
-			return string.Join("&", list);
+			return string.Join("&", pairs);
 		}
 
 		public static string POST(System.Uri URL, string dataToSend)
@@ -45,13 +45,13 @@ namespace PrivoNo.Utils
 		public static string POST(System.Uri URL, Dictionary<string, string> dataToSend)
 		{
 			HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(URL);
-			string text = "";
+			string body = "";
 			foreach (KeyValuePair<string, string> item in dataToSend)
 			{
-				text = text + item.Key + "=" + HttpUtility.UrlEncode(item.Value);
-				text += "&";
+				body = body + item.Key + "=" + HttpUtility.UrlEncode(item.Value);
+				body += "&";
 			}
-			byte[] bytes = Encoding.UTF8.GetBytes(text);
+			byte[] bytes = Encoding.UTF8.GetBytes(body);
 			httpWebRequest.Method = "POST";
 			httpWebRequest.ContentType = "application/x-www-form-urlencoded";
 			httpWebRequest.ContentLength = bytes.Length;
