@@ -67,14 +67,14 @@ namespace PrivoNo.Utils
 		public static Level GetLinkedLevelAtHeight(Document document, double height)
 		{
 			Level result = null;
-			List<Element> list = new FilteredElementCollector(document).WherePasses(new ElementCategoryFilter(BuiltInCategory.OST_Levels)).WhereElementIsNotElementType().ToList();
-			double num = double.PositiveInfinity;
-			foreach (Element item in list)
+			List<Element> levels = new FilteredElementCollector(document).WherePasses(new ElementCategoryFilter(BuiltInCategory.OST_Levels)).WhereElementIsNotElementType().ToList();
+			double nearestDistance = double.PositiveInfinity;
+			foreach (Element item in levels)
 			{
 				Level level = (Level)item;
-				if (Math.Abs(level.Elevation - height) < num + Constants.EPS)
+				if (Math.Abs(level.Elevation - height) < nearestDistance + Constants.EPS)
 				{
-					num = Math.Abs(level.Elevation - height);
+					nearestDistance = Math.Abs(level.Elevation - height);
 					result = level;
 				}
 			}
