@@ -140,11 +140,11 @@ namespace PrivoNo.Utils
         public static List<int> ReadArray(Newtonsoft.Json.Linq.JArray array)
         {
             List<int> result = new List<int>();
-            foreach (JToken val in array)
+            foreach (JToken token in array)
             {
                 // The explicit JToken-to-int conversion throws when an element is not numeric, and
                 // a null element also causes a throw. An empty array yields an empty list.
-                result.Add((int)val);
+                result.Add((int)token);
             }
 
             return result;
