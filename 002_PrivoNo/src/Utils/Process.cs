@@ -10,9 +10,9 @@ namespace PrivoNo.Utils
 		/// </summary>
 		public static string EscapeArgument(string argument)
 		{
-			string text = Regex.Replace(argument, "(\\\\*)\"", "$1$1\\\"");
-			text = "\"" + Regex.Replace(text, "(\\\\+)$", "$1$1") + "\"";
-			return text;
+			string escaped = Regex.Replace(argument, "(\\\\*)\"", "$1$1\\\"");
+			escaped = "\"" + Regex.Replace(escaped, "(\\\\+)$", "$1$1") + "\"";
+			return escaped;
 		}
 	}
 }
