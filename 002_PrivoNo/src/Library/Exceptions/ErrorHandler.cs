@@ -42,9 +42,9 @@ namespace PrivoNo.Library.Exceptions
 
             // Known errors show their own text; anything else goes to the generic dialog with the
             // raw message.
-            if (ex is KnownErrorException eex)
+            if (ex is KnownErrorException knownError)
             {
-                MessageWindow.KnownError(eex.Message, eex.Description);
+                MessageWindow.KnownError(knownError.Message, knownError.Description);
             }
             else
             {
