@@ -82,18 +82,18 @@ namespace PrivoNo.DB.EngineeringSystems.Hydronic
         /// </summary>
         void SetDiameter(Double diameter)
         {
-            CircularConnectorSizeParameter cp = null;
+            CircularConnectorSizeParameter connectorSize = null;
             try
             {
-                cp = CircularConnectorSizeParameter.GetParameter(this, _Connectors[0]);
+                connectorSize = CircularConnectorSizeParameter.GetParameter(this, _Connectors[0]);
             }
             catch
             { _EngineeringSystem.Warnings.Add($"Параметр размера у отвода ID = {_Element.Id.IntegerValue} не найден."); }
 
-            // If the lookup failed, cp is null and this call throws, so the second warning is also
-            // recorded.
+            // If the lookup failed, connectorSize is null and this call throws, so the second warning
+            // is also recorded.
             try
-            { cp.SetDiameter(diameter); }
+            { connectorSize.SetDiameter(diameter); }
             catch
             { _EngineeringSystem.Warnings.Add($"Не удалось выставить размер отвода ID = {_Element.Id.IntegerValue}. Параметр размера - нередактируемый."); }
         }
