@@ -29,33 +29,33 @@ namespace PrivoNo.DataModels
         /// Fields are read by name at run time, so the source object's member names must match
         /// these property names.
         /// </summary>
-        public CalculatedHydraulicValveDto(dynamic obj)
+        public CalculatedHydraulicValveDto(dynamic source)
         {
             // A null source leaves every property at its type default, so OriginalID and SystemId
             // stay 0 rather than -1, and strings and Dimensions stay null.
-            if(obj == null) return;
+            if(source == null) return;
 
             // ID has no fallback, so a null ID cannot be converted to int and the constructor
             // fails.
-            ID = obj.ID;
-            VolumeFlow = obj.VolumeFlow ?? 0;
-            PressureDrop = obj.PressureDrop ?? 0;
-            PressureEnd = obj.PressureEnd ?? 0;
-            PressureDropToPairedValve = obj.PressureDropToPairedValve ?? 0;
-            HeatingPower = obj.HeatingPower ?? 0;
-            CoolingPower = obj.CoolingPower ?? 0;
-            Temp = obj.Temp ?? 0;
-            kv = obj.kv ?? 0;
-            SettingLabel = obj.SettingLabel ?? "";
-            SeriaName = obj.SeriaName ?? "";
-            ValveType = obj.ValveType ?? "";
-            IsCriticalPathValve = obj.IsCriticalPathValve ?? false;
-            OriginalID = obj.OriginalID ?? -1;
-            SystemId = obj.SystemId ?? -1;
-            IsCollectorPart = obj.IsCollectorPart ?? false;
+            ID = source.ID;
+            VolumeFlow = source.VolumeFlow ?? 0;
+            PressureDrop = source.PressureDrop ?? 0;
+            PressureEnd = source.PressureEnd ?? 0;
+            PressureDropToPairedValve = source.PressureDropToPairedValve ?? 0;
+            HeatingPower = source.HeatingPower ?? 0;
+            CoolingPower = source.CoolingPower ?? 0;
+            Temp = source.Temp ?? 0;
+            kv = source.kv ?? 0;
+            SettingLabel = source.SettingLabel ?? "";
+            SeriaName = source.SeriaName ?? "";
+            ValveType = source.ValveType ?? "";
+            IsCriticalPathValve = source.IsCriticalPathValve ?? false;
+            OriginalID = source.OriginalID ?? -1;
+            SystemId = source.SystemId ?? -1;
+            IsCollectorPart = source.IsCollectorPart ?? false;
             // -100 is the default here, while OriginalID and SystemId use -1.
-            OutputNumber = obj.OutputNumber ?? -100;
-            Dimensions = (RoundDimensionsStructure)GetDimensionsProperty(obj.Dimensions);
+            OutputNumber = source.OutputNumber ?? -100;
+            Dimensions = (RoundDimensionsStructure)GetDimensionsProperty(source.Dimensions);
         }
     }
 }
