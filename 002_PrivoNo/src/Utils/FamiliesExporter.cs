@@ -91,7 +91,6 @@ namespace PrivoNo.Utils
                 Log.Debug("Номер: " + (++count).ToString() + " из " + instances.Count);
                 if (instanceElement.IsFamilyInstance)
                 {
-                    string family = instanceElement.FamilyInstance.Symbol.FamilyName;
                     // View-specific elements, elements with no total transform, and curtain
                     // panels, mullions and anything hosted by a curtain wall are skipped here.
                     // Curtain walls are handled as whole walls in the curtain pass.
@@ -157,7 +156,6 @@ namespace PrivoNo.Utils
             foreach (CloudElement wallElement in walls)
             {
                 Log.Debug("Номер: " + (++count).ToString() + " из " + walls.Count);
-                string family = wallElement.Element.Name;
                 if (wallElement.Element is not Autodesk.Revit.DB.Wall wall || wall.CurtainGrid is null)
                 {
                     continue;
