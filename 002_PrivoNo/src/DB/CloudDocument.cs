@@ -568,15 +568,15 @@ namespace PrivoNo.DB
                             subTransaction.Start();
                             connector.DisconnectFrom(originConnectorToInstanceConnector);
 
-                            CloudConnector connectorTransaction = new CloudConnector(connector);
+                            CloudConnector cloudConnector = new CloudConnector(connector);
 
                             if (originConnectorToInstanceConnector.Owner.Id == connector_3.Owner.Id)
                             {
-                                connectorTransaction.SetDimensions(T_Branch.SideDimensions);
+                                cloudConnector.SetDimensions(T_Branch.SideDimensions);
                             }
                             else
                             {
-                                connectorTransaction.SetDimensions(T_Branch.MainDimensions);
+                                cloudConnector.SetDimensions(T_Branch.MainDimensions);
                             }
 
                             connector.ConnectTo(originConnectorToInstanceConnector);
@@ -608,17 +608,17 @@ namespace PrivoNo.DB
                                         originConnectorToInstanceConnector = originConnector;
                                     }
                                 }
-                                CloudConnector connectorTransaction = new CloudConnector(connector);
+                                CloudConnector cloudConnector = new CloudConnector(connector);
 
                                 // If the nearest connector belongs to none of the three ducts, no
                                 // size is set but the connection is still made.
                                 if (originConnectorToInstanceConnector.Owner.Id == connector_1.Owner.Id || originConnectorToInstanceConnector.Owner.Id == connector_2.Owner.Id)
                                 {
-                                    connectorTransaction.SetDimensions(T_Branch.MainDimensions);
+                                    cloudConnector.SetDimensions(T_Branch.MainDimensions);
                                 }
                                 else if (originConnectorToInstanceConnector.Owner.Id == connector_3.Owner.Id)
                                 {
-                                    connectorTransaction.SetDimensions(T_Branch.SideDimensions);
+                                    cloudConnector.SetDimensions(T_Branch.SideDimensions);
                                 }
 
                                 connector.ConnectTo(originConnectorToInstanceConnector);
