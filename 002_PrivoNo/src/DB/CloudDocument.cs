@@ -356,12 +356,10 @@ namespace PrivoNo.DB
 
         private List<ElementId> GetDesignOptionsIds(Document document)
         {
-            List<ElementId> lstDesignOptionIds = new FilteredElementCollector(document)
+            return new FilteredElementCollector(document)
                 .WherePasses(new ElementCategoryFilter(BuiltInCategory.OST_DesignOptions))
                 .WhereElementIsNotElementType()
                 .ToElementIds().Where(x => (document.GetElement(x) as DesignOption).IsPrimary == true).ToList();
-
-            return lstDesignOptionIds;
         }
 
         /// <summary>
@@ -519,12 +517,12 @@ namespace PrivoNo.DB
             // field fails at run time through dynamic binding.
             int ID_T_Branch = (int)T_Branch.ID;
             int ID_1_Duct = (int)T_Branch.ID_1_Duct;
-            var ID_1_Middle = (List<int>)DynamicTypeUtils.ReadArray((dynamic)T_Branch.ID_1_Middle);
+            var ID_1_Middle = (List<int>)DynamicTypeUtils.ReadArray(T_Branch.ID_1_Middle);
 
             int ID_2_Duct = (int)T_Branch.ID_2_Duct;
-            var ID_2_Middle = (List<int>)DynamicTypeUtils.ReadArray((dynamic)T_Branch.ID_2_Middle);
+            var ID_2_Middle = (List<int>)DynamicTypeUtils.ReadArray(T_Branch.ID_2_Middle);
             int ID_T_1_Duct = (int)T_Branch.ID_T_Duct;
-            var ID_T_1_Middle = (List<int>)DynamicTypeUtils.ReadArray((dynamic)T_Branch.ID_T_Middle);
+            var ID_T_1_Middle = (List<int>)DynamicTypeUtils.ReadArray(T_Branch.ID_T_Middle);
 
             Connector connector_1 = GetConnectorFromDuctToFitting(ID_T_Branch, ID_1_Duct, ID_1_Middle);
             Connector connector_2 = GetConnectorFromDuctToFitting(ID_T_Branch, ID_2_Duct, ID_2_Middle);
@@ -570,15 +568,15 @@ namespace PrivoNo.DB
                             subTransaction.Start();
                             connector.DisconnectFrom(originConnectorToInstanceConnector);
 
-                            CloudConnector connectorTransaction = new CloudConnector(connector);
+                            CloudConnector cloudConnector = new CloudConnector(connector);
 
                             if (originConnectorToInstanceConnector.Owner.Id == connector_3.Owner.Id)
                             {
-                                connectorTransaction.SetDimensions(T_Branch.SideDimensions);
+                                cloudConnector.SetDimensions(T_Branch.SideDimensions);
                             }
                             else
                             {
-                                connectorTransaction.SetDimensions(T_Branch.MainDimensions);
+                                cloudConnector.SetDimensions(T_Branch.MainDimensions);
                             }
 
                             connector.ConnectTo(originConnectorToInstanceConnector);
@@ -610,17 +608,17 @@ namespace PrivoNo.DB
                                         originConnectorToInstanceConnector = originConnector;
                                     }
                                 }
-                                CloudConnector connectorTransaction = new CloudConnector(connector);
+                                CloudConnector cloudConnector = new CloudConnector(connector);
 
                                 // If the nearest connector belongs to none of the three ducts, no
                                 // size is set but the connection is still made.
                                 if (originConnectorToInstanceConnector.Owner.Id == connector_1.Owner.Id || originConnectorToInstanceConnector.Owner.Id == connector_2.Owner.Id)
                                 {
-                                    connectorTransaction.SetDimensions(T_Branch.MainDimensions);
+                                    cloudConnector.SetDimensions(T_Branch.MainDimensions);
                                 }
                                 else if (originConnectorToInstanceConnector.Owner.Id == connector_3.Owner.Id)
                                 {
-                                    connectorTransaction.SetDimensions(T_Branch.SideDimensions);
+                                    cloudConnector.SetDimensions(T_Branch.SideDimensions);
                                 }
 
                                 connector.ConnectTo(originConnectorToInstanceConnector);

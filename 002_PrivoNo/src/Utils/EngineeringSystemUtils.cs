@@ -21,12 +21,9 @@ namespace PrivoNo.Utils
 				{
 					continue;
 				}
-				ElementId id = allRef.Owner.Id;
-				int integerValue = id.IntegerValue;
-				ElementId id2 = connector.Owner.Id;
 				// AllRefs can list a connector of the same owner, so matching by owner id keeps
 				// the element from being reported as its own neighbour.
-				if (!integerValue.Equals(id2.IntegerValue))
+				if (!allRef.Owner.Id.IntegerValue.Equals(connector.Owner.Id.IntegerValue))
 				{
 					result = allRef;
 					break;
@@ -46,8 +43,7 @@ namespace PrivoNo.Utils
 				Connector connectedConnector = GetConnectedConnector(connector);
 				if (connectedConnector != null && connectedConnector.Owner != null)
 				{
-					ElementId id = connectedConnector.Owner.Id;
-					if (id.IntegerValue == elementToFindID)
+					if (connectedConnector.Owner.Id.IntegerValue == elementToFindID)
 					{
 						return connector;
 					}
@@ -62,16 +58,15 @@ namespace PrivoNo.Utils
 		/// </summary>
 		public static DimensionsType GetDimensionsType(Element element)
 		{
-			if (element.get_Parameter((BuiltInParameter)(-1114103L)) != null)
+			if (element.get_Parameter(BuiltInParameter.RBS_CURVE_DIAMETER_PARAM) != null)
 			{
 				return DimensionsType.ROUND;
 			}
-			if (element.get_Parameter((BuiltInParameter)(-1114101L)) != null)
+			if (element.get_Parameter(BuiltInParameter.RBS_CURVE_WIDTH_PARAM) != null)
 			{
 				return DimensionsType.RECTANGULAR;
 			}
-			ElementId id = element.Id;
-			throw new KnownErrorException(string.Format(KnownErrors.CannotSpecifyShapeOfSectionOfElement, id.IntegerValue));
+			throw new KnownErrorException(string.Format(KnownErrors.CannotSpecifyShapeOfSectionOfElement, element.Id.IntegerValue));
 		}
 
 		public static DimensionsStructure GetDimensionsOfConnector(Connector con, int elementID)
@@ -103,20 +98,20 @@ namespace PrivoNo.Utils
 					throw new KnownErrorException("No material found.", "");
 				}
 				// The asset is resolved in the material's own document.
-				PropertySetElement obj = material.Document.GetElement(material.ThermalAssetId) as PropertySetElement;
-				if (obj == null)
+				PropertySetElement propertySetElement = material.Document.GetElement(material.ThermalAssetId) as PropertySetElement;
+				if (propertySetElement == null)
 				{
 					throw new KnownErrorException("No thermal asset given for material.", "");
 				}
-				result = UnitUtils.ConvertFromInternalUnits(obj.GetThermalAsset().ThermalConductivity, UnitTypeId.WattsPerMeterKelvin);
-				if (result < 1E-08)
+				result = UnitUtils.ConvertFromInternalUnits(propertySetElement.GetThermalAsset().ThermalConductivity, UnitTypeId.WattsPerMeterKelvin);
+				if (result < Constants.EPS)
 				{
 					throw new KnownErrorException("Insulation thermal counductivity is not set.", "");
 				}
 			}
 			catch
 			{
-				result = 0.046;
+				result = Constants.ES_DEFAULT_INSULATION_THERMAL_CONDUCTIVITY;
 			}
 			return result;
 		}

@@ -91,7 +91,6 @@ namespace PrivoNo.Utils
                 Log.Debug("Номер: " + (++count).ToString() + " из " + instances.Count);
                 if (instanceElement.IsFamilyInstance)
                 {
-                    string family = instanceElement.FamilyInstance.Symbol.FamilyName;
                     // View-specific elements, elements with no total transform, and curtain
                     // panels, mullions and anything hosted by a curtain wall are skipped here.
                     // Curtain walls are handled as whole walls in the curtain pass.
@@ -157,7 +156,6 @@ namespace PrivoNo.Utils
             foreach (CloudElement wallElement in walls)
             {
                 Log.Debug("Номер: " + (++count).ToString() + " из " + walls.Count);
-                string family = wallElement.Element.Name;
                 if (wallElement.Element is not Autodesk.Revit.DB.Wall wall || wall.CurtainGrid is null)
                 {
                     continue;
@@ -298,8 +296,7 @@ namespace PrivoNo.Utils
 
                     FailureHandler.CatchFailures(transaction);
 
-                    Autodesk.Revit.DB.View3D view = null;
-                    view = _Document.RevitDocument.ActiveView as Autodesk.Revit.DB.View3D;
+                    Autodesk.Revit.DB.View3D view = _Document.RevitDocument.ActiveView as Autodesk.Revit.DB.View3D;
                     // Any earlier temporary isolation is cleared first so that only this element
                     // stays visible. Making the isolation permanent lets the exporter, filtering
                     // on this view's visible elements, see it.

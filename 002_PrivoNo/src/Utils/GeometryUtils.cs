@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using PrivoNo.Settings;
 
 namespace PrivoNo.Utils
 {
@@ -13,7 +14,6 @@ namespace PrivoNo.Utils
 		/// </summary>
 		public static GeometryElement GetGeometryElement(Element element, Options geometryOptions = null, bool computeReferences = true, bool includeNotVisible = false, ViewDetailLevel viewDetailLevel = ViewDetailLevel.Medium)
 		{
-			GeometryElement result = null;
 			try
 			{
 				if (geometryOptions == null)
@@ -23,13 +23,11 @@ namespace PrivoNo.Utils
 					geometryOptions.DetailLevel = viewDetailLevel;
 					geometryOptions.IncludeNonVisibleObjects = includeNotVisible;
 				}
-				result = element.get_Geometry(geometryOptions);
-				return result;
+				return element.get_Geometry(geometryOptions);
 			}
 			catch
 			{
-				result = null;
-				return result;
+				return null;
 			}
 		}
 
@@ -69,14 +67,14 @@ namespace PrivoNo.Utils
 		public static Level GetLinkedLevelAtHeight(Document document, double height)
 		{
 			Level result = null;
-			List<Element> list = new FilteredElementCollector(document).WherePasses(new ElementCategoryFilter(BuiltInCategory.OST_Levels)).WhereElementIsNotElementType().ToList();
-			double num = double.PositiveInfinity;
-			foreach (Element item in list)
+			List<Element> levels = new FilteredElementCollector(document).WherePasses(new ElementCategoryFilter(BuiltInCategory.OST_Levels)).WhereElementIsNotElementType().ToList();
+			double nearestDistance = double.PositiveInfinity;
+			foreach (Element item in levels)
 			{
 				Level level = (Level)item;
-				if (Math.Abs(level.Elevation - height) < num + 1E-08)
+				if (Math.Abs(level.Elevation - height) < nearestDistance + Constants.EPS)
 				{
-					num = Math.Abs(level.Elevation - height);
+					nearestDistance = Math.Abs(level.Elevation - height);
 					result = level;
 				}
 			}
