@@ -13,7 +13,7 @@ using ParametersSmokeRemoval = PrivoNo.Interface.Commands.FireVentilation.Parame
 using ParametersSmokeRemovalFromHallway = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.SmokeRemovalFromHallway;
 using ParametersCalcAirSupplyToGateway = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.AirSupplyToGateway;
 using ParametersCalcAirSupplyToOpenGateway = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.AirSupplyToOpenGateway;
-using ParametersCalcAirSupplyToStaircaseInRoom = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.AirSupplyToStaircase;
+using ParametersCalcAirSupplyToStaircase = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.AirSupplyToStaircase;
 using ParametersCalcAirSupplyToStaircaseExit = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.AirSupplyToStaircaseExit;
 using ParametersCalcAirSupplyToStaircaseOutdoorExit = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.AirSupplyToStaircaseOutdoorExit;
 using ParametersCalcAirSupplyToUndergroundStaircase = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.AirSupplyToUndergroundStaircase;
@@ -286,16 +286,13 @@ namespace PrivoNo.Interface
 			fireVentilateCalcParamsPulldownButton.AddPushButton(parametersCalcAirSupplyToOpenGateway);
 
 			fireVentilateCalcParamsPulldownButton.AddSeparator();
-			// The variable name says InRoom while the caption resource is StairsNoRoom. The button
-			// runs whatever class ParametersCalcAirSupplyToStaircaseInRoom aliases at the top of
-			// the file, whatever the wording.
-			PushButtonData parametersCalcAirSupplyToStaircaseInRoom = new PushButtonData("fireVentilation_parametersCalculations_calcAirSupplyToStaircase",
+			PushButtonData parametersCalcAirSupplyToStaircase = new PushButtonData("fireVentilation_parametersCalculations_calcAirSupplyToStaircase",
 				Resources.MainMenu.SmoveRemovalPanel_SmokeRemovalCalculation_StairsNoRoom,
 				thisAssemblyPath,
-				typeof(ParametersCalcAirSupplyToStaircaseInRoom).FullName)
+				typeof(ParametersCalcAirSupplyToStaircase).FullName)
 			{ ToolTip = Resources.MainMenu.SmoveRemovalPanel_SmokeRemovalCalculation_StairsNoRoomToolTip };
-			parametersCalcAirSupplyToStaircaseInRoom.LargeImage = InterfaceUtils.GetIconImage("FireVentilation.ParametersCalculation.Supply.png");
-			fireVentilateCalcParamsPulldownButton.AddPushButton(parametersCalcAirSupplyToStaircaseInRoom);
+			parametersCalcAirSupplyToStaircase.LargeImage = InterfaceUtils.GetIconImage("FireVentilation.ParametersCalculation.Supply.png");
+			fireVentilateCalcParamsPulldownButton.AddPushButton(parametersCalcAirSupplyToStaircase);
 
 			PushButtonData parametersCalcAirSupplyToStaircaseExit = new PushButtonData("fireVentilation_parametersCalculations_airSupplyToStaircaseExit",
 				Resources.MainMenu.SmoveRemovalPanel_SmokeRemovalCalculation_StairsRoom,
