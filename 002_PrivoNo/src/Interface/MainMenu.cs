@@ -22,7 +22,7 @@ using ParametersCalcAirSupplyToElevator2 = PrivoNo.Interface.Commands.FireVentil
 using ParametersCalcAirSupplyToElevator3 = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.AirSupplyToElevator3;
 using ParametersCalcAirSupplyToElevator4 = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.AirSupplyToElevator4;
 using ParametersCalcAirSupplyToElevator5 = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.AirSupplyToElevator5;
-using FireVenlCalculation = PrivoNo.Interface.Commands.FireVentilation.Calculation;
+using FireVentilationCalculation = PrivoNo.Interface.Commands.FireVentilation.Calculation;
 using FanVentilation = PrivoNo.Interface.Commands.Ventilation.Equipment.Fan;
 using AirTerminalVentilation = PrivoNo.Interface.Commands.Ventilation.Equipment.AirTerminal;
 using DamperVentilation = PrivoNo.Interface.Commands.Ventilation.Equipment.Damper;
@@ -363,13 +363,13 @@ namespace PrivoNo.Interface
 
 			// This button goes straight onto the panel, not into a pulldown, so it shows as a
 			// separate large button next to the two dropdowns.
-			PushButtonData fireVenilCalculation = new PushButtonData("fireVentilation_calculation",
+			PushButtonData fireVentilationCalculation = new PushButtonData("fireVentilation_calculation",
 				Resources.MainMenu.SmokeRemovalPanel_Calculation,
 				thisAssemblyPath,
-				typeof(FireVenlCalculation).FullName)
+				typeof(FireVentilationCalculation).FullName)
 			{ ToolTip = Resources.MainMenu.SmokeRemovalPanel_CalculationToolTip };
-			fireVenilCalculation.LargeImage = InterfaceUtils.GetIconImage("FireVentilation.Calculation.png");
-			fireRibbonPanel.AddItem(fireVenilCalculation);
+			fireVentilationCalculation.LargeImage = InterfaceUtils.GetIconImage("FireVentilation.Calculation.png");
+			fireRibbonPanel.AddItem(fireVentilationCalculation);
 
 			RibbonPanel heatingRibbonPanel = application.CreateRibbonPanel(cloudTabName, Resources.MainMenu.HeatingPanel);
 			RuntimeSettings.MenuSettings.AddInProjectPanel(heatingRibbonPanel);
@@ -416,13 +416,13 @@ namespace PrivoNo.Interface
 			{ ToolTip = Resources.MainMenu.HeatingPanel_Calculation_SizesToolTip };
 			heatingCalculations_sizes.LargeImage = InterfaceUtils.GetIconImage("Heating.Calculations.Sizing.png");
 			heatingCalculationsPulldownButton.AddPushButton(heatingCalculations_sizes);
-			PushButtonData heatingCalculatiojns_sizingAndBalancing = new PushButtonData("heating_calculations_sizingAndBalancing",
+			PushButtonData heatingCalculations_sizingAndBalancing = new PushButtonData("heating_calculations_sizingAndBalancing",
 				Resources.MainMenu.HeatingPanel_Calculation_Balancing,
 				thisAssemblyPath,
 				typeof(SizingAndBalancing).FullName)
 			{ ToolTip = Resources.MainMenu.HeatingPanel_Calculation_BalancingToolTip };
-			heatingCalculatiojns_sizingAndBalancing.LargeImage = InterfaceUtils.GetIconImage("Heating.Calculations.SizingAndBalancing.png");
-			heatingCalculationsPulldownButton.AddPushButton(heatingCalculatiojns_sizingAndBalancing);
+			heatingCalculations_sizingAndBalancing.LargeImage = InterfaceUtils.GetIconImage("Heating.Calculations.SizingAndBalancing.png");
+			heatingCalculationsPulldownButton.AddPushButton(heatingCalculations_sizingAndBalancing);
 
 			// Added directly to the panel, outside both pulldowns. It reuses the heating terminal
 			// icon.
@@ -471,13 +471,13 @@ namespace PrivoNo.Interface
 			{ ToolTip = Resources.MainMenu.ChillerPanel_Calculation_SizesToolTip };
 			coolingCalculations_sizes.LargeImage = InterfaceUtils.GetIconImage("Chiller.Calculations.Sizing.png");
 			coolingCalculationsPulldownButton.AddPushButton(coolingCalculations_sizes);
-			PushButtonData coolingCalculatiojns_sizingAndBalancing = new PushButtonData("CHF_calculations_sizingAndBalancing",
+			PushButtonData coolingCalculations_sizingAndBalancing = new PushButtonData("CHF_calculations_sizingAndBalancing",
 				Resources.MainMenu.ChillerPanel_Calculation_Balancing,
 				thisAssemblyPath,
 				typeof(Commands.Chiller.Calculations.SizingAndBalancing).FullName)
 			{ ToolTip = Resources.MainMenu.ChillerPanel_Calculation_BalancingToolTip };
-			coolingCalculatiojns_sizingAndBalancing.LargeImage = InterfaceUtils.GetIconImage("Chiller.Calculations.SizingAndBalancing.png");
-			coolingCalculationsPulldownButton.AddPushButton(coolingCalculatiojns_sizingAndBalancing);
+			coolingCalculations_sizingAndBalancing.LargeImage = InterfaceUtils.GetIconImage("Chiller.Calculations.SizingAndBalancing.png");
+			coolingCalculationsPulldownButton.AddPushButton(coolingCalculations_sizingAndBalancing);
 
 			RibbonPanel reportsRibbonPanel = application.CreateRibbonPanel(cloudTabName, Resources.MainMenu.ReportsPanel);
 			RuntimeSettings.MenuSettings.AddInProjectPanel(reportsRibbonPanel);
