@@ -521,9 +521,7 @@ namespace PrivoNo.Interface
 			// InvalidCastException here instead of causing a null dereference later.
 			PulldownButton addParametersDropDown = (PulldownButton)repoRibbonPanel.AddItem(addParameters);
 
-			// Each xxxDropdown local refers to the same pulldown as addParametersDropDown. All
-			// items land in one list, grouped only by the separators.
-			PulldownButton airTerminalDropdown = addParametersDropDown;
+			// All items land in one list, grouped only by the separators.
 			PushButtonData airTerminal = new PushButtonData("repo_equipmentParameters_airTerminal",
 				Resources.MainMenu.RepoPanel_AddParameters_AirTerminal,
 				thisAssemblyPath,
@@ -534,9 +532,8 @@ namespace PrivoNo.Interface
 			// It must implement IExternalCommandAvailability, or the button will not be enabled
 			// correctly.
 			airTerminal.AvailabilityClassName = GetFullClassName(typeof(FamilyEditorAvailability));
-			airTerminalDropdown.AddPushButton(airTerminal);
+			addParametersDropDown.AddPushButton(airTerminal);
 
-			PulldownButton damperDropdown = addParametersDropDown;
 			PushButtonData damper = new PushButtonData("repo_equipmentParameters_damper",
 				Resources.MainMenu.RepoPanel_AddParameters_Damper,
 				thisAssemblyPath,
@@ -544,9 +541,8 @@ namespace PrivoNo.Interface
 			{ ToolTip = Resources.MainMenu.RepoPanel_AddParameters_DamperToolTip };
 			damper.LargeImage = InterfaceUtils.GetIconImage("Repo.EquipmentParameters.Damper.png");
 			damper.AvailabilityClassName = GetFullClassName(typeof(FamilyEditorAvailability));
-			damperDropdown.AddPushButton(damper);
+			addParametersDropDown.AddPushButton(damper);
 
-			PulldownButton smokeDamperDropdown = addParametersDropDown;
 			PushButtonData smokeDamper = new PushButtonData("repo_equipmentParameters_smokeRemovalDamper",
 				Resources.MainMenu.RepoPanel_AddParameters_SmokeRemovalDamper,
 				thisAssemblyPath,
@@ -554,9 +550,8 @@ namespace PrivoNo.Interface
 			{ ToolTip = Resources.MainMenu.RepoPanel_AddParameters_SmokeRemovalDamperToolTip };
 			smokeDamper.LargeImage = InterfaceUtils.GetIconImage("Repo.EquipmentParameters.SmokeRemovalDamper.png");
 			smokeDamper.AvailabilityClassName = GetFullClassName(typeof(FamilyEditorAvailability));
-			smokeDamperDropdown.AddPushButton(smokeDamper);
+			addParametersDropDown.AddPushButton(smokeDamper);
 
-			PulldownButton smokeWallDamperDropdown = addParametersDropDown;
 			PushButtonData smokeWallDamper = new PushButtonData("repo_equipmentParameters_smokeRemovalWallDamper",
 				Resources.MainMenu.RepoPanel_AddParameters_SmokeRemovalWallDamper,
 				thisAssemblyPath,
@@ -564,9 +559,8 @@ namespace PrivoNo.Interface
 			{ ToolTip = Resources.MainMenu.RepoPanel_AddParameters_SmokeRemovalWallDamperToolTip };
 			smokeWallDamper.LargeImage = InterfaceUtils.GetIconImage("Repo.EquipmentParameters.SmokeRemovalWallDamper.png");
 			smokeWallDamper.AvailabilityClassName = GetFullClassName(typeof(FamilyEditorAvailability));
-			smokeWallDamperDropdown.AddPushButton(smokeWallDamper);
+			addParametersDropDown.AddPushButton(smokeWallDamper);
 
-			PulldownButton ventOtherDropdown = addParametersDropDown;
 			// Both "other" buttons run Commands.Repo.Other. Only their internal names, captions
 			// and icons set the ventilation entry apart from the hydraulic one.
 			PushButtonData ventOther = new PushButtonData("repo_equipmentParameters_ventilationNone",
@@ -576,11 +570,10 @@ namespace PrivoNo.Interface
 			{ ToolTip = Resources.MainMenu.RepoPanel_AddParameters_OtherVentToolTip };
 			ventOther.LargeImage = InterfaceUtils.GetIconImage("Repo.EquipmentParameters.VentilationNone.png");
 			ventOther.AvailabilityClassName = GetFullClassName(typeof(FamilyEditorAvailability));
-			ventOtherDropdown.AddPushButton(ventOther);
+			addParametersDropDown.AddPushButton(ventOther);
 
 			addParametersDropDown.AddSeparator();
 
-			PulldownButton valveDropdown = addParametersDropDown;
 			PushButtonData valve = new PushButtonData("repo_equipmentParameters_regulatingValve",
 				Resources.MainMenu.RepoPanel_AddParameters_regulatingValve,
 				thisAssemblyPath,
@@ -588,9 +581,8 @@ namespace PrivoNo.Interface
 			{ ToolTip = Resources.MainMenu.RepoPanel_AddParameters_regulatingValveToolTip };
 			valve.LargeImage = InterfaceUtils.GetIconImage("Repo.EquipmentParameters.RegulatingValve.png");
 			valve.AvailabilityClassName = GetFullClassName(typeof(FamilyEditorAvailability));
-			valveDropdown.AddPushButton(valve);
+			addParametersDropDown.AddPushButton(valve);
 
-			PulldownButton accessoryDropdown = addParametersDropDown;
 			PushButtonData accessory = new PushButtonData("repo_equipmentParameters_accessory",
 				Resources.MainMenu.RepoPanel_AddParameters_accessory,
 				thisAssemblyPath,
@@ -598,9 +590,8 @@ namespace PrivoNo.Interface
 			{ ToolTip = Resources.MainMenu.RepoPanel_AddParameters_accessoryToolTip };
 			accessory.LargeImage = InterfaceUtils.GetIconImage("Repo.EquipmentParameters.Accessory.png");
 			accessory.AvailabilityClassName = GetFullClassName(typeof(FamilyEditorAvailability));
-			accessoryDropdown.AddPushButton(accessory);
+			addParametersDropDown.AddPushButton(accessory);
 
-			PulldownButton collectorDropdown = addParametersDropDown;
 			PushButtonData collector = new PushButtonData("repo_equipmentParameters_heatingCollector",
 				Resources.MainMenu.RepoPanel_AddParameters_collector,
 				thisAssemblyPath,
@@ -609,9 +600,8 @@ namespace PrivoNo.Interface
 			// The collector reuses the accessory icon.
 			collector.LargeImage = InterfaceUtils.GetIconImage("Repo.EquipmentParameters.Accessory.png");
 			collector.AvailabilityClassName = GetFullClassName(typeof(FamilyEditorAvailability));
-			collectorDropdown.AddPushButton(collector);
+			addParametersDropDown.AddPushButton(collector);
 
-			PulldownButton hydraulicOtherDropdown = addParametersDropDown;
 			PushButtonData hydraulicOther = new PushButtonData("repo_equipmentParameters_hydraulicNone",
 				Resources.MainMenu.RepoPanel_AddParameters_OtherHydraulic,
 				thisAssemblyPath,
@@ -619,11 +609,10 @@ namespace PrivoNo.Interface
 			{ ToolTip = Resources.MainMenu.RepoPanel_AddParameters_OtherHydraulicToolTip };
 			hydraulicOther.LargeImage = InterfaceUtils.GetIconImage("Repo.EquipmentParameters.HydraulicNone.png");
 			hydraulicOther.AvailabilityClassName = GetFullClassName(typeof(FamilyEditorAvailability));
-			hydraulicOtherDropdown.AddPushButton(hydraulicOther);
+			addParametersDropDown.AddPushButton(hydraulicOther);
 
 			addParametersDropDown.AddSeparator();
 
-			PulldownButton fancoilDropdown = addParametersDropDown;
 			PushButtonData fancoil = new PushButtonData("repo_equipmentParameters_fancoil",
 				Resources.MainMenu.RepoPanel_AddParameters_fancoil,
 				thisAssemblyPath,
@@ -631,9 +620,8 @@ namespace PrivoNo.Interface
 			{ ToolTip = Resources.MainMenu.RepoPanel_AddParameters_fancoilToolTip };
 			fancoil.LargeImage = InterfaceUtils.GetIconImage("Repo.EquipmentParameters.Fancoil.png");
 			fancoil.AvailabilityClassName = GetFullClassName(typeof(FamilyEditorAvailability));
-			fancoilDropdown.AddPushButton(fancoil);
+			addParametersDropDown.AddPushButton(fancoil);
 
-			PulldownButton chillerDropdown = addParametersDropDown;
 			PushButtonData chiller = new PushButtonData("repo_equipmentParameters_chiller",
 				Resources.MainMenu.RepoPanel_AddParameters_chiller,
 				thisAssemblyPath,
@@ -641,12 +629,11 @@ namespace PrivoNo.Interface
 			{ ToolTip = Resources.MainMenu.RepoPanel_AddParameters_chillerToolTip };
 			chiller.LargeImage = InterfaceUtils.GetIconImage("Repo.EquipmentParameters.Chiller.png");
 			chiller.AvailabilityClassName = GetFullClassName(typeof(FamilyEditorAvailability));
-			chillerDropdown.AddPushButton(chiller);
+			addParametersDropDown.AddPushButton(chiller);
 
 			addParametersDropDown.AddSeparator();
 
-			// Added through addParametersDropDown directly. It is the last item, under the final
-			// separator.
+			// The heating terminal is the last item, under the final separator.
 			PushButtonData heatingTerminal = new PushButtonData("repo_equipmentParameters_heatingTerminal",
 				Resources.MainMenu.RepoPanel_AddParameters_heatingTerminal,
 				thisAssemblyPath,
