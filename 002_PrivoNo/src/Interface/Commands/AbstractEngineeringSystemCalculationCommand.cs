@@ -62,15 +62,14 @@ namespace PrivoNo.Interface.Commands
             var content = new System.Net.Http.StringContent(HTTPUtils.DictionaryToQueryString(query), System.Text.Encoding.UTF8, "application/x-www-form-urlencoded");
             // Blocks on the HTTP call and parses the reply as JSON; a reply without "success" or
             // with a non-JSON body throws here rather than returning.
-            var response = (JObject)JObject.Parse(RuntimeSettings.Current.HttpClient.PostAsync(uri.ToString(), content).Result.Content.ReadAsStringAsync().Result);
+            var response = JObject.Parse(RuntimeSettings.Current.HttpClient.PostAsync(uri.ToString(), content).Result.Content.ReadAsStringAsync().Result);
             if (!(bool)response["success"])
             {
                 // The service's own message becomes the exception text, which the caller replaces
                 // with its own.
                 throw new Exception((string)response["message"]);
             }
-            id = (string)response["id"];
-            return id;
+            return (string)response["id"];
         }
 
         /// <summary>
