@@ -47,19 +47,19 @@ namespace PrivoNo.Interface.Commands.VRF.Calculation
             {
                 URL.AddQuery("id", id);
             }
-            var resp = HTTPUtils.POST(URL.Uri, data);
-            dynamic jsonProgram = JObject.Parse(resp);
+            var responseText = HTTPUtils.POST(URL.Uri, data);
+            dynamic response = JObject.Parse(responseText);
             // Success is recognised only by this phrase in the raw response text; any other reply
             // is turned into an exception, using the service's message when one is present.
-            if (!resp.Contains("System is calculated"))
+            if (!responseText.Contains("System is calculated"))
             {
-                if (jsonProgram["message"] != null)
+                if (response["message"] != null)
                 {
-                    throw new Exception((string)jsonProgram["message"]);
+                    throw new Exception((string)response["message"]);
                 }
                 throw new Exception(UnknownErrors.VRFSystemCalculationError);
             }
-            return jsonProgram;
+            return response;
         }
 
         public static void ShowSelectMessage()
@@ -80,11 +80,11 @@ namespace PrivoNo.Interface.Commands.VRF.Calculation
                 EngineeringCalculationResultEvent.CurrentCalculatingEngineeringSystem = calculatingEngineeringSystem;
                 EngineeringCalculationResultEvent.CommandData = commandData;
                 var CalcID = calculatingEngineeringSystem.GetCalcID();
-                dynamic jsonProgram = SendDataToServer(systemJSON, CalcID);
+                dynamic response = SendDataToServer(systemJSON, CalcID);
 
                 // The returned id is saved with the result, so the next run sends it back as
                 // CalcID and the same calculation is updated.
-                calculatingEngineeringSystem.SaveCalculationResult(jsonProgram.configuration, (string)jsonProgram.data.id);
+                calculatingEngineeringSystem.SaveCalculationResult(response.configuration, (string)response.data.id);
             }
             catch (Autodesk.Revit.Exceptions.OperationCanceledException)
             {
