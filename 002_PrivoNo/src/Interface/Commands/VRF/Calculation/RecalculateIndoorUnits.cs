@@ -18,12 +18,12 @@ namespace PrivoNo.Interface.Commands.VRF.Calculation
     class RecalculateIndoorUnits : IExternalCommand
     {
         /// <summary>
-        /// Iter and WarningsList are never changed in the shown code, so the summary always reports
-        /// zero units and no warnings.
+        /// calculatedCount and WarningsList are never changed in the shown code, so the summary
+        /// always reports zero units and no warnings.
         /// </summary>
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
-            int Iter = 0;
+            int calculatedCount = 0;
             MessagesList WarningsList = new MessagesList();
 
             try
@@ -52,7 +52,7 @@ namespace PrivoNo.Interface.Commands.VRF.Calculation
                 if (WarningsList.Count() > 0)
                 {
                     WarningWindow.OpenWarningWindow(
-                        $@"Количество пересчитанных внутренних блоков = {Iter}. Возникли следующие предупреждения: ",
+                        $@"Количество пересчитанных внутренних блоков = {calculatedCount}. Возникли следующие предупреждения: ",
                         WarningsList.GetText(),
                         new OperationCanceledException(),
                         PrivoNo.Interface.Forms.WarningMode.DEFAULT_WARNING);
@@ -60,7 +60,7 @@ namespace PrivoNo.Interface.Commands.VRF.Calculation
                 else
                 {
                     MessageWindow.Info("Результат расчёта", @"Пересчет внутренних блоков завершён.",
-                        $@"Количество пересчитанных внутренних блоков = {Iter}.");
+                        $@"Количество пересчитанных внутренних блоков = {calculatedCount}.");
                 }
             }
             catch (OperationCanceledException)
