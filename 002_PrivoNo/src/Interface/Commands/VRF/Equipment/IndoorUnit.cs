@@ -21,17 +21,17 @@ namespace PrivoNo.Interface.Commands.VRF.Equipment
         {
             URL.Path = "portal";
             URL.AddQuery("type", "indoorUnit");
-            FilteredElementCollector ProjectInfo = new FilteredElementCollector(_Revit.Application.ActiveUIDocument.Document).OfClass(typeof(ProjectInfo));
-            bool CheckVRFParameters = false;
+            FilteredElementCollector collector = new FilteredElementCollector(_Revit.Application.ActiveUIDocument.Document).OfClass(typeof(ProjectInfo));
+            bool isParamsAdded = false;
             
             // Only the first project info that has the cooling dry-bulb parameter adds its values;
             // the flag keeps later ones from adding the same keys again.
-            foreach (ProjectInfo info in ProjectInfo)
+            foreach (ProjectInfo info in collector)
             {
                 CloudElement cloudInfo = new CloudElement(info, null);
                 try
                 {
-                    if (CheckVRFParameters == false && cloudInfo.GetParameter(CloudParameters.HCP_VRF_SYSTEM_MODE_COOLING_DRY_BULB_INSIDE).FindParameterInElement(info) != null)
+                    if (isParamsAdded == false && cloudInfo.GetParameter(CloudParameters.HCP_VRF_SYSTEM_MODE_COOLING_DRY_BULB_INSIDE).FindParameterInElement(info) != null)
                     {
                         string rootvar = "save[VrfCommonParams]";
                         // Temperatures are converted from Revit internal units to Celsius, and a
@@ -70,7 +70,7 @@ namespace PrivoNo.Interface.Commands.VRF.Equipment
                         else
                             throw new KnownErrorException(KnownErrors.ParameterEqualsZero, "heatingHumidity");
 
-                        CheckVRFParameters = true;
+                        isParamsAdded = true;
                     }
                 }
                 catch
