@@ -4,7 +4,6 @@ using Autodesk.Revit.UI;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Linq;
-using System.Net;
 using PrivoNo.EngineeringSystems.Calculation;
 using PrivoNo.Interface.Forms;
 using PrivoNo.Parameters;
@@ -55,7 +54,6 @@ namespace PrivoNo.Interface.Commands.Heating.Calculations
 
     private static JObject RequestRadiatorRecalculation(JObject payload)
     {
-      using WebClient webClient = new WebClient();
       URL serviceURL = RuntimeSettings.Current.ServiceURL;
       // The service URL is taken from the current settings and only its path is replaced here.
       serviceURL.Path = "/radiator/recalcWaterTemp";
