@@ -44,7 +44,7 @@ namespace PrivoNo.Interface.Commands.Debug
 
       // The parsed object is stored together with the calculation ID taken from the current
       // selection.
-      system.SaveCalculationResult(jResult.ToObject<JObject>(), calcID);
+      system.SaveCalculationResult(jResult, calcID);
 
       return Result.Succeeded;
     }
