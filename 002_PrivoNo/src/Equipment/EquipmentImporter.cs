@@ -51,10 +51,10 @@ namespace PrivoNo.Equipment
                 eqData.Type = eqDESC.ChildNodes[0].InnerText;
                 eqData.Subtype = eqDESC.ChildNodes[1].InnerText;
                 eqData.Name = eqDESC.ChildNodes[2].InnerText;
-                var b = int.Parse(eqDESC.ChildNodes[3].InnerText.ToString());
+                var typesFlag = int.Parse(eqDESC.ChildNodes[3].InnerText.ToString());
                 // Only the value 1 means the family comes with its own list of types. A value that
                 // is not a number throws here.
-                eqData.FamilyWithTypes = (b == 1) ? true : false;
+                eqData.FamilyWithTypes = (typesFlag == 1) ? true : false;
                 eqData.Companyid = eqDESC.ChildNodes[4].InnerText;
             }
 
@@ -319,7 +319,7 @@ namespace PrivoNo.Equipment
                      * то переименовываем связанный с семейством тип
                      * в какое значение указано в device_type
                      */
-                    var FamilyManager = eqDoc.FamilyManager;
+                    var familyManager = eqDoc.FamilyManager;
 
                     if (eqData.FamilyWithTypes)
                     {
@@ -327,20 +327,20 @@ namespace PrivoNo.Equipment
                         // When the named type is already current, the loop simply stops. When it
                         // is not current, the type is switched first. If no type matches, the
                         // family edit is rolled back.
-                        foreach (FamilyType fType in FamilyManager.Types)
+                        foreach (FamilyType fType in familyManager.Types)
                         {
-                            if (fType.Name == eqData.Name && FamilyManager.CurrentType != fType)
+                            if (fType.Name == eqData.Name && familyManager.CurrentType != fType)
                             {
                                 /*
                                  * Если найден тип в спсике, но он не является текущим,
                                  * то присваиваем семейству этот тип
                                  * и пропускаем дальнейшие действия по работе со списком типов
                                  */
-                                FamilyManager.CurrentType = fType;
+                                familyManager.CurrentType = fType;
                                 find = true;
                                 break;
                             }
-                            else if (fType.Name == eqData.Name && FamilyManager.CurrentType == fType)
+                            else if (fType.Name == eqData.Name && familyManager.CurrentType == fType)
                             {
                                 /*
                                  * Если найден тип в спсике, а семейство уже его имеет как тип
@@ -361,16 +361,16 @@ namespace PrivoNo.Equipment
                     {
                         // For a family without a type list, an existing type with the model's name
                         // is selected first. Renaming is the fallback when none exists.
-                        if (FamilyManager.CurrentType.Name != eqData.Name)
+                        if (familyManager.CurrentType.Name != eqData.Name)
                         {
                             var typeFinded = false;
-                            foreach (var fmType in FamilyManager.Types)
+                            foreach (var fmType in familyManager.Types)
                             {
                                 var type = fmType as FamilyType;
 
                                 if (type.Name == eqData.Name)
                                 {
-                                    FamilyManager.CurrentType = type;
+                                    familyManager.CurrentType = type;
                                     typeFinded = true;
 
                                     break;
@@ -379,7 +379,7 @@ namespace PrivoNo.Equipment
 
                             if (!typeFinded)
                             {
-                                FamilyManager.RenameCurrentType(eqData.Name);
+                                familyManager.RenameCurrentType(eqData.Name);
                             }
                         }
                     }
@@ -389,20 +389,20 @@ namespace PrivoNo.Equipment
                      *  в которые входят параметры из файла xml
                      *  для присоединения параметров к семейству открытого из файла
                      */
-                    foreach (CloudParameter Cpar in eqData.InstanceParameters)
+                    foreach (CloudParameter parameter in eqData.InstanceParameters)
                     {
-                        Cpar.AttachToFamilyManager(FamilyManager);
+                        parameter.AttachToFamilyManager(familyManager);
                     }
 
                     /*
                      * Присоединяем параметр ID компании к семейству
                      */
-                    DictCloudParameter CPar = CloudParametersDictionary.Instance[CloudParameters.HCP_COMPANYID];
+                    DictCloudParameter companyIdParameter = CloudParametersDictionary.Instance[CloudParameters.HCP_COMPANYID];
                     // The company id must parse as an int, otherwise the transaction fails. This
                     // attaches through the shared dictionary entry, so the value stays on that
                     // entry afterwards.
-                    CPar.Value.AsInt = int.Parse(eqData.Companyid);
-                    CPar.AttachToFamilyManager(FamilyManager);
+                    companyIdParameter.Value.AsInt = int.Parse(eqData.Companyid);
+                    companyIdParameter.AttachToFamilyManager(familyManager);
 
 
                     // The family is regenerated before commit so that formulas and values settle
@@ -791,9 +791,9 @@ namespace PrivoNo.Equipment
                             /*
                              * Присоединяем параметр ID компании к семейству
                              */
-                            DictCloudParameter CPar = CloudParametersDictionary.Instance[CloudParameters.HCP_COMPANYID];
-                            CPar.Value.AsInt = int.Parse(eqData.Companyid);
-                            CPar.AttachToFamilyManager(familyManager);
+                            DictCloudParameter companyIdParameter = CloudParametersDictionary.Instance[CloudParameters.HCP_COMPANYID];
+                            companyIdParameter.Value.AsInt = int.Parse(eqData.Companyid);
+                            companyIdParameter.AttachToFamilyManager(familyManager);
 
                             /*
                              * Прикрепление общих параметров к семейству
