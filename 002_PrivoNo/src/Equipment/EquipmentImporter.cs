@@ -51,7 +51,7 @@ namespace PrivoNo.Equipment
                 eqData.Type = eqDESC.ChildNodes[0].InnerText;
                 eqData.Subtype = eqDESC.ChildNodes[1].InnerText;
                 eqData.Name = eqDESC.ChildNodes[2].InnerText;
-                var typesFlag = int.Parse(eqDESC.ChildNodes[3].InnerText.ToString());
+                var typesFlag = int.Parse(eqDESC.ChildNodes[3].InnerText);
                 // Only the value 1 means the family comes with its own list of types. A value that
                 // is not a number throws here.
                 eqData.FamilyWithTypes = (typesFlag == 1) ? true : false;
@@ -613,7 +613,7 @@ namespace PrivoNo.Equipment
 
                 // An empty instances array stops the whole package. Any blocks before it have
                 // already been placed; the opened family document is closed.
-                if (((IEnumerable<JToken>)equipment["instances"]).Count() == 0)
+                if (equipment["instances"].Count() == 0)
                 {
                     eqDoc.Close();
                     throw new KnownErrorException("Нет оборудования для выгрузки.","");
@@ -674,10 +674,10 @@ namespace PrivoNo.Equipment
 
                 int countEquipmentInFile = 1;
                 {
-                    Log.Debug($"Начало выгрузки, общее количество: {((IEnumerable<JToken>)equipment["instances"]).Count()}");
+                    Log.Debug($"Начало выгрузки, общее количество: {equipment["instances"].Count()}");
                     try
                     {
-                        foreach (JObject instance in (IEnumerable<JToken>)equipment["instances"])
+                        foreach (JObject instance in equipment["instances"])
                         {
                             Log.Debug($"Прибор {countEquipmentInFile}");
 
@@ -909,8 +909,6 @@ namespace PrivoNo.Equipment
                                      *  Если удалось, то размещаем оборудование в центре этой комнаты
                                      */
 
-                                    var indefOfRoom = eqDataInstance.SpaceUniqueId;
-
                                     double angle = 0;
 
                                     // The room is looked up again on each pass, and a missing room
@@ -936,7 +934,6 @@ namespace PrivoNo.Equipment
                                         {
                                             angle = 0;
                                         }
-                                        var roomId = roomElement.Id;
                                         var angleRad = angle * (Math.PI / 180);
 
                                         var xPoint = locationRoom.X + placementShift * Math.Cos(angleRad);
@@ -1135,7 +1132,7 @@ namespace PrivoNo.Equipment
             {
                 // Every block must have an "instances" array, or counting throws before any import
                 // starts.
-                foreach (JObject instance in (IEnumerable<JToken>)equipmentBlock["instances"])
+                foreach (JObject instance in equipmentBlock["instances"])
                 {
                     count++;
                 }
@@ -1160,11 +1157,9 @@ namespace PrivoNo.Equipment
             /*
              * Добавление смещения смещения в помещении
              */
-            var roomBaseHeight = ((roomElement.Element is Room)
+            return ((roomElement.Element is Room)
                 ? (roomElement.Element as Room).BaseOffset
                 : (roomElement.Element as Space).BaseOffset) + roomLevelBaseHeight;
-
-            return roomBaseHeight;
         }
     }
 }
