@@ -930,7 +930,7 @@ namespace PrivoNo.Equipment
                                         // The angle wraps to 0 once it reaches or passes 360
                                         // degrees. The tolerance catches a sum that lands within
                                         // rounding of 360.
-                                        if (angle > 360 || Math.Abs(angle - 360) < 1e-8)
+                                        if (angle > 360 || Math.Abs(angle - 360) < Constants.EPS)
                                         {
                                             angle = 0;
                                         }

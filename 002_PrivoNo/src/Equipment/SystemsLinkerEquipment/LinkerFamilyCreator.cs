@@ -5,6 +5,7 @@ using Autodesk.Revit.UI;
 using System.IO;
 using System.Reflection;
 using PrivoNo.Parameters;
+using PrivoNo.Settings;
 using PrivoNo.Utils;
 
 namespace PrivoNo.Equipment.SystemsLinkerEquipment
@@ -163,7 +164,7 @@ namespace PrivoNo.Equipment.SystemsLinkerEquipment
 
             // The cross product with a reference nearly parallel to the direction tends to zero. Z
             // is used unless the direction is almost vertical, in which case X is used instead.
-            XYZ reference = Comparers.IsLessThan(Math.Abs(dir.Z), 0.99, 1e-8)
+            XYZ reference = Comparers.IsLessThan(Math.Abs(dir.Z), 0.99, Constants.EPS)
                 ? XYZ.BasisZ
                 : XYZ.BasisX;
 
