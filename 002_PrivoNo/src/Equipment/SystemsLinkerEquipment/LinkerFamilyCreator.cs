@@ -108,12 +108,12 @@ namespace PrivoNo.Equipment.SystemsLinkerEquipment
             var firstGeometryData = PipeDataHelper.GetPipeOpenConnectorGeometry(_firstPipe);
             var firstPointPosition = firstGeometryData.ConnectorOrigin;
             var firstPointDirection = firstGeometryData.ConnectorDirection;
-            var firstPointDiameter = firstGeometryData.ConnectorRadius;
+            var firstPointRadius = firstGeometryData.ConnectorRadius;
 
             var secondGeometryData = PipeDataHelper.GetPipeOpenConnectorGeometry(_secondPipe);
             var secondPointPosition = secondGeometryData.ConnectorOrigin;
             var secondPointDirection = secondGeometryData.ConnectorDirection;
-            var secondPointDiameter = secondGeometryData.ConnectorRadius;
+            var secondPointRadius = secondGeometryData.ConnectorRadius;
 
             // The family origin sits at the first pipe's open end, so the second end lies at this
             // offset. The placer inserts the instance at that same point, which makes the
@@ -125,8 +125,8 @@ namespace PrivoNo.Equipment.SystemsLinkerEquipment
 
             // Both profiles are drawn at the origin; the second extrusion is moved afterwards
             // rather than sketched in place.
-            var firstPlaneAndProfile = CreatePlaneAndProfile(XYZ.Zero, firstPointDirection, firstPointDiameter);
-            var secondPlaneAndProfile = CreatePlaneAndProfile(XYZ.Zero, secondPointDirection, secondPointDiameter);
+            var firstPlaneAndProfile = CreatePlaneAndProfile(XYZ.Zero, firstPointDirection, firstPointRadius);
+            var secondPlaneAndProfile = CreatePlaneAndProfile(XYZ.Zero, secondPointDirection, secondPointRadius);
 
             using (Transaction trans = new Transaction(_familyDoc, "Create family geometry"))
             {
@@ -143,8 +143,8 @@ namespace PrivoNo.Equipment.SystemsLinkerEquipment
 
                 // Connector diameter is twice the pipe connector radius, e.g. radius 0.05 ft gives
                 // 0.1 ft.
-                ConnectorElement firstConnectorElement = CreatePipeConnectorForExtrusion(firstExtrusion, firstPosition, firstPipeSystemType, firstPointDiameter * 2);
-                ConnectorElement secondConnectorElement = CreatePipeConnectorForExtrusion(secondExtrusion, secondPosition, secondPipeSystemType, secondPointDiameter * 2);
+                ConnectorElement firstConnectorElement = CreatePipeConnectorForExtrusion(firstExtrusion, firstPosition, firstPipeSystemType, firstPointRadius * 2);
+                ConnectorElement secondConnectorElement = CreatePipeConnectorForExtrusion(secondExtrusion, secondPosition, secondPipeSystemType, secondPointRadius * 2);
 
                 // Linking makes the two connectors one flow path through the fitting.
                 firstConnectorElement.SetLinkedConnectorElement(secondConnectorElement);
@@ -171,12 +171,11 @@ namespace PrivoNo.Equipment.SystemsLinkerEquipment
             XYZ xAxis = dir.CrossProduct(reference).Normalize();
             XYZ yAxis = dir.CrossProduct(xAxis).Normalize();
 
-            // These are just two in-plane points for the three-point plane constructor, not an
-            // actual circle centre or radius point.
-            XYZ center = position + xAxis;
-            XYZ radiusPoint = position + yAxis;
+            // These are just two in-plane points for the three-point plane constructor.
+            XYZ pointOnXAxis = position + xAxis;
+            XYZ pointOnYAxis = position + yAxis;
 
-            Plane plane = Plane.CreateByThreePoints(position, center, radiusPoint);
+            Plane plane = Plane.CreateByThreePoints(position, pointOnXAxis, pointOnYAxis);
 
             Arc arc = Arc.Create(plane, radius, 0, 2 * Math.PI);
 
