@@ -70,8 +70,6 @@ namespace PrivoNo.Equipment.SystemsLinkerEquipment
                 CreateGeometry();
                 AddParameters();
 
-                string resultFileName = string.Format(ResultFileNameTemplate, currentFamilyNumber);
-
                 // Skips any joiner file of this number still locked, such as one held open from an
                 // earlier run.
                 string resultSavingPath = GenerateAvailableResultPath(resultingSaveRootPath, currentFamilyNumber);

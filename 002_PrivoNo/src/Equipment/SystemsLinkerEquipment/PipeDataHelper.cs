@@ -19,9 +19,8 @@ namespace PrivoNo.Equipment.SystemsLinkerEquipment
         /// </summary>
         public static Connector GetPipeOpenConnector(Pipe pipe)
         {
-            var startConnector = pipe.ConnectorManager.Connectors.OfType<Connector>()
+            return pipe.ConnectorManager.Connectors.OfType<Connector>()
                 .First(c => c.ConnectorType == ConnectorType.End && !c.IsConnected);
-            return startConnector;
         }
     }
 }
