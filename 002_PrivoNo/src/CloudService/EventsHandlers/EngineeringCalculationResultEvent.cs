@@ -38,12 +38,12 @@ namespace PrivoNo.CloudService.EventsHandlers
                 Newtonsoft.Json.Linq.JObject calculationResult;
                 string calculationId;
 
-                var c = CurrentCalculatingEngineeringSystem;
+                var system = CurrentCalculatingEngineeringSystem;
 
                 calculationResult = ((Newtonsoft.Json.Linq.JToken)data.calculationResult).ToObject<Newtonsoft.Json.Linq.JObject>();
                 calculationId = (string)data.id;
 
-                c.SaveCalculationResult(calculationResult, calculationId);
+                system.SaveCalculationResult(calculationResult, calculationId);
 
                 // Only heating hydronic systems get the radiator prompt; other system types just
                 // save the result.

@@ -31,13 +31,13 @@ namespace PrivoNo.CloudService.EventsHandlers
             Browser.Instance.Close();
             try
             {
-                var c = FireVentilationParametersCalculation_Systems;
+                var calculation = FireVentilationParametersCalculation_Systems;
 
                 string calcId = data["calcId"];
                 string resultSupply = data["resultSupply"];
                 string resultExhaust = data["resultExhaust"];
 
-                c.SetParamsToSystems(calcId, resultSupply, resultExhaust);
+                calculation.SetParamsToSystems(calcId, resultSupply, resultExhaust);
                 MessageWindow.Info(Messages.CalculationEnded, Messages.SmokeExhaustSystemParamtersCalculationEnded, "");
                 // On failure the field is not cleared, so a later result message can still target
                 // the same systems.
