@@ -63,9 +63,9 @@ namespace PrivoNo.CloudService
             _CurrentJavaScriptEvent = javaScriptEvent;
             // The browser receives the escaped endpoint GUID and the host process id, which it
             // uses to reach the service.
-            string endpoint = Utils.Process.EscapeArgument(Service.Instance.GUID) + " " + Process.GetCurrentProcess().Id.ToString(); 
+            string arguments = Utils.Process.EscapeArgument(Service.Instance.GUID) + " " + Process.GetCurrentProcess().Id.ToString(); 
             // The browser executable is expected to sit in the same folder as this assembly.
-            ProcessStartInfo start = new ProcessStartInfo(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "CoreWCFBrowser.exe"), endpoint);
+            ProcessStartInfo start = new ProcessStartInfo(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "CoreWCFBrowser.exe"), arguments);
             _Process = Process.Start(start);
             // The Exited handler only fires when EnableRaisingEvents is set on the process.
             _Process.Exited += _Process_Exited;
