@@ -13,7 +13,7 @@ using ParametersSmokeRemoval = PrivoNo.Interface.Commands.FireVentilation.Parame
 using ParametersSmokeRemovalFromHallway = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.SmokeRemovalFromHallway;
 using ParametersCalcAirSupplyToGateway = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.AirSupplyToGateway;
 using ParametersCalcAirSupplyToOpenGateway = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.AirSupplyToOpenGateway;
-using ParametersCalcAirSupplyToStaircaseInRoom = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.AirSupplyToStaircase;
+using ParametersCalcAirSupplyToStaircase = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.AirSupplyToStaircase;
 using ParametersCalcAirSupplyToStaircaseExit = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.AirSupplyToStaircaseExit;
 using ParametersCalcAirSupplyToStaircaseOutdoorExit = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.AirSupplyToStaircaseOutdoorExit;
 using ParametersCalcAirSupplyToUndergroundStaircase = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.AirSupplyToUndergroundStaircase;
@@ -22,7 +22,7 @@ using ParametersCalcAirSupplyToElevator2 = PrivoNo.Interface.Commands.FireVentil
 using ParametersCalcAirSupplyToElevator3 = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.AirSupplyToElevator3;
 using ParametersCalcAirSupplyToElevator4 = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.AirSupplyToElevator4;
 using ParametersCalcAirSupplyToElevator5 = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.AirSupplyToElevator5;
-using FireVenlCalculation = PrivoNo.Interface.Commands.FireVentilation.Calculation;
+using FireVentilationCalculation = PrivoNo.Interface.Commands.FireVentilation.Calculation;
 using FanVentilation = PrivoNo.Interface.Commands.Ventilation.Equipment.Fan;
 using AirTerminalVentilation = PrivoNo.Interface.Commands.Ventilation.Equipment.AirTerminal;
 using DamperVentilation = PrivoNo.Interface.Commands.Ventilation.Equipment.Damper;
@@ -286,16 +286,13 @@ namespace PrivoNo.Interface
 			fireVentilateCalcParamsPulldownButton.AddPushButton(parametersCalcAirSupplyToOpenGateway);
 
 			fireVentilateCalcParamsPulldownButton.AddSeparator();
-			// The variable name says InRoom while the caption resource is StairsNoRoom. The button
-			// runs whatever class ParametersCalcAirSupplyToStaircaseInRoom aliases at the top of
-			// the file, whatever the wording.
-			PushButtonData parametersCalcAirSupplyToStaircaseInRoom = new PushButtonData("fireVentilation_parametersCalculations_calcAirSupplyToStaircase",
+			PushButtonData parametersCalcAirSupplyToStaircase = new PushButtonData("fireVentilation_parametersCalculations_calcAirSupplyToStaircase",
 				Resources.MainMenu.SmoveRemovalPanel_SmokeRemovalCalculation_StairsNoRoom,
 				thisAssemblyPath,
-				typeof(ParametersCalcAirSupplyToStaircaseInRoom).FullName)
+				typeof(ParametersCalcAirSupplyToStaircase).FullName)
 			{ ToolTip = Resources.MainMenu.SmoveRemovalPanel_SmokeRemovalCalculation_StairsNoRoomToolTip };
-			parametersCalcAirSupplyToStaircaseInRoom.LargeImage = InterfaceUtils.GetIconImage("FireVentilation.ParametersCalculation.Supply.png");
-			fireVentilateCalcParamsPulldownButton.AddPushButton(parametersCalcAirSupplyToStaircaseInRoom);
+			parametersCalcAirSupplyToStaircase.LargeImage = InterfaceUtils.GetIconImage("FireVentilation.ParametersCalculation.Supply.png");
+			fireVentilateCalcParamsPulldownButton.AddPushButton(parametersCalcAirSupplyToStaircase);
 
 			PushButtonData parametersCalcAirSupplyToStaircaseExit = new PushButtonData("fireVentilation_parametersCalculations_airSupplyToStaircaseExit",
 				Resources.MainMenu.SmoveRemovalPanel_SmokeRemovalCalculation_StairsRoom,
@@ -366,13 +363,13 @@ namespace PrivoNo.Interface
 
 			// This button goes straight onto the panel, not into a pulldown, so it shows as a
 			// separate large button next to the two dropdowns.
-			PushButtonData fireVenilCalculation = new PushButtonData("fireVentilation_calculation",
+			PushButtonData fireVentilationCalculation = new PushButtonData("fireVentilation_calculation",
 				Resources.MainMenu.SmokeRemovalPanel_Calculation,
 				thisAssemblyPath,
-				typeof(FireVenlCalculation).FullName)
+				typeof(FireVentilationCalculation).FullName)
 			{ ToolTip = Resources.MainMenu.SmokeRemovalPanel_CalculationToolTip };
-			fireVenilCalculation.LargeImage = InterfaceUtils.GetIconImage("FireVentilation.Calculation.png");
-			fireRibbonPanel.AddItem(fireVenilCalculation);
+			fireVentilationCalculation.LargeImage = InterfaceUtils.GetIconImage("FireVentilation.Calculation.png");
+			fireRibbonPanel.AddItem(fireVentilationCalculation);
 
 			RibbonPanel heatingRibbonPanel = application.CreateRibbonPanel(cloudTabName, Resources.MainMenu.HeatingPanel);
 			RuntimeSettings.MenuSettings.AddInProjectPanel(heatingRibbonPanel);
@@ -419,13 +416,13 @@ namespace PrivoNo.Interface
 			{ ToolTip = Resources.MainMenu.HeatingPanel_Calculation_SizesToolTip };
 			heatingCalculations_sizes.LargeImage = InterfaceUtils.GetIconImage("Heating.Calculations.Sizing.png");
 			heatingCalculationsPulldownButton.AddPushButton(heatingCalculations_sizes);
-			PushButtonData heatingCalculatiojns_sizingAndBalancing = new PushButtonData("heating_calculations_sizingAndBalancing",
+			PushButtonData heatingCalculations_sizingAndBalancing = new PushButtonData("heating_calculations_sizingAndBalancing",
 				Resources.MainMenu.HeatingPanel_Calculation_Balancing,
 				thisAssemblyPath,
 				typeof(SizingAndBalancing).FullName)
 			{ ToolTip = Resources.MainMenu.HeatingPanel_Calculation_BalancingToolTip };
-			heatingCalculatiojns_sizingAndBalancing.LargeImage = InterfaceUtils.GetIconImage("Heating.Calculations.SizingAndBalancing.png");
-			heatingCalculationsPulldownButton.AddPushButton(heatingCalculatiojns_sizingAndBalancing);
+			heatingCalculations_sizingAndBalancing.LargeImage = InterfaceUtils.GetIconImage("Heating.Calculations.SizingAndBalancing.png");
+			heatingCalculationsPulldownButton.AddPushButton(heatingCalculations_sizingAndBalancing);
 
 			// Added directly to the panel, outside both pulldowns. It reuses the heating terminal
 			// icon.
@@ -474,13 +471,13 @@ namespace PrivoNo.Interface
 			{ ToolTip = Resources.MainMenu.ChillerPanel_Calculation_SizesToolTip };
 			coolingCalculations_sizes.LargeImage = InterfaceUtils.GetIconImage("Chiller.Calculations.Sizing.png");
 			coolingCalculationsPulldownButton.AddPushButton(coolingCalculations_sizes);
-			PushButtonData coolingCalculatiojns_sizingAndBalancing = new PushButtonData("CHF_calculations_sizingAndBalancing",
+			PushButtonData coolingCalculations_sizingAndBalancing = new PushButtonData("CHF_calculations_sizingAndBalancing",
 				Resources.MainMenu.ChillerPanel_Calculation_Balancing,
 				thisAssemblyPath,
 				typeof(Commands.Chiller.Calculations.SizingAndBalancing).FullName)
 			{ ToolTip = Resources.MainMenu.ChillerPanel_Calculation_BalancingToolTip };
-			coolingCalculatiojns_sizingAndBalancing.LargeImage = InterfaceUtils.GetIconImage("Chiller.Calculations.SizingAndBalancing.png");
-			coolingCalculationsPulldownButton.AddPushButton(coolingCalculatiojns_sizingAndBalancing);
+			coolingCalculations_sizingAndBalancing.LargeImage = InterfaceUtils.GetIconImage("Chiller.Calculations.SizingAndBalancing.png");
+			coolingCalculationsPulldownButton.AddPushButton(coolingCalculations_sizingAndBalancing);
 
 			RibbonPanel reportsRibbonPanel = application.CreateRibbonPanel(cloudTabName, Resources.MainMenu.ReportsPanel);
 			RuntimeSettings.MenuSettings.AddInProjectPanel(reportsRibbonPanel);
@@ -524,9 +521,7 @@ namespace PrivoNo.Interface
 			// InvalidCastException here instead of causing a null dereference later.
 			PulldownButton addParametersDropDown = (PulldownButton)repoRibbonPanel.AddItem(addParameters);
 
-			// Each xxxDropdown local refers to the same pulldown as addParametersDropDown. All
-			// items land in one list, grouped only by the separators.
-			PulldownButton airTerminalDropdown = addParametersDropDown;
+			// All items land in one list, grouped only by the separators.
 			PushButtonData airTerminal = new PushButtonData("repo_equipmentParameters_airTerminal",
 				Resources.MainMenu.RepoPanel_AddParameters_AirTerminal,
 				thisAssemblyPath,
@@ -537,9 +532,8 @@ namespace PrivoNo.Interface
 			// It must implement IExternalCommandAvailability, or the button will not be enabled
 			// correctly.
 			airTerminal.AvailabilityClassName = GetFullClassName(typeof(FamilyEditorAvailability));
-			airTerminalDropdown.AddPushButton(airTerminal);
+			addParametersDropDown.AddPushButton(airTerminal);
 
-			PulldownButton damperDropdown = addParametersDropDown;
 			PushButtonData damper = new PushButtonData("repo_equipmentParameters_damper",
 				Resources.MainMenu.RepoPanel_AddParameters_Damper,
 				thisAssemblyPath,
@@ -547,9 +541,8 @@ namespace PrivoNo.Interface
 			{ ToolTip = Resources.MainMenu.RepoPanel_AddParameters_DamperToolTip };
 			damper.LargeImage = InterfaceUtils.GetIconImage("Repo.EquipmentParameters.Damper.png");
 			damper.AvailabilityClassName = GetFullClassName(typeof(FamilyEditorAvailability));
-			damperDropdown.AddPushButton(damper);
+			addParametersDropDown.AddPushButton(damper);
 
-			PulldownButton smokeDamperDropdown = addParametersDropDown;
 			PushButtonData smokeDamper = new PushButtonData("repo_equipmentParameters_smokeRemovalDamper",
 				Resources.MainMenu.RepoPanel_AddParameters_SmokeRemovalDamper,
 				thisAssemblyPath,
@@ -557,9 +550,8 @@ namespace PrivoNo.Interface
 			{ ToolTip = Resources.MainMenu.RepoPanel_AddParameters_SmokeRemovalDamperToolTip };
 			smokeDamper.LargeImage = InterfaceUtils.GetIconImage("Repo.EquipmentParameters.SmokeRemovalDamper.png");
 			smokeDamper.AvailabilityClassName = GetFullClassName(typeof(FamilyEditorAvailability));
-			smokeDamperDropdown.AddPushButton(smokeDamper);
+			addParametersDropDown.AddPushButton(smokeDamper);
 
-			PulldownButton smokeWallDamperDropdown = addParametersDropDown;
 			PushButtonData smokeWallDamper = new PushButtonData("repo_equipmentParameters_smokeRemovalWallDamper",
 				Resources.MainMenu.RepoPanel_AddParameters_SmokeRemovalWallDamper,
 				thisAssemblyPath,
@@ -567,9 +559,8 @@ namespace PrivoNo.Interface
 			{ ToolTip = Resources.MainMenu.RepoPanel_AddParameters_SmokeRemovalWallDamperToolTip };
 			smokeWallDamper.LargeImage = InterfaceUtils.GetIconImage("Repo.EquipmentParameters.SmokeRemovalWallDamper.png");
 			smokeWallDamper.AvailabilityClassName = GetFullClassName(typeof(FamilyEditorAvailability));
-			smokeWallDamperDropdown.AddPushButton(smokeWallDamper);
+			addParametersDropDown.AddPushButton(smokeWallDamper);
 
-			PulldownButton ventOtherDropdown = addParametersDropDown;
 			// Both "other" buttons run Commands.Repo.Other. Only their internal names, captions
 			// and icons set the ventilation entry apart from the hydraulic one.
 			PushButtonData ventOther = new PushButtonData("repo_equipmentParameters_ventilationNone",
@@ -579,11 +570,10 @@ namespace PrivoNo.Interface
 			{ ToolTip = Resources.MainMenu.RepoPanel_AddParameters_OtherVentToolTip };
 			ventOther.LargeImage = InterfaceUtils.GetIconImage("Repo.EquipmentParameters.VentilationNone.png");
 			ventOther.AvailabilityClassName = GetFullClassName(typeof(FamilyEditorAvailability));
-			ventOtherDropdown.AddPushButton(ventOther);
+			addParametersDropDown.AddPushButton(ventOther);
 
 			addParametersDropDown.AddSeparator();
 
-			PulldownButton valveDropdown = addParametersDropDown;
 			PushButtonData valve = new PushButtonData("repo_equipmentParameters_regulatingValve",
 				Resources.MainMenu.RepoPanel_AddParameters_regulatingValve,
 				thisAssemblyPath,
@@ -591,9 +581,8 @@ namespace PrivoNo.Interface
 			{ ToolTip = Resources.MainMenu.RepoPanel_AddParameters_regulatingValveToolTip };
 			valve.LargeImage = InterfaceUtils.GetIconImage("Repo.EquipmentParameters.RegulatingValve.png");
 			valve.AvailabilityClassName = GetFullClassName(typeof(FamilyEditorAvailability));
-			valveDropdown.AddPushButton(valve);
+			addParametersDropDown.AddPushButton(valve);
 
-			PulldownButton accessoryDropdown = addParametersDropDown;
 			PushButtonData accessory = new PushButtonData("repo_equipmentParameters_accessory",
 				Resources.MainMenu.RepoPanel_AddParameters_accessory,
 				thisAssemblyPath,
@@ -601,9 +590,8 @@ namespace PrivoNo.Interface
 			{ ToolTip = Resources.MainMenu.RepoPanel_AddParameters_accessoryToolTip };
 			accessory.LargeImage = InterfaceUtils.GetIconImage("Repo.EquipmentParameters.Accessory.png");
 			accessory.AvailabilityClassName = GetFullClassName(typeof(FamilyEditorAvailability));
-			accessoryDropdown.AddPushButton(accessory);
+			addParametersDropDown.AddPushButton(accessory);
 
-			PulldownButton collectorDropdown = addParametersDropDown;
 			PushButtonData collector = new PushButtonData("repo_equipmentParameters_heatingCollector",
 				Resources.MainMenu.RepoPanel_AddParameters_collector,
 				thisAssemblyPath,
@@ -612,9 +600,8 @@ namespace PrivoNo.Interface
 			// The collector reuses the accessory icon.
 			collector.LargeImage = InterfaceUtils.GetIconImage("Repo.EquipmentParameters.Accessory.png");
 			collector.AvailabilityClassName = GetFullClassName(typeof(FamilyEditorAvailability));
-			collectorDropdown.AddPushButton(collector);
+			addParametersDropDown.AddPushButton(collector);
 
-			PulldownButton hydraulicOtherDropdown = addParametersDropDown;
 			PushButtonData hydraulicOther = new PushButtonData("repo_equipmentParameters_hydraulicNone",
 				Resources.MainMenu.RepoPanel_AddParameters_OtherHydraulic,
 				thisAssemblyPath,
@@ -622,11 +609,10 @@ namespace PrivoNo.Interface
 			{ ToolTip = Resources.MainMenu.RepoPanel_AddParameters_OtherHydraulicToolTip };
 			hydraulicOther.LargeImage = InterfaceUtils.GetIconImage("Repo.EquipmentParameters.HydraulicNone.png");
 			hydraulicOther.AvailabilityClassName = GetFullClassName(typeof(FamilyEditorAvailability));
-			hydraulicOtherDropdown.AddPushButton(hydraulicOther);
+			addParametersDropDown.AddPushButton(hydraulicOther);
 
 			addParametersDropDown.AddSeparator();
 
-			PulldownButton fancoilDropdown = addParametersDropDown;
 			PushButtonData fancoil = new PushButtonData("repo_equipmentParameters_fancoil",
 				Resources.MainMenu.RepoPanel_AddParameters_fancoil,
 				thisAssemblyPath,
@@ -634,9 +620,8 @@ namespace PrivoNo.Interface
 			{ ToolTip = Resources.MainMenu.RepoPanel_AddParameters_fancoilToolTip };
 			fancoil.LargeImage = InterfaceUtils.GetIconImage("Repo.EquipmentParameters.Fancoil.png");
 			fancoil.AvailabilityClassName = GetFullClassName(typeof(FamilyEditorAvailability));
-			fancoilDropdown.AddPushButton(fancoil);
+			addParametersDropDown.AddPushButton(fancoil);
 
-			PulldownButton chillerDropdown = addParametersDropDown;
 			PushButtonData chiller = new PushButtonData("repo_equipmentParameters_chiller",
 				Resources.MainMenu.RepoPanel_AddParameters_chiller,
 				thisAssemblyPath,
@@ -644,12 +629,11 @@ namespace PrivoNo.Interface
 			{ ToolTip = Resources.MainMenu.RepoPanel_AddParameters_chillerToolTip };
 			chiller.LargeImage = InterfaceUtils.GetIconImage("Repo.EquipmentParameters.Chiller.png");
 			chiller.AvailabilityClassName = GetFullClassName(typeof(FamilyEditorAvailability));
-			chillerDropdown.AddPushButton(chiller);
+			addParametersDropDown.AddPushButton(chiller);
 
 			addParametersDropDown.AddSeparator();
 
-			// Added through addParametersDropDown directly. It is the last item, under the final
-			// separator.
+			// The heating terminal is the last item, under the final separator.
 			PushButtonData heatingTerminal = new PushButtonData("repo_equipmentParameters_heatingTerminal",
 				Resources.MainMenu.RepoPanel_AddParameters_heatingTerminal,
 				thisAssemblyPath,
