@@ -47,7 +47,7 @@ namespace PrivoNo.EngineeringSystems.Helpers
                 Id = fitting.Id.IntegerValue,
                 UseFixedSeria = useFixedSeria,
                 SystemId = context.System.Id.IntegerValue,
-                Kms = SetFittingLocalResistanceCoefficient( fitting ),
+                Kms = GetFittingLocalResistanceCoefficient( fitting ),
             };
 
             // Exactly two ends are written. ValidateConnectorData has already ensured both slots
@@ -93,7 +93,7 @@ namespace PrivoNo.EngineeringSystems.Helpers
                 SystemId = context.System.Id.IntegerValue,
                 Length = length,
                 Dimensions = new DimensionsDto( inputDimensions ),
-                Kms = SetFittingLocalResistanceCoefficient(fitting)
+                Kms = GetFittingLocalResistanceCoefficient(fitting)
             };
         }
 
@@ -226,7 +226,7 @@ namespace PrivoNo.EngineeringSystems.Helpers
             }
             return directions;
         }
-        private static int SetFittingLocalResistanceCoefficient( Element fitting ) { return 1; }
+        private static int GetFittingLocalResistanceCoefficient( Element fitting ) { return 1; }
 
 
         /// <summary>
