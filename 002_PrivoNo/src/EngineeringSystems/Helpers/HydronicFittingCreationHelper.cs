@@ -199,11 +199,11 @@ namespace PrivoNo.EngineeringSystems.Helpers
         /// Index 1 is checked first, so if both ends match the given ID, 1 wins. If neither
         /// matches, an exception is thrown.
         /// </summary>
-        private static int GetParentIndex( int[] elementIds, int baseEquipmentId, FamilyInstance fitting )
+        private static int GetParentIndex( int[] elementIds, int previousEquipmentId, FamilyInstance fitting )
         {
-            if ( elementIds[1] == baseEquipmentId )
+            if ( elementIds[1] == previousEquipmentId )
                 return 1;
-            if ( elementIds[0] == baseEquipmentId )
+            if ( elementIds[0] == previousEquipmentId )
                 return 0;
             throw new KnownErrorException( string.Format( KnownErrors.ElbowHasWrongConnectionsNoExplanation, fitting.Id.IntegerValue ), "" );
         }
