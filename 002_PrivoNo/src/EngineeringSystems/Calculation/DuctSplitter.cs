@@ -81,13 +81,13 @@ namespace PrivoNo.EngineeringSystems.Calculation
 
 						if (secondConnector?.Owner is FamilyInstance)
 						{
-							Parameter familyNameParameter = ((FamilyInstance)secondConnector.Owner).Symbol.Family.get_Parameter(BuiltInParameter.FAMILY_CONTENT_PART_TYPE);
-							if (familyNameParameter == null)
+							Parameter partTypeParameter = ((FamilyInstance)secondConnector.Owner).Symbol.Family.get_Parameter(BuiltInParameter.FAMILY_CONTENT_PART_TYPE);
+							if (partTypeParameter == null)
 							{
 								throw new KnownErrorException(string.Format(Resources.KnownErrors.NoTypeSpecifiedForFitting, secondConnector.Owner.Id.IntegerValue), "");
 							}
 
-							PartType partType = (PartType)familyNameParameter.AsInteger();
+							PartType partType = (PartType)partTypeParameter.AsInteger();
 							// Only perpendicular taps and spuds are recorded as taps; other
 							// fittings are ignored.
 							if (partType == PartType.TapPerpendicular || partType == PartType.SpudPerpendicular)
