@@ -303,11 +303,11 @@ namespace PrivoNo.EngineeringSystems.Calculation
 			{
 				foreach (var connector in equalConnectors)
 				{
-					double area = connector.Shape == ConnectorProfileType.Rectangular
+					double equivalentDiameter = connector.Shape == ConnectorProfileType.Rectangular
 								? 1.3 * (Math.Pow(connector.Width * connector.Height, 0.625) / Math.Pow(connector.Width + connector.Height, 0.25))
 								: 2.0 * connector.Radius;
 
-					if (area > tapData.EquivalentDiameter)
+					if (equivalentDiameter > tapData.EquivalentDiameter)
 					{
 						return null;
 					}
