@@ -200,7 +200,7 @@ namespace PrivoNo.EngineeringSystems.Calculation
 			// because it cannot be broken there.
 			foreach (var id in createdDucts)
 			{
-				Element createdDuct = (Element)_Document.GetElement(id) as MEPCurve;
+				Element createdDuct = _Document.GetElement(id) as MEPCurve;
 				var createdDuctElement = new EngineeringSystemElement(createdDuct, null);
 				Curve createdDuctCurve = ((LocationCurve)createdDuct.Location).Curve;
 				IntersectionResult proj = createdDuctCurve.Project(splitPoint);
