@@ -21,77 +21,59 @@ namespace PrivoNo.EngineeringSystems.Calculation
 
         public void SetFluidInletTemp(double FluidInletTemp)
         {
-            dynamic obj = JSON as dynamic;
-
             // The en-US culture keeps '.' as the decimal separator whatever the machine culture
             // is, so 75.5 is always written as "75.5".
-            obj.FluidInletTemp = Convert.ToString(FluidInletTemp, CultureInfo.GetCultureInfo("en-US"));
+            JSON.FluidInletTemp = Convert.ToString(FluidInletTemp, CultureInfo.GetCultureInfo("en-US"));
         }
 
         public void SetFluidOutletTemp(double FluidOutletTemp)
         {
-            dynamic obj = JSON as dynamic;
-
-            obj.FluidOutletTemp = Convert.ToString(FluidOutletTemp, CultureInfo.GetCultureInfo("en-US"));
+            JSON.FluidOutletTemp = Convert.ToString(FluidOutletTemp, CultureInfo.GetCultureInfo("en-US"));
         }
 
         public void SetMinimalPressureDropOnCheckValves(double MinimalPressureDropOnCheckValves)
         {
-            dynamic obj = JSON as dynamic;
-
-            obj.MinimalPressureDropOnCheckValves = Convert.ToString(MinimalPressureDropOnCheckValves, CultureInfo.GetCultureInfo("en-US"));
+            JSON.MinimalPressureDropOnCheckValves = Convert.ToString(MinimalPressureDropOnCheckValves, CultureInfo.GetCultureInfo("en-US"));
         }
 
         public void SetMinimalPressureDropOnDPressureRegulatingValves(double MinimalPressureDropOnDPressureRegulatingValves)
         {
-            dynamic obj = JSON as dynamic;
-
-            obj.MinimalPressureDropOnDPressureRegulatingValves = Convert.ToString(MinimalPressureDropOnDPressureRegulatingValves, CultureInfo.GetCultureInfo("en-US"));
+            JSON.MinimalPressureDropOnDPressureRegulatingValves = Convert.ToString(MinimalPressureDropOnDPressureRegulatingValves, CultureInfo.GetCultureInfo("en-US"));
         }
 
         public void SetMinimalPressureDropOnThermostaticValves(double MinimalPressureDropOnThermostaticValves)
         {
-            dynamic obj = JSON as dynamic;
-
-            obj.MinimalPressureDropOnThermostaticValves = Convert.ToString(MinimalPressureDropOnThermostaticValves, CultureInfo.GetCultureInfo("en-US"));
+            JSON.MinimalPressureDropOnThermostaticValves = Convert.ToString(MinimalPressureDropOnThermostaticValves, CultureInfo.GetCultureInfo("en-US"));
         }
 
         public void SetRadiatorMode(RadiatorMode RadiatorMode)
         {
-            dynamic obj = JSON as dynamic;
-
             // The enum is written as its integer value in string form, not as its name.
-            obj.RadiatorMode = Convert.ToString((int)RadiatorMode);
+            JSON.RadiatorMode = Convert.ToString((int)RadiatorMode);
         }
 
         public void SetBalancingDelta()
         {
-            dynamic obj = JSON as dynamic;
-
             // Written with the current culture, which is harmless here because 20 has no
             // fractional part.
-            obj.BalancingDelta = Convert.ToString(20d);
+            JSON.BalancingDelta = Convert.ToString(20d);
         }
 
         public void SetFluidValues(FluidSettingsModel model)
         {
-            dynamic obj = JSON as dynamic;
-
             // Values are appended, not replaced, so calling this twice doubles the tables; the
             // three lists stay index-aligned per setting, and an empty model adds nothing.
             foreach (FluidSettingModel fluidSettingModel in model.FluidSettings)
             {
-                obj.TemperatureValues.Add(Convert.ToString(fluidSettingModel.Temperature, CultureInfo.GetCultureInfo("en-US")));
-                obj.DensityValues.Add(Convert.ToString(fluidSettingModel.Density, CultureInfo.GetCultureInfo("en-US")));
-                obj.ViscosityValues.Add(Convert.ToString(fluidSettingModel.Viscosity, CultureInfo.GetCultureInfo("en-US")));
+                JSON.TemperatureValues.Add(Convert.ToString(fluidSettingModel.Temperature, CultureInfo.GetCultureInfo("en-US")));
+                JSON.DensityValues.Add(Convert.ToString(fluidSettingModel.Density, CultureInfo.GetCultureInfo("en-US")));
+                JSON.ViscosityValues.Add(Convert.ToString(fluidSettingModel.Viscosity, CultureInfo.GetCultureInfo("en-US")));
             }
         }
 
         public void SetPressureDropToPairedValve(int ValveID, double PressureDropToPairedValve)
         {
-            dynamic obj = JSON as dynamic;
-
-            foreach (dynamic valve in obj.Valves)
+            foreach (dynamic valve in JSON.Valves)
             {
                 if ((int)valve.ID == ValveID)
                 {
@@ -104,9 +86,7 @@ namespace PrivoNo.EngineeringSystems.Calculation
 
         public void SetValveSeria(int ValveID, string SeriaName)
         {
-            dynamic obj = JSON as dynamic;
-
-            foreach (dynamic valve in obj.Valves)
+            foreach (dynamic valve in JSON.Valves)
             {
                 if ((int)valve.ID == ValveID) 
                 {
@@ -116,7 +96,7 @@ namespace PrivoNo.EngineeringSystems.Calculation
 
             // The same ID is also matched against regulating terminal heat exchangers, so a series
             // applies to whichever list holds that ID.
-            foreach (dynamic RTHE in obj.RegulatingTerminalHeatExchangers)
+            foreach (dynamic RTHE in JSON.RegulatingTerminalHeatExchangers)
             {
                 if ((int)RTHE.ID == ValveID)
                 {
