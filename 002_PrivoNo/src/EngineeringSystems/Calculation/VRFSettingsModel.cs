@@ -20,29 +20,21 @@ namespace PrivoNo.EngineeringSystems.Calculation
 				{
 					var cloudElement = new CloudElement((ProjectInfo)element, null);
 
-					var param1 = cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_MODE_COOLING_DRY_BULB_INSIDE);
-					CoolingDryBulbIn = param1.Value.AsDouble;
+					CoolingDryBulbIn = cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_MODE_COOLING_DRY_BULB_INSIDE).Value.AsDouble;
 
-					var param2 = cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_MODE_COOLING_WET_BULB_INSIDE);
-					CoolingWetBulbIn = param2.Value.AsDouble;
+					CoolingWetBulbIn = cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_MODE_COOLING_WET_BULB_INSIDE).Value.AsDouble;
 
-					var param3 = cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_MODE_COOLING_DRY_BULB_OUTSIDE);
-					CoolingDryBulbOut = param3.Value.AsDouble;
+					CoolingDryBulbOut = cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_MODE_COOLING_DRY_BULB_OUTSIDE).Value.AsDouble;
 
-					var param4 = cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_COOLING_HUMIDITY);
-					CoolingHumidity = param4.Value.AsDouble;
+					CoolingHumidity = cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_COOLING_HUMIDITY).Value.AsDouble;
 
-					var param5 = cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_MODE_HEATING_DRY_BULB_INSIDE);
-					HeatingDryBulbIn = param5.Value.AsDouble;
+					HeatingDryBulbIn = cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_MODE_HEATING_DRY_BULB_INSIDE).Value.AsDouble;
 
-					var param6 = cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_MODE_HEATING_DRY_BULB_OUTSIDE);
-					HeatingDryBulbOut = param6.Value.AsDouble;
+					HeatingDryBulbOut = cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_MODE_HEATING_DRY_BULB_OUTSIDE).Value.AsDouble;
 
-					var param7 = cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_MODE_HEATING_WET_BULB_OUTSIDE);
-					HeatingWetBulbOut = param7.Value.AsDouble;
+					HeatingWetBulbOut = cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_MODE_HEATING_WET_BULB_OUTSIDE).Value.AsDouble;
 
-					var param8 = cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_HEATING_HUMIDITY);
-					HeatingHumidity = param8.Value.AsDouble;
+					HeatingHumidity = cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_HEATING_HUMIDITY).Value.AsDouble;
 					// Only the first ProjectInfo whose values pass validation is used; invalid
 					// values throw into the catch, which resets to defaults.
 					if (Validate(true))
@@ -92,31 +84,23 @@ namespace PrivoNo.EngineeringSystems.Calculation
 					{
 						var cloudElement = new CloudElement((ProjectInfo)element, null);
 
-						var param1 = cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_MODE_COOLING_DRY_BULB_INSIDE);
 						// Temperatures are written with Celsius units so the stored value converts
 						// into internal units; humidity is written without a unit.
-						param1.Set(CoolingDryBulbIn, UnitTypeId.Celsius);
+						cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_MODE_COOLING_DRY_BULB_INSIDE).Set(CoolingDryBulbIn, UnitTypeId.Celsius);
 
-						var param2 = cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_MODE_COOLING_WET_BULB_INSIDE);
-						param2.Set(CoolingWetBulbIn, UnitTypeId.Celsius);
+						cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_MODE_COOLING_WET_BULB_INSIDE).Set(CoolingWetBulbIn, UnitTypeId.Celsius);
 
-						var param3 = cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_MODE_COOLING_DRY_BULB_OUTSIDE);
-						param3.Set(CoolingDryBulbOut, UnitTypeId.Celsius);
+						cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_MODE_COOLING_DRY_BULB_OUTSIDE).Set(CoolingDryBulbOut, UnitTypeId.Celsius);
 
-						var param4 = cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_COOLING_HUMIDITY);
-						param4.Set(CoolingHumidity);
+						cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_COOLING_HUMIDITY).Set(CoolingHumidity);
 
-						var param5 = cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_MODE_HEATING_DRY_BULB_INSIDE);
-						param5.Set(HeatingDryBulbIn, UnitTypeId.Celsius);
+						cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_MODE_HEATING_DRY_BULB_INSIDE).Set(HeatingDryBulbIn, UnitTypeId.Celsius);
 
-						var param6 = cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_MODE_HEATING_DRY_BULB_OUTSIDE);
-						param6.Set(HeatingDryBulbOut, UnitTypeId.Celsius);
+						cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_MODE_HEATING_DRY_BULB_OUTSIDE).Set(HeatingDryBulbOut, UnitTypeId.Celsius);
 
-						var param7 = cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_MODE_HEATING_WET_BULB_OUTSIDE);
-						param7.Set(HeatingWetBulbOut, UnitTypeId.Celsius);
+						cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_MODE_HEATING_WET_BULB_OUTSIDE).Set(HeatingWetBulbOut, UnitTypeId.Celsius);
 
-						var param8 = cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_HEATING_HUMIDITY);
-						param8.Set(HeatingHumidity);
+						cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_VRF_SYSTEM_HEATING_HUMIDITY).Set(HeatingHumidity);
 						// Commit happens inside the loop so only the first ProjectInfo is written,
 						// matching how the constructor reads.
 						transaction.Commit();
