@@ -103,19 +103,19 @@ public partial class EngineeringSystemCalculator
             {
                 // Lines can branch, so every listed ID becomes its own entry in Outputs, in list
                 // order; a line with three outgoing IDs gets three entries.
-                foreach (int lineId in IDWithOutputElement[elementId])
+                foreach (int outputId in IDWithOutputElement[elementId])
                 {
                     var end = new JObject();
-                    end["ID"] = Convert.ToString(lineId, CultureInfo.GetCultureInfo("en-US"));
+                    end["ID"] = Convert.ToString(outputId, CultureInfo.GetCultureInfo("en-US"));
                     lineElement.Outputs.Add(end);
 
-                    // The ID is read back from the string just written, so it matches lineId; only
+                    // The ID is read back from the string just written, so it matches outputId; only
                     // targets present in RefnetsIndexes are linked back.
                     if (RefnetsIndexes.ContainsKey((int)end["ID"]))
                     {
                         // Argument order is swapped relative to the refnet loop below: here the
                         // refnet is the first argument and the line is the second, with flow TO.
-                        AddEndToRefnet(lineId, elementId, FlowDirection.TO);
+                        AddEndToRefnet(outputId, elementId, FlowDirection.TO);
                     }
                 }
             }
@@ -128,10 +128,10 @@ public partial class EngineeringSystemCalculator
             elementId = (int)refnet.ID;
             if (IDWithOutputElement.ContainsKey(elementId))
             {
-                foreach (int refnetId in IDWithOutputElement[elementId])
+                foreach (int outputId in IDWithOutputElement[elementId])
                 {
                     // Each outgoing ID of a refnet is recorded on that refnet with flow FROM.
-                    AddEndToRefnet(elementId, refnetId, FlowDirection.FROM);
+                    AddEndToRefnet(elementId, outputId, FlowDirection.FROM);
                 }
             }
         }
@@ -155,12 +155,12 @@ public partial class EngineeringSystemCalculator
         foreach (var simpleAccessory in JSON.UnknownSimpleAccessory)
         {
             elementId = (int)simpleAccessory.ID;
-            if (IDWithOutputElement.TryGetValue(elementId, out List<int> id))
+            if (IDWithOutputElement.TryGetValue(elementId, out List<int> outputIds))
             {
-                foreach (int ID in id)
+                foreach (int outputId in outputIds)
                 {
                     var end = new JObject();
-                    end["ID"] = Convert.ToString(ID, CultureInfo.GetCultureInfo("en-US"));
+                    end["ID"] = Convert.ToString(outputId, CultureInfo.GetCultureInfo("en-US"));
                     simpleAccessory.Outputs.Add(end);
                 }
             }
@@ -173,9 +173,9 @@ public partial class EngineeringSystemCalculator
             {
                 // Each pass overwrites OutputElementID, so the last listed ID is the one kept,
                 // unlike the single-output elements above, which keep the first.
-                foreach (int chillerElementId in IDWithOutputElement[elementId])
+                foreach (int outputId in IDWithOutputElement[elementId])
                 {
-                    terminalHeatExchangers.OutputElementID = Convert.ToString(chillerElementId, CultureInfo.GetCultureInfo("en-US"));
+                    terminalHeatExchangers.OutputElementID = Convert.ToString(outputId, CultureInfo.GetCultureInfo("en-US"));
                 }
             }
         }
@@ -185,11 +185,11 @@ public partial class EngineeringSystemCalculator
             elementId = (int)regulatingTerminalHeatExchangers.ID;
             if (IDWithOutputElement.ContainsKey(elementId))
             {
-                foreach (int chillerElementId in IDWithOutputElement[elementId])
+                foreach (int outputId in IDWithOutputElement[elementId])
                 {
                     // Same rule as above: the last ID in the list wins.
                     regulatingTerminalHeatExchangers.OutputElementID =
-                        Convert.ToString(chillerElementId, CultureInfo.GetCultureInfo("en-US"));
+                        Convert.ToString(outputId, CultureInfo.GetCultureInfo("en-US"));
                 }
             }
         }
@@ -208,10 +208,10 @@ public partial class EngineeringSystemCalculator
             elementId = (int)indoorUnits.ID;
             if (IDWithOutputElement.ContainsKey(elementId))
             {
-                foreach (int chillerElementId in IDWithOutputElement[elementId])
+                foreach (int outputId in IDWithOutputElement[elementId])
                 {
                     // Same rule as above: the last ID in the list wins.
-                    indoorUnits.OutputElementID = Convert.ToString(chillerElementId, CultureInfo.GetCultureInfo("en-US"));
+                    indoorUnits.OutputElementID = Convert.ToString(outputId, CultureInfo.GetCultureInfo("en-US"));
                 }
             }
         }
