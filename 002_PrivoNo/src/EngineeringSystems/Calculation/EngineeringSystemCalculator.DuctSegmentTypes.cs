@@ -12,11 +12,11 @@ namespace PrivoNo.EngineeringSystems.Calculation
         {
             // Every registered type whose ID matches gets the series. Duplicate IDs all receive
             // it, and an unknown ID adds nothing without any error.
-            foreach (dynamic u in JSON.LineTypes)
+            foreach (dynamic lineType in JSON.LineTypes)
             {
-                if (u.ID == DuctSegmentTypeID)
+                if (lineType.ID == DuctSegmentTypeID)
                 {
-                    u.Series.Add(GetDimensionsStructure(Dimensions));
+                    lineType.Series.Add(GetDimensionsStructure(Dimensions));
                 }
             }
         }
