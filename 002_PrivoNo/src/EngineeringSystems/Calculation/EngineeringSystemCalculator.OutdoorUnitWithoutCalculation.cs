@@ -23,21 +23,21 @@ namespace PrivoNo.EngineeringSystems.Calculation
         {
             // Dynamic assignment on a JObject creates one property per member name, so these names
             // become the JSON keys.
-            dynamic JSONBlockFromCloud0 = new JObject();
-            JSONBlockFromCloud0.tubesLengthsSum = tubesLengthsSum;
-            JSONBlockFromCloud0.farthestCalculatedTubeLength = farthestCalculatedTubeLength;
-            JSONBlockFromCloud0.farthestTubeLength = farthestTubeLength;
-            JSONBlockFromCloud0.calculatedTubeLengthBetweenRootAndFarthestIndoorUnit = lengthBetweenRootAndFarthestIndoorUnit;
+            dynamic data = new JObject();
+            data.tubesLengthsSum = tubesLengthsSum;
+            data.farthestCalculatedTubeLength = farthestCalculatedTubeLength;
+            data.farthestTubeLength = farthestTubeLength;
+            data.calculatedTubeLengthBetweenRootAndFarthestIndoorUnit = lengthBetweenRootAndFarthestIndoorUnit;
             // The parameter named heightDifference is stored under the key for the difference
             // between indoor units.
-            JSONBlockFromCloud0.heightDifferenceBetweenIndoorUnits = heightDifference;
-            JSONBlockFromCloud0.heightDifferenceBetweenLowerIndoorUnitAndOutdoorUnit = heightDifferenceLowerIndoorUnitAndOutdoorUnit;
-            JSONBlockFromCloud0.indoorUnitsCount = indoorUnitsCount;
-            JSONBlockFromCloud0.coolingPower = coolingPowerSum;
-            JSONBlockFromCloud0.heatingPower = heatingPowerSum;
+            data.heightDifferenceBetweenIndoorUnits = heightDifference;
+            data.heightDifferenceBetweenLowerIndoorUnitAndOutdoorUnit = heightDifferenceLowerIndoorUnitAndOutdoorUnit;
+            data.indoorUnitsCount = indoorUnitsCount;
+            data.coolingPower = coolingPowerSum;
+            data.heatingPower = heatingPowerSum;
 
             var newBlock = new JObject();
-            newBlock.Add("data", JSONBlockFromCloud0);
+            newBlock.Add("data", data);
             // Assigning by key replaces any earlier "externalBlock", so calling this again keeps
             // only the latest outdoor unit. JSON must already hold an object, or this line throws
             // at run time.
