@@ -38,22 +38,22 @@ namespace PrivoNo.EngineeringSystems.Calculation
 			}
 			// ToDictionary throws if two types in the family share a name, so a family with
 			// duplicate type names fails here before any match is tried.
-			var dictionary = familyInstance.Symbol.Family.GetFamilySymbolIds().Select(
+			var symbolsByName = familyInstance.Symbol.Family.GetFamilySymbolIds().Select(
 				(ElementId symbolId) => element.Document.GetElement(symbolId) as FamilySymbol).ToDictionary(
 				(FamilySymbol symbolInFamily) => (symbolInFamily as Element).Name);
-			bool flag = false;
-			foreach (System.Collections.Generic.KeyValuePair<string, FamilySymbol> keyValuePair in dictionary)
+			bool typeFound = false;
+			foreach (System.Collections.Generic.KeyValuePair<string, FamilySymbol> keyValuePair in symbolsByName)
 			{
 				if (keyValuePair.Key == typeName)
 				{
 					familyInstance.Symbol = keyValuePair.Value;
-					flag = true;
+					typeFound = true;
 					break;
 				}
 			}
 			// A missing type name is an error rather than a silent no-op, so the caller learns the
 			// element kept its old type.
-			if (!flag)
+			if (!typeFound)
 			{
 				throw new Exception(string.Format("Не удалось выставить тип \"{0}\" в элементе ID = {1}.", typeName, element.Id));
 			}
