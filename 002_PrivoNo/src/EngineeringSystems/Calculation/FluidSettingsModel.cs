@@ -34,11 +34,11 @@ namespace PrivoNo.EngineeringSystems.Calculation
 					throw new Exception("Не удалось установить тип жидкости в трубопроводной системе.");
 				}
 
-				foreach (FluidTemperature x in fluidType)
+				foreach (FluidTemperature fluidTemperature in fluidType)
 				{
-					double temperature = UnitUtils.ConvertFromInternalUnits(x.Temperature, UnitTypeId.Celsius);
-					double density = UnitUtils.ConvertFromInternalUnits(x.Density, UnitTypeId.KilogramsPerCubicMeter);
-					double viscosity = UnitUtils.ConvertFromInternalUnits(x.Viscosity, UnitTypeId.PascalSeconds);
+					double temperature = UnitUtils.ConvertFromInternalUnits(fluidTemperature.Temperature, UnitTypeId.Celsius);
+					double density = UnitUtils.ConvertFromInternalUnits(fluidTemperature.Density, UnitTypeId.KilogramsPerCubicMeter);
+					double viscosity = UnitUtils.ConvertFromInternalUnits(fluidTemperature.Viscosity, UnitTypeId.PascalSeconds);
 
 					var setting = new FluidSettingModel(temperature, density, viscosity);
 					if (!setting.Validate(true))
