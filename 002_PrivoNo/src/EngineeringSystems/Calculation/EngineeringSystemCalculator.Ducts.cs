@@ -42,8 +42,8 @@ namespace PrivoNo.EngineeringSystems.Calculation
         {
                 // Every line type whose ID matches receives the series; if none matches, the
                 // series is silently dropped.
-                foreach (var LineTypes in JSON.LineTypes)
-                if (LineTypes.ID == DuctSegmentTypeID)
+                foreach (var LineType in JSON.LineTypes)
+                if (LineType.ID == DuctSegmentTypeID)
                 {
                     JObject Series = new JObject{
 						{ "SegmentName", SegmentName },
@@ -57,7 +57,7 @@ namespace PrivoNo.EngineeringSystems.Calculation
 						DimensionsStructures.Add(GetDimensionsStructure(Dimension.Key, Dimension.Value));
 					}
 					Series.Add("Sizes", DimensionsStructures);
-					LineTypes.Series.Add(Series);
+					LineType.Series.Add(Series);
                 }
         }
     }
