@@ -5,6 +5,7 @@ using System.Linq;
 using PrivoNo.Resources;
 using PrivoNo.Utils;
 using System.IO;
+using PrivoNo.Settings;
 
 namespace PrivoNo.EngineeringSystems.Calculation
 {
@@ -242,7 +243,7 @@ namespace PrivoNo.EngineeringSystems.Calculation
                         // sizes by internal diameter. Diameters within 1e-08 count as equal.
                         double dia = ComparisonType == DimensionsComparisonType.INTERNAL ? (a as RoundDimensionsStructure).DiameterInternal : (a as RoundDimensionsStructure).DiameterNominal;
                         double dib = ComparisonType == DimensionsComparisonType.INTERNAL ? (b as RoundDimensionsStructure).DiameterInternal : (b as RoundDimensionsStructure).DiameterNominal;
-                        if (Math.Abs(dia - dib) < 1e-08)
+                        if (Math.Abs(dia - dib) < Constants.EPS)
                             return 0;
                         else
                             if (dia < dib)
@@ -254,7 +255,7 @@ namespace PrivoNo.EngineeringSystems.Calculation
                         RectangularDimensionsStructure rdsa = a as RectangularDimensionsStructure;
                         RectangularDimensionsStructure rdsb = b as RectangularDimensionsStructure;
 
-                        if (Math.Abs(rdsa.Width - rdsb.Width) < 1e-08 && Math.Abs(rdsa.Height - rdsb.Height) < 1e-08)
+                        if (Math.Abs(rdsa.Width - rdsb.Width) < Constants.EPS && Math.Abs(rdsa.Height - rdsb.Height) < Constants.EPS)
                         {
                             return 0;
                         }
@@ -264,7 +265,7 @@ namespace PrivoNo.EngineeringSystems.Calculation
                             // by cross-section area first; equal areas fall back to height, so
                             // 200x400 sorts above 400x200.
                             double Res = rdsa.GetCutArea() - rdsb.GetCutArea();
-                            if (Math.Abs(Res) > 1e-08)
+                            if (Math.Abs(Res) > Constants.EPS)
                                 return Math.Sign(Res);
                             else
                                 return Math.Sign(rdsa.Height - rdsb.Height);
@@ -346,9 +347,9 @@ namespace PrivoNo.EngineeringSystems.Calculation
         {
             // A tolerance of 1e-08 lets values sitting right on the limit pass. NO_CONSTRAINT
             // accepts everything.
-            if (ConstraintType == DoubleConstraintType.UPPER_LIMIT && value > ConstraintValue + 1e-08)
+            if (ConstraintType == DoubleConstraintType.UPPER_LIMIT && value > ConstraintValue + Constants.EPS)
                 return false;
-            if (ConstraintType == DoubleConstraintType.LOWER_LIMIT && value < ConstraintValue - 1e-08)
+            if (ConstraintType == DoubleConstraintType.LOWER_LIMIT && value < ConstraintValue - Constants.EPS)
                 return false;
             return true;
         }

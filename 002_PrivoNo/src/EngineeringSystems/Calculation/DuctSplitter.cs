@@ -11,6 +11,7 @@ using PrivoNo.DB.EngineeringSystems;
 using PrivoNo.Library.Exceptions;
 using PrivoNo.Utils;
 using PrivoNo.Parameters;
+using PrivoNo.Settings;
 
 namespace PrivoNo.EngineeringSystems.Calculation
 {
@@ -204,9 +205,9 @@ namespace PrivoNo.EngineeringSystems.Calculation
 				var createdDuctElement = new EngineeringSystemElement(createdDuct, null);
 				Curve createdDuctCurve = ((LocationCurve)createdDuct.Location).Curve;
 				IntersectionResult proj = createdDuctCurve.Project(splitPoint);
-				if (proj != null && (proj.Distance <= 1e-8) 
-					&& splitPoint.DistanceTo(createdDuctCurve.GetEndPoint(0)) >= 1e-8
-					&& splitPoint.DistanceTo(createdDuctCurve.GetEndPoint(1)) >= 1e-8)
+				if (proj != null && (proj.Distance <= Constants.EPS) 
+					&& splitPoint.DistanceTo(createdDuctCurve.GetEndPoint(0)) >= Constants.EPS
+					&& splitPoint.DistanceTo(createdDuctCurve.GetEndPoint(1)) >= Constants.EPS)
 				{
 					ductId = id;
 					break;

@@ -4,6 +4,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
 using PrivoNo.Utils;
 using PrivoNo.Library;
+using PrivoNo.Settings;
 
 
 namespace PrivoNo.EngineeringSystems.Calculation
@@ -113,12 +114,12 @@ namespace PrivoNo.EngineeringSystems.Calculation
 		/// </summary>
 		public override void ValidateInternal()
 		{
-			if (Density < 1e-8)
+			if (Density < Constants.EPS)
 			{
 				Errors.Add("Некорректное значение плотности выбранного типа жидкости. Проверьте значения параметров выбранного типа жидкости.");
 			}
 
-			if (Viscosity < 1e-8)
+			if (Viscosity < Constants.EPS)
 			{
 				Errors.Add("Некорректное значение вязкости выбранного типа жидкости. Проверьте значения параметров выбранного типа жидкости.");
 			}

@@ -8,6 +8,7 @@ using PrivoNo.DB;
 using PrivoNo.Equipment;
 using PrivoNo.Parameters;
 using PrivoNo.Library.Exceptions;
+using PrivoNo.Settings;
 
 namespace PrivoNo.EngineeringSystems.Calculation
 {
@@ -71,7 +72,7 @@ namespace PrivoNo.EngineeringSystems.Calculation
 										ce.GetParameter(CloudParameters.HCP_EQUIPMENT_SPATIAL_ELEMENT_REQUIRED_COOLING_POWER).ConvertRevitInternalValueToDoubleValue() / 100.0;
 					}
 					// Units with no calculation data or no positive cooling power are left out.
-					if (calculationData != "" && coolingPower > 1e-8)
+					if (calculationData != "" && coolingPower > Constants.EPS)
 					{
 						JObject indoorUnit = new JObject();
 						indoorUnit.Add("id", ce.Id);

@@ -1,4 +1,5 @@
 using System;
+using PrivoNo.Settings;
 
 namespace PrivoNo.EngineeringSystems.Calculation
 {   
@@ -16,7 +17,7 @@ namespace PrivoNo.EngineeringSystems.Calculation
         {
             // Differences under 1e-08 count as equal, so 0.1+0.2 and 0.3 compare as 0. Otherwise
             // the result is the sign of a - b.
-            if ( System.Math.Abs( a - b ) < 1e-08 )
+            if ( System.Math.Abs( a - b ) < Constants.EPS )
                 return 0;
             else
                 return System.Math.Sign( a - b );

@@ -7,6 +7,7 @@ using PrivoNo.DB;
 using PrivoNo.Library.Exceptions;
 using PrivoNo.Parameters;
 using PrivoNo.Resources;
+using PrivoNo.Settings;
 
 namespace PrivoNo.EngineeringSystems.Calculation
 {
@@ -164,8 +165,8 @@ namespace PrivoNo.EngineeringSystems.Calculation
 			// Temperatures at or near zero are treated as not calculated, so such radiators are
 			// left out.
 			return !string.IsNullOrEmpty(basicParams.Id) &&
-				   basicParams.InletTemp > 1e-8 &&
-				   basicParams.OutletTemp > 1e-8;
+				   basicParams.InletTemp > Constants.EPS &&
+				   basicParams.OutletTemp > Constants.EPS;
 		}
 
 		private static JObject BuildRadiatorObject(CloudElement cloudElement, BasicParameters basicParams)

@@ -1,4 +1,5 @@
 using System;
+using PrivoNo.Settings;
 
 namespace PrivoNo.EngineeringSystems.Calculation
 {
@@ -134,7 +135,7 @@ namespace PrivoNo.EngineeringSystems.Calculation
         {
             // Both sides must be above the 1e-08 tolerance. A zero or negative side counts as not
             // set.
-            return _width > 1e-08 && _height > 1e-08;
+            return _width > Constants.EPS && _height > Constants.EPS;
         }
 
         public override string ToString()

@@ -1,4 +1,5 @@
 using System;
+using PrivoNo.Settings;
 
 namespace PrivoNo.EngineeringSystems.Calculation
 {
@@ -83,7 +84,7 @@ namespace PrivoNo.EngineeringSystems.Calculation
 		{
 			// Only the internal diameter decides whether the section counts as set. The nominal
 			// and external values are ignored.
-			return _diameterInternal > 1e-08;
+			return _diameterInternal > Constants.EPS;
 		}
 
 		public override string ToString()

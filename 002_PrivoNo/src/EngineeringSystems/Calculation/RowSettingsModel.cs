@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using PrivoNo.Library;
 using PrivoNo.Resources;
+using PrivoNo.Settings;
 
 namespace PrivoNo.EngineeringSystems.Calculation
 {
@@ -23,15 +24,15 @@ namespace PrivoNo.EngineeringSystems.Calculation
 		{
 			// The 1e-8 threshold rejects zero and negative values; for the integer diameter this
 			// means any value below 1.
-			if (Diameter < 1e-8)
+			if (Diameter < Constants.EPS)
 			{
 				Errors.Add("Максимальный диаметр должен быть больше нуля.");
 			}
-			if (Velocity < 1e-8)
+			if (Velocity < Constants.EPS)
 			{
 				Errors.Add("Максимальная скорость должна быть больше нуля.");
 			}
-			if (DP < 1e-8)
+			if (DP < Constants.EPS)
 			{
 				Errors.Add("Максимальные удельные потери давления должны быть больше нуля.");
 			}
