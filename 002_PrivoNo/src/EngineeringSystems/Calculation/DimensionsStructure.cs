@@ -194,11 +194,11 @@ namespace PrivoNo.EngineeringSystems.Calculation
                 if (DS2.DimensionsType == DimensionsType.NO_DIMENSIONS)
                     return 0.0d;
                 else
-                    return 1e15;
+                    return Constants.INFINITY;
             }
             else if (DS2.DimensionsType == DimensionsType.NO_DIMENSIONS)
             {
-                return 1e15;
+                return Constants.INFINITY;
             }
             else
             {
