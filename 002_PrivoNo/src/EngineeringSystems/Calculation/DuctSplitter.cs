@@ -11,6 +11,7 @@ using PrivoNo.DB.EngineeringSystems;
 using PrivoNo.Library.Exceptions;
 using PrivoNo.Utils;
 using PrivoNo.Parameters;
+using PrivoNo.Settings;
 
 namespace PrivoNo.EngineeringSystems.Calculation
 {
@@ -81,13 +82,13 @@ namespace PrivoNo.EngineeringSystems.Calculation
 
 						if (secondConnector?.Owner is FamilyInstance)
 						{
-							Parameter familyNameParameter = ((FamilyInstance)secondConnector.Owner).Symbol.Family.get_Parameter(BuiltInParameter.FAMILY_CONTENT_PART_TYPE);
-							if (familyNameParameter == null)
+							Parameter partTypeParameter = ((FamilyInstance)secondConnector.Owner).Symbol.Family.get_Parameter(BuiltInParameter.FAMILY_CONTENT_PART_TYPE);
+							if (partTypeParameter == null)
 							{
 								throw new KnownErrorException(string.Format(Resources.KnownErrors.NoTypeSpecifiedForFitting, secondConnector.Owner.Id.IntegerValue), "");
 							}
 
-							PartType partType = (PartType)familyNameParameter.AsInteger();
+							PartType partType = (PartType)partTypeParameter.AsInteger();
 							// Only perpendicular taps and spuds are recorded as taps; other
 							// fittings are ignored.
 							if (partType == PartType.TapPerpendicular || partType == PartType.SpudPerpendicular)
@@ -200,13 +201,13 @@ namespace PrivoNo.EngineeringSystems.Calculation
 			// because it cannot be broken there.
 			foreach (var id in createdDucts)
 			{
-				Element createdDuct = (Element)_Document.GetElement(id) as MEPCurve;
+				Element createdDuct = _Document.GetElement(id) as MEPCurve;
 				var createdDuctElement = new EngineeringSystemElement(createdDuct, null);
 				Curve createdDuctCurve = ((LocationCurve)createdDuct.Location).Curve;
 				IntersectionResult proj = createdDuctCurve.Project(splitPoint);
-				if (proj != null && (proj.Distance <= 1e-8) 
-					&& splitPoint.DistanceTo(createdDuctCurve.GetEndPoint(0)) >= 1e-8
-					&& splitPoint.DistanceTo(createdDuctCurve.GetEndPoint(1)) >= 1e-8)
+				if (proj != null && (proj.Distance <= Constants.EPS) 
+					&& splitPoint.DistanceTo(createdDuctCurve.GetEndPoint(0)) >= Constants.EPS
+					&& splitPoint.DistanceTo(createdDuctCurve.GetEndPoint(1)) >= Constants.EPS)
 				{
 					ductId = id;
 					break;
@@ -303,11 +304,11 @@ namespace PrivoNo.EngineeringSystems.Calculation
 			{
 				foreach (var connector in equalConnectors)
 				{
-					double area = connector.Shape == ConnectorProfileType.Rectangular
+					double equivalentDiameter = connector.Shape == ConnectorProfileType.Rectangular
 								? 1.3 * (Math.Pow(connector.Width * connector.Height, 0.625) / Math.Pow(connector.Width + connector.Height, 0.25))
 								: 2.0 * connector.Radius;
 
-					if (area > tapData.EquivalentDiameter)
+					if (equivalentDiameter > tapData.EquivalentDiameter)
 					{
 						return null;
 					}

@@ -4,6 +4,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
 using PrivoNo.Utils;
 using PrivoNo.Library;
+using PrivoNo.Settings;
 
 
 namespace PrivoNo.EngineeringSystems.Calculation
@@ -34,11 +35,11 @@ namespace PrivoNo.EngineeringSystems.Calculation
 					throw new Exception("Не удалось установить тип жидкости в трубопроводной системе.");
 				}
 
-				foreach (FluidTemperature x in fluidType)
+				foreach (FluidTemperature fluidTemperature in fluidType)
 				{
-					double temperature = UnitUtils.ConvertFromInternalUnits(x.Temperature, UnitTypeId.Celsius);
-					double density = UnitUtils.ConvertFromInternalUnits(x.Density, UnitTypeId.KilogramsPerCubicMeter);
-					double viscosity = UnitUtils.ConvertFromInternalUnits(x.Viscosity, UnitTypeId.PascalSeconds);
+					double temperature = UnitUtils.ConvertFromInternalUnits(fluidTemperature.Temperature, UnitTypeId.Celsius);
+					double density = UnitUtils.ConvertFromInternalUnits(fluidTemperature.Density, UnitTypeId.KilogramsPerCubicMeter);
+					double viscosity = UnitUtils.ConvertFromInternalUnits(fluidTemperature.Viscosity, UnitTypeId.PascalSeconds);
 
 					var setting = new FluidSettingModel(temperature, density, viscosity);
 					if (!setting.Validate(true))
@@ -113,12 +114,12 @@ namespace PrivoNo.EngineeringSystems.Calculation
 		/// </summary>
 		public override void ValidateInternal()
 		{
-			if (Density < 1e-8)
+			if (Density < Constants.EPS)
 			{
 				Errors.Add("Некорректное значение плотности выбранного типа жидкости. Проверьте значения параметров выбранного типа жидкости.");
 			}
 
-			if (Viscosity < 1e-8)
+			if (Viscosity < Constants.EPS)
 			{
 				Errors.Add("Некорректное значение вязкости выбранного типа жидкости. Проверьте значения параметров выбранного типа жидкости.");
 			}

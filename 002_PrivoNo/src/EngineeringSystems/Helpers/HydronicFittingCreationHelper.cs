@@ -47,7 +47,7 @@ namespace PrivoNo.EngineeringSystems.Helpers
                 Id = fitting.Id.IntegerValue,
                 UseFixedSeria = useFixedSeria,
                 SystemId = context.System.Id.IntegerValue,
-                Kms = SetFittingLocalResistanceCoefficient( fitting ),
+                Kms = GetFittingLocalResistanceCoefficient( fitting ),
             };
 
             // Exactly two ends are written. ValidateConnectorData has already ensured both slots
@@ -93,7 +93,7 @@ namespace PrivoNo.EngineeringSystems.Helpers
                 SystemId = context.System.Id.IntegerValue,
                 Length = length,
                 Dimensions = new DimensionsDto( inputDimensions ),
-                Kms = SetFittingLocalResistanceCoefficient(fitting)
+                Kms = GetFittingLocalResistanceCoefficient(fitting)
             };
         }
 
@@ -199,11 +199,11 @@ namespace PrivoNo.EngineeringSystems.Helpers
         /// Index 1 is checked first, so if both ends match the given ID, 1 wins. If neither
         /// matches, an exception is thrown.
         /// </summary>
-        private static int GetParentIndex( int[] elementIds, int baseEquipmentId, FamilyInstance fitting )
+        private static int GetParentIndex( int[] elementIds, int previousEquipmentId, FamilyInstance fitting )
         {
-            if ( elementIds[1] == baseEquipmentId )
+            if ( elementIds[1] == previousEquipmentId )
                 return 1;
-            if ( elementIds[0] == baseEquipmentId )
+            if ( elementIds[0] == previousEquipmentId )
                 return 0;
             throw new KnownErrorException( string.Format( KnownErrors.ElbowHasWrongConnectionsNoExplanation, fitting.Id.IntegerValue ), "" );
         }
@@ -226,7 +226,7 @@ namespace PrivoNo.EngineeringSystems.Helpers
             }
             return directions;
         }
-        private static int SetFittingLocalResistanceCoefficient( Element fitting ) { return 1; }
+        private static int GetFittingLocalResistanceCoefficient( Element fitting ) { return 1; }
 
 
         /// <summary>
