@@ -33,12 +33,12 @@ namespace PrivoNo.EngineeringSystems.Calculation
 			var radiatorsArray = new JArray();
 			// Collects every mechanical equipment instance; radiators are picked out later by the
 			// equipment type parameter, not by category.
-			List<Element> radiators = (new FilteredElementCollector(_revitDocument))
+			List<Element> mechanicalEquipment = (new FilteredElementCollector(_revitDocument))
 				.WherePasses(new ElementCategoryFilter(BuiltInCategory.OST_MechanicalEquipment))
 				.WhereElementIsNotElementType()
 				.ToList();
 
-			foreach (Element element in radiators)
+			foreach (Element element in mechanicalEquipment)
 			{
 				// An element that fails to read is skipped so one bad radiator does not stop
 				// collection of the rest.
