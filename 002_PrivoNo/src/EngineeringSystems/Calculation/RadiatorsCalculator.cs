@@ -117,8 +117,7 @@ namespace PrivoNo.EngineeringSystems.Calculation
 				return false;
 			}
 
-			var param = cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_EQUIPMENT_DONT_AUTO_RECALCULATE);
-			return param.Value.AsBool;
+			return cloudElement.GetParameter(PrivoNo.Parameters.CloudParameters.HCP_EQUIPMENT_DONT_AUTO_RECALCULATE).Value.AsBool;
 		}
 
 		private static BasicParameters ExtractBasicParameters(CloudElement cloudElement)
