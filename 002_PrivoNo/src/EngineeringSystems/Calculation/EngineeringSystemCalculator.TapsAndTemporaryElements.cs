@@ -26,19 +26,19 @@ namespace PrivoNo.EngineeringSystems.Calculation {
         }
 
         public void AddTemporaryElement(int ID, double DP = 0, int SystemID = 0) {
-            dynamic tee = new JObject();
+            dynamic temporaryElement = new JObject();
 
-            tee.ID = Convert.ToString(ID, CultureInfo.GetCultureInfo("en-US"));
+            temporaryElement.ID = Convert.ToString(ID, CultureInfo.GetCultureInfo("en-US"));
             // DP is formatted with the en-US culture, so a fractional loss such as 12.5 is written
             // as "12.5" rather than "12,5" on machines with other regional settings.
-            tee.DP = Convert.ToString(DP, CultureInfo.GetCultureInfo("en-US"));
-            tee.Outputs = new JArray();
+            temporaryElement.DP = Convert.ToString(DP, CultureInfo.GetCultureInfo("en-US"));
+            temporaryElement.Outputs = new JArray();
             // A SystemID of zero means no system, so the SystemId key is left out of the element
             // entirely.
             if (SystemID != 0)
-                tee.SystemId = Convert.ToString(SystemID, CultureInfo.GetCultureInfo("en-US"));
+                temporaryElement.SystemId = Convert.ToString(SystemID, CultureInfo.GetCultureInfo("en-US"));
 
-            JSON.AdditionalElements.Add(tee);
+            JSON.AdditionalElements.Add(temporaryElement);
             LastCreatedElementId = ID;
         }
     }
