@@ -120,9 +120,9 @@ namespace PrivoNo.Utils
                 case DimensionsType.ROUND:
                     // Assigning the dynamic member to a double converts it at run time. A missing
                     // or non-numeric member fails here.
-                    double d1 = dimensions.DiameterNominal;
-                    double d2 = dimensions.DiameterInternal;
-                    return DimensionsStructure.CreateDimensionsStructure(dimensionsType, d1, d2, 0);
+                    double diameterNominal = dimensions.DiameterNominal;
+                    double diameterInternal = dimensions.DiameterInternal;
+                    return DimensionsStructure.CreateDimensionsStructure(dimensionsType, diameterNominal, diameterInternal, 0);
                 case DimensionsType.RECTANGULAR:
                     double width = dimensions.Width;
                     double height = dimensions.Height;
