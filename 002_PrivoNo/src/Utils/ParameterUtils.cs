@@ -186,9 +186,9 @@ namespace PrivoNo.Utils
 			return true;
 		}
 
-		public static bool SetParameterValue(Element element, DictCloudParameter parameterName, double value)
+		public static bool SetParameterValue(Element element, DictCloudParameter cloudParameter, double value)
 		{
-			Parameter parameter = element.LookupParameter(parameterName.Name);
+			Parameter parameter = element.LookupParameter(cloudParameter.Name);
 			if (parameter == null)
 			{
 				return false;
@@ -197,9 +197,9 @@ namespace PrivoNo.Utils
 			return true;
 		}
 
-		public static bool SetParameterValue(Element element, DictCloudParameter parameterName, string value)
+		public static bool SetParameterValue(Element element, DictCloudParameter cloudParameter, string value)
 		{
-			Parameter parameter = element.LookupParameter(parameterName.Name);
+			Parameter parameter = element.LookupParameter(cloudParameter.Name);
 			if (parameter == null)
 			{
 				return false;
