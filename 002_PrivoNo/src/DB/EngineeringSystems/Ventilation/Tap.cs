@@ -26,15 +26,15 @@ namespace PrivoNo.DB.EngineeringSystems.Ventilation
                 // Insulation is read before rebuilding, so it can be put back on the new tap
                 // afterwards.
                 var insulation = this.GetInsulation();
-                Element customTap;
+                Element newTap;
                 try
                 {
                     CloudDocument cloudDocument = this._EngineeringSystem.CloudDocument;
                     int id = (int)result.ID;
                     int tappedSegmentId = (int)result.TappedDuctSegmentID;
-                    int tapOwner = (int)result.TapOwnerDuctSegmentID;
-                    customTap = cloudDocument.RecreateTap(id, tappedSegmentId, tapOwner);
-                    this._EngineeringSystem.CloudDocument.RecreateInsulation(insulation, customTap.Id);
+                    int tapOwnerId = (int)result.TapOwnerDuctSegmentID;
+                    newTap = cloudDocument.RecreateTap(id, tappedSegmentId, tapOwnerId);
+                    this._EngineeringSystem.CloudDocument.RecreateInsulation(insulation, newTap.Id);
                 }
                 catch
                 {
@@ -45,7 +45,7 @@ namespace PrivoNo.DB.EngineeringSystems.Ventilation
                 }
                 // From here on, parameters are set on the rebuilt element rather than on the
                 // original.
-                tap = new Tap(customTap, this._EngineeringSystem);
+                tap = new Tap(newTap, this._EngineeringSystem);
             }
             DictCloudParameter temperatureParameter = tap.GetParameter(CloudParameters.HCP_EQUIPMENT_TEMPERATURE);
             // The dynamic result values are cast to double and written in Celsius and pascals.
