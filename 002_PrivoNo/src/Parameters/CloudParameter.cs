@@ -125,8 +125,8 @@ namespace PrivoNo.Parameters
 			{
 				// Only ForgeTypeId is accepted here; any other boxed unit object, including null,
 				// ends in ArgumentException.
-				if(requiredUnits is Autodesk.Revit.DB.ForgeTypeId value) {
-					return ConvertValueTo(value);
+				if(requiredUnits is Autodesk.Revit.DB.ForgeTypeId unitTypeId) {
+					return ConvertValueTo(unitTypeId);
 				}
 
 				throw new System.ArgumentException("Unknown value type.");
