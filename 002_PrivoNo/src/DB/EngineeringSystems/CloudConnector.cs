@@ -103,12 +103,9 @@ namespace PrivoNo.DB.EngineeringSystems
                 Parameter d = GetAssociatedParameter(BuiltInParameter.CONNECTOR_DIAMETER); //Dimension_Diameter_Parameter
                 if (d != null)
                 {
-                    double diameter = 0;
-                    {
-                        // Sizes arrive in meters and are converted to Revit internal units before
-                        // setting.
-                        diameter = UnitUtils.ConvertToInternalUnits((double)dimensions.DiameterNominal, UnitTypeId.Meters);
-                    }
+                    // Sizes arrive in meters and are converted to Revit internal units before
+                    // setting.
+                    double diameter = UnitUtils.ConvertToInternalUnits((double)dimensions.DiameterNominal, UnitTypeId.Meters);
                     d.Set(diameter);
                 }
                 else
@@ -116,12 +113,9 @@ namespace PrivoNo.DB.EngineeringSystems
                     Parameter r = GetAssociatedParameter(BuiltInParameter.CONNECTOR_RADIUS); //Dimension_Radius_Parameter
                     if (r == null)
                         throw new Exception("Не удалось выставить размер коннектора у элемента ID = " + _Connector.Owner.Id.IntegerValue + ".");
-                    double radius = 0;
-                    {
-                        // The radius is half the nominal diameter: 0.2 m gives 0.1 m before
-                        // conversion.
-                        radius = UnitUtils.ConvertToInternalUnits((double)dimensions.DiameterNominal / 2.0, UnitTypeId.Meters);
-                    }
+                    // The radius is half the nominal diameter: 0.2 m gives 0.1 m before
+                    // conversion.
+                    double radius = UnitUtils.ConvertToInternalUnits((double)dimensions.DiameterNominal / 2.0, UnitTypeId.Meters);
                     r.Set(radius);
                 }
             }
