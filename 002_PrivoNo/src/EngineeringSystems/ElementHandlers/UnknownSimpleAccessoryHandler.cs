@@ -30,7 +30,7 @@ namespace PrivoNo.EngineeringSystems.ElementHandlers
                     .Where(IsPipingConnector)
                     .ToArray();
 
-            Connector[] connectedConnectors =
+            Connector[] currentSystemConnectors =
                 connectors
                     .Where(
                         c => IsCurrentSystemConnector(c, context.System)
@@ -39,7 +39,7 @@ namespace PrivoNo.EngineeringSystems.ElementHandlers
 
             // Any extra piping connector, or one outside the current system, rejects the element,
             // which then falls to another handler.
-            if (connectedConnectors.Length != 2 || connectors.Length != connectedConnectors.Length)
+            if (currentSystemConnectors.Length != 2 || connectors.Length != currentSystemConnectors.Length)
             {
                 return false;
             }
