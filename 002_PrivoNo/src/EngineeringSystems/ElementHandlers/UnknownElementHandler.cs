@@ -41,11 +41,7 @@ namespace PrivoNo.EngineeringSystems.ElementHandlers
 
                 pipingConnectorsCount = pipingConnectors.Length;
 
-                var connectedPipingConnectors = pipingConnectors
-                    .Where(IsPipingConnector)
-                    .ToArray();
-
-                foreach (Connector connector in connectedPipingConnectors)
+                foreach (Connector connector in pipingConnectors)
                 {
                     if (connector.IsConnected)
                     {
