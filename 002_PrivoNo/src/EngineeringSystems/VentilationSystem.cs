@@ -132,9 +132,9 @@ namespace PrivoNo.EngineeringSystems
         /// </summary>
         public override void GetSystemsByPicking()
         {
-            Element baseEquipment = PickElement();
+            Element selectedElement = PickElement();
 
-            CloudVentilationMEPSystem cloudVentilationSystem = new CloudVentilationMEPSystem(_RevitUIDocument, baseEquipment);
+            CloudVentilationMEPSystem cloudVentilationSystem = new CloudVentilationMEPSystem(_RevitUIDocument, selectedElement);
 
 
             // Ducts are split before the tree is built, so the traversal sees the split segments.
