@@ -710,10 +710,10 @@ namespace PrivoNo.EngineeringSystems
         /// <param name="cloudElement">данные из ревита</param>
         private void FillDamperData(CloudElement cloudElement)
         {
-            string calculationData = cloudElement.GetParameter(CloudParameters.HCP_EQUIPMENT_SERIES).Value.AsText;
+            string accessorySeries = cloudElement.GetParameter(CloudParameters.HCP_EQUIPMENT_SERIES).Value.AsText;
             // An empty series text stops the calculation, because the calculator needs it to
             // select the accessory.
-            if (calculationData == "") throw new KnownErrorException(String.Format("Значение параметра '{1}' не должно быть пустым. Проверьте, что элемент ID = {0} выгружен из репозитория Northwind.", cloudElement.Id, CloudParametersDictionary.Instance[CloudParameters.HCP_EQUIPMENT_SERIES]), "");
+            if (accessorySeries == "") throw new KnownErrorException(String.Format("Значение параметра '{1}' не должно быть пустым. Проверьте, что элемент ID = {0} выгружен из репозитория Northwind.", cloudElement.Id, CloudParametersDictionary.Instance[CloudParameters.HCP_EQUIPMENT_SERIES]), "");
 
             double specificPressureDrop = 15000;
             try
@@ -727,7 +727,7 @@ namespace PrivoNo.EngineeringSystems
             // The same fixed-size flag is read again when results are written, in
             // SaveCalculationResultInternal.
             bool fixedSeria = CheckElementSizeIsFixed(cloudElement);
-            Calculator.AddDuctAccessory(calculationData, userId, cloudElement.Id, specificPressureDrop, fixedSeria);
+            Calculator.AddDuctAccessory(accessorySeries, userId, cloudElement.Id, specificPressureDrop, fixedSeria);
 
             GetAndSetDuctAccessorySeria(cloudElement);
         }
