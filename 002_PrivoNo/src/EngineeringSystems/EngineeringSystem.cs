@@ -13,6 +13,7 @@ using PrivoNo.Interface.Forms;
 using PrivoNo.Library.Exceptions;
 using PrivoNo.Parameters;
 using PrivoNo.Resources;
+using PrivoNo.Settings;
 using PrivoNo.Utils;
 
 
@@ -291,7 +292,7 @@ namespace PrivoNo.EngineeringSystems
                 {
                     // The value 1 marks an open end or a connection to the base equipment; any
                     // other value is the ID of the element on the other side.
-                    int newID = 1;
+                    int newID = Constants.ES_SOURCE_INDEX;
                     Connector connectedConnector = EngineeringSystemUtils.GetConnectedConnector(connector);
                     if (connectedConnector != null && baseEquipmentId != connectedConnector.Owner.Id.IntegerValue)
                     {
@@ -352,7 +353,7 @@ namespace PrivoNo.EngineeringSystems
             {
                 if (connector.ConnectorType == ConnectorType.End)
                 {
-                    int newID = 1;
+                    int newID = Constants.ES_SOURCE_INDEX;
                     Connector connectedConnector = EngineeringSystemUtils.GetConnectedConnector(connector);
                     if (connectedConnector != null)
                     {
@@ -436,7 +437,7 @@ namespace PrivoNo.EngineeringSystems
 
             // Every slot starts at 1, and that value stays for a free connector, so 1 stands for
             // the open end in the ID list passed to the calculator.
-            int[] ids = { 1, 1, 1 };
+            int[] ids = { Constants.ES_SOURCE_INDEX, Constants.ES_SOURCE_INDEX, Constants.ES_SOURCE_INDEX };
             FlowDirection[] flowDirections = new FlowDirection[3];
             XYZ[] bases = new XYZ[3];
             DimensionsStructure[] allDimensions = new DimensionsStructure[3];
@@ -577,7 +578,7 @@ namespace PrivoNo.EngineeringSystems
                 connectors = mepModel.ConnectorManager.Connectors;
             }
 
-            int[] ids = { 1, 1, 1, 1 };
+            int[] ids = { Constants.ES_SOURCE_INDEX, Constants.ES_SOURCE_INDEX, Constants.ES_SOURCE_INDEX, Constants.ES_SOURCE_INDEX };
             FlowDirection[] flowDirections = new FlowDirection[4];
             XYZ[] bases = new XYZ[4];
             DimensionsStructure[] allDimensions = new DimensionsStructure[4];
@@ -713,7 +714,7 @@ namespace PrivoNo.EngineeringSystems
                 connectors = mepModel.ConnectorManager.Connectors;
             }
 
-            int[] ids = { 1, 1};
+            int[] ids = { Constants.ES_SOURCE_INDEX, Constants.ES_SOURCE_INDEX};
             FlowDirection[] flowDirections = new FlowDirection[2];
             XYZ[] bases = new XYZ[2];
             XYZ[] origins = new XYZ[2];

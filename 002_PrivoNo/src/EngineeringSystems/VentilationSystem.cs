@@ -821,7 +821,7 @@ namespace PrivoNo.EngineeringSystems
                 connSet = mepModel.ConnectorManager.Connectors;
             }
 
-            int[] id = { 1, 1 };
+            int[] id = { Constants.ES_SOURCE_INDEX, Constants.ES_SOURCE_INDEX };
             FlowDirection[] flowDirection = new FlowDirection[2];
             XYZ[] origin = new XYZ[2];
             XYZ[] normal = new XYZ[2];
