@@ -415,15 +415,15 @@ namespace PrivoNo.Equipment
                  * Определение пути сохранения семейства 
                  * для дальнейшей загрузки
                  */
-                var subtype = eqData.Type;
+                var familyName = eqData.Type;
                 // The family name is the type, followed by the subtype when one is given. The same
                 // name is used for the saved file and for the symbol lookup.
                 if (eqData.Subtype != "")
                 {
-                    subtype += $" {eqData.Subtype}";
+                    familyName += $" {eqData.Subtype}";
                 }
 
-                var loadedFamilyPath = GetFamilyFilePath(tmpPath, subtype);
+                var loadedFamilyPath = GetFamilyFilePath(tmpPath, familyName);
 
                 /*
                  * Загрузка семейства в текущий документ
@@ -438,7 +438,7 @@ namespace PrivoNo.Equipment
                 /*
                  * Получение типа семейства (FamilySymbol)
                  */
-                FamilySymbol symbol = FamilyUtils.GetSymbol(doc, subtype, eqData.Name);
+                FamilySymbol symbol = FamilyUtils.GetSymbol(doc, familyName, eqData.Name);
 
                 if (symbol == null)
                     throw new Exception(UnknownErrors.EmptyFamilySymbol);
