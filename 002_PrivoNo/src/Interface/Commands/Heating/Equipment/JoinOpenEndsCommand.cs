@@ -36,16 +36,16 @@ namespace PrivoNo.Interface.Commands.Heating.Equipment
             Pipe[] selectedPipes = selectedElements.OfType<Pipe>().ToArray();
             // The pipes are taken in selection order. Validation ensures exactly two, one supply
             // and one return, but either may come first.
-            Pipe supplyPipe = selectedPipes[0];
-            Pipe returnPipe = selectedPipes[1];
+            Pipe firstPipe = selectedPipes[0];
+            Pipe secondPipe = selectedPipes[1];
 
             // The number is passed to the new family so that it gets a name not already used by an
             // existing joiner family.
             int joinerNumber = GetCurrentJoinerNumber(currentDocument);
-            LinkerFamilyCreator linkerCreator = new LinkerFamilyCreator(supplyPipe, returnPipe, commandData.Application);
+            LinkerFamilyCreator linkerCreator = new LinkerFamilyCreator(firstPipe, secondPipe, commandData.Application);
             Family linkerFamily = linkerCreator.CreateLinkerFamily(joinerNumber);
 
-            LinkerFamilyPlacer placer = new LinkerFamilyPlacer(supplyPipe, returnPipe);
+            LinkerFamilyPlacer placer = new LinkerFamilyPlacer(firstPipe, secondPipe);
             placer.PlaceLinkerFamily(linkerFamily);
 
             return Result.Succeeded;
