@@ -35,14 +35,14 @@ namespace PrivoNo.Equipment.SystemsLinkerEquipment
             var firstGeometryData = PipeDataHelper.GetPipeOpenConnectorGeometry(_firstPipe);
             var firstPointPosition = firstGeometryData.ConnectorOrigin;
 
-            FamilyInstance placedJointer;
+            FamilyInstance placedJoiner;
             // Placement is committed first so the instance's connectors have their final positions
             // before they are matched to the pipes.
             using (Transaction t = new Transaction(_document, "Place joiner family"))
             {
                 t.Start();
                 loadedFamilySymbol.Activate();
-                placedJointer =
+                placedJoiner =
                     _document.Create.NewFamilyInstance(firstPointPosition, loadedFamilySymbol, StructuralType.NonStructural);
                 t.Commit();
             }
@@ -50,8 +50,8 @@ namespace PrivoNo.Equipment.SystemsLinkerEquipment
             using (Transaction t = new Transaction(_document, "Connect joiner family"))
             {
                 t.Start();
-                ConnectPipeToJoiner(_firstPipe, placedJointer);
-                ConnectPipeToJoiner(_secondPipe, placedJointer);
+                ConnectPipeToJoiner(_firstPipe, placedJoiner);
+                ConnectPipeToJoiner(_secondPipe, placedJoiner);
                 
                 t.Commit();
             }
