@@ -9,7 +9,7 @@ using ChillerValve = PrivoNo.Interface.Commands.Chiller.Equipment.Valve;
 using FanFireVentilation = PrivoNo.Interface.Commands.FireVentilation.Equipment.Fan;
 using DamperFireVentilation = PrivoNo.Interface.Commands.FireVentilation.Equipment.Damper;
 using AirTerminalFireVentilation = PrivoNo.Interface.Commands.FireVentilation.Equipment.AirTerminal;
-using ParametersSmokeRemoval = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.SmokeRemovalFromRoom;
+using ParametersSmokeRemovalFromRoom = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.SmokeRemovalFromRoom;
 using ParametersSmokeRemovalFromHallway = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.SmokeRemovalFromHallway;
 using ParametersCalcAirSupplyToGateway = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.AirSupplyToGateway;
 using ParametersCalcAirSupplyToOpenGateway = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.AirSupplyToOpenGateway;
@@ -251,7 +251,7 @@ namespace PrivoNo.Interface
 			PushButtonData smokeRemovalFromRoom = new PushButtonData("fireVentilation_parametersCalculations_smokeRemovalFromRoom",
 				Resources.MainMenu.SmoveRemovalPanel_SmokeRemovalCalculation_FromRoom,
 				thisAssemblyPath,
-				typeof(ParametersSmokeRemoval).FullName)
+				typeof(ParametersSmokeRemovalFromRoom).FullName)
 			{ ToolTip = Resources.MainMenu.SmoveRemovalPanel_SmokeRemovalCalculation_FromRoomToolTip };
 			// The two smoke-removal buttons share one icon, and all later supply buttons share
 			// another. Only the caption and tooltip set them apart.
