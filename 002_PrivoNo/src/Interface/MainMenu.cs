@@ -26,8 +26,8 @@ using FireVentilationCalculation = PrivoNo.Interface.Commands.FireVentilation.Ca
 using FanVentilation = PrivoNo.Interface.Commands.Ventilation.Equipment.Fan;
 using AirTerminalVentilation = PrivoNo.Interface.Commands.Ventilation.Equipment.AirTerminal;
 using DamperVentilation = PrivoNo.Interface.Commands.Ventilation.Equipment.Damper;
-using FanSizing = PrivoNo.Interface.Commands.Ventilation.Calculations.Sizing;
-using FanSizingAndBalancing = PrivoNo.Interface.Commands.Ventilation.Calculations.SizingAndBalancing;
+using VentilationSizing = PrivoNo.Interface.Commands.Ventilation.Calculations.Sizing;
+using VentilationSizingAndBalancing = PrivoNo.Interface.Commands.Ventilation.Calculations.SizingAndBalancing;
 using ReportEngineeringSystems = PrivoNo.Interface.Commands.Reports.ReportEngineeringSystems;
 
 namespace PrivoNo.Interface
@@ -194,7 +194,7 @@ namespace PrivoNo.Interface
 			PushButtonData calculations_sizing = new PushButtonData("ventilation_calculations_sizing",
 				Resources.MainMenu.VentilationPanel_Calculation_Sizing,
 				thisAssemblyPath,
-				typeof(FanSizing).FullName)
+				typeof(VentilationSizing).FullName)
 			{ ToolTip = Resources.MainMenu.VentilationPanel_Calculation_SizingToolTip };
 			calculations_sizing.LargeImage = InterfaceUtils.GetIconImage("Ventilation.Calculations.Sizing.png");
 			ventilateCalculationsPulldownButton.AddPushButton(calculations_sizing);
@@ -203,7 +203,7 @@ namespace PrivoNo.Interface
 			PushButtonData calculations_sizingAndBalancing = new PushButtonData("ventilation_calculations_sizingAndBalancing",
 				Resources.MainMenu.VentilationPanel_Calculation_Balancing,
 				thisAssemblyPath,
-				typeof(FanSizingAndBalancing).FullName)
+				typeof(VentilationSizingAndBalancing).FullName)
 			{ ToolTip = Resources.MainMenu.VentilationPanel_Calculation_BalancingToolTip };
 			calculations_sizingAndBalancing.LargeImage = InterfaceUtils.GetIconImage("Ventilation.Calculations.SizingAndBalancing.png");
 			ventilateCalculationsPulldownButton.AddPushButton(calculations_sizingAndBalancing);
