@@ -35,19 +35,16 @@ namespace PrivoNo.Interface.Commands.VRF.Calculation
 
                 var data = IndoorUnitCalculator.CollectDataToSend(commandData.Application.ActiveUIDocument.Document);
 
-                using (var client = new System.Net.WebClient())
-                {
-                    var URL = RuntimeSettings.Current.ServiceURL;
-                    URL.Path = "/indoorUnit/recalc";
+                var URL = RuntimeSettings.Current.ServiceURL;
+                URL.Path = "/indoorUnit/recalc";
 
-                    // The collected data is posted as text, and the reply is expected to contain a
-                    // "result" array.
-                    JObject response = JObject.Parse(HTTPUtils.POST(URL.Uri, Convert.ToString(data)));
+                // The collected data is posted as text, and the reply is expected to contain a
+                // "result" array.
+                JObject response = JObject.Parse(HTTPUtils.POST(URL.Uri, Convert.ToString(data)));
 
-                    ProgressBar.Instance.Stop();
-                    // The bar restarts with one step for each unit returned in "result".
-                    ProgressBar.Instance.Start(response["result"].Count(), "Пересчет внутренних блоков.");
-                }
+                ProgressBar.Instance.Stop();
+                // The bar restarts with one step for each unit returned in "result".
+                ProgressBar.Instance.Start(response["result"].Count(), "Пересчет внутренних блоков.");
 
                 if (WarningsList.Count() > 0)
                 {
