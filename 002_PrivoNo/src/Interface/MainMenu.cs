@@ -9,7 +9,7 @@ using ChillerValve = PrivoNo.Interface.Commands.Chiller.Equipment.Valve;
 using FanFireVentilation = PrivoNo.Interface.Commands.FireVentilation.Equipment.Fan;
 using DamperFireVentilation = PrivoNo.Interface.Commands.FireVentilation.Equipment.Damper;
 using AirTerminalFireVentilation = PrivoNo.Interface.Commands.FireVentilation.Equipment.AirTerminal;
-using ParametersSmokeRemoval = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.SmokeRemovalFromRoom;
+using ParametersSmokeRemovalFromRoom = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.SmokeRemovalFromRoom;
 using ParametersSmokeRemovalFromHallway = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.SmokeRemovalFromHallway;
 using ParametersCalcAirSupplyToGateway = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.AirSupplyToGateway;
 using ParametersCalcAirSupplyToOpenGateway = PrivoNo.Interface.Commands.FireVentilation.ParametersCalculation.AirSupplyToOpenGateway;
@@ -26,8 +26,8 @@ using FireVentilationCalculation = PrivoNo.Interface.Commands.FireVentilation.Ca
 using FanVentilation = PrivoNo.Interface.Commands.Ventilation.Equipment.Fan;
 using AirTerminalVentilation = PrivoNo.Interface.Commands.Ventilation.Equipment.AirTerminal;
 using DamperVentilation = PrivoNo.Interface.Commands.Ventilation.Equipment.Damper;
-using FanSizing = PrivoNo.Interface.Commands.Ventilation.Calculations.Sizing;
-using FanSizingAndBalancing = PrivoNo.Interface.Commands.Ventilation.Calculations.SizingAndBalancing;
+using VentilationSizing = PrivoNo.Interface.Commands.Ventilation.Calculations.Sizing;
+using VentilationSizingAndBalancing = PrivoNo.Interface.Commands.Ventilation.Calculations.SizingAndBalancing;
 using ReportEngineeringSystems = PrivoNo.Interface.Commands.Reports.ReportEngineeringSystems;
 
 namespace PrivoNo.Interface
@@ -194,7 +194,7 @@ namespace PrivoNo.Interface
 			PushButtonData calculations_sizing = new PushButtonData("ventilation_calculations_sizing",
 				Resources.MainMenu.VentilationPanel_Calculation_Sizing,
 				thisAssemblyPath,
-				typeof(FanSizing).FullName)
+				typeof(VentilationSizing).FullName)
 			{ ToolTip = Resources.MainMenu.VentilationPanel_Calculation_SizingToolTip };
 			calculations_sizing.LargeImage = InterfaceUtils.GetIconImage("Ventilation.Calculations.Sizing.png");
 			ventilateCalculationsPulldownButton.AddPushButton(calculations_sizing);
@@ -203,7 +203,7 @@ namespace PrivoNo.Interface
 			PushButtonData calculations_sizingAndBalancing = new PushButtonData("ventilation_calculations_sizingAndBalancing",
 				Resources.MainMenu.VentilationPanel_Calculation_Balancing,
 				thisAssemblyPath,
-				typeof(FanSizingAndBalancing).FullName)
+				typeof(VentilationSizingAndBalancing).FullName)
 			{ ToolTip = Resources.MainMenu.VentilationPanel_Calculation_BalancingToolTip };
 			calculations_sizingAndBalancing.LargeImage = InterfaceUtils.GetIconImage("Ventilation.Calculations.SizingAndBalancing.png");
 			ventilateCalculationsPulldownButton.AddPushButton(calculations_sizingAndBalancing);
@@ -251,7 +251,7 @@ namespace PrivoNo.Interface
 			PushButtonData smokeRemovalFromRoom = new PushButtonData("fireVentilation_parametersCalculations_smokeRemovalFromRoom",
 				Resources.MainMenu.SmoveRemovalPanel_SmokeRemovalCalculation_FromRoom,
 				thisAssemblyPath,
-				typeof(ParametersSmokeRemoval).FullName)
+				typeof(ParametersSmokeRemovalFromRoom).FullName)
 			{ ToolTip = Resources.MainMenu.SmoveRemovalPanel_SmokeRemovalCalculation_FromRoomToolTip };
 			// The two smoke-removal buttons share one icon, and all later supply buttons share
 			// another. Only the caption and tooltip set them apart.
